@@ -1,0 +1,11 @@
+using System;
+using PriveRo.Data.Mvc;
+
+namespace PriveRo.Data.Models.Billing
+{
+	public class LastActiveLicenseResultModel
+	{
+		public Guid AbonentGuid { get; set; }
+		public DateTime? EndDate { get; set; }
+	}
+}

@@ -1,0 +1,17 @@
+using System;
+using System.ComponentModel.DataAnnotations.Schema;
+using PriveRo.Data.Models.Enums;
+using PriveRo.Data.Mvc;
+
+namespace PriveRo.Data.Models.Billing
+{
+	public class LicenseGroup
+	{
+		[ForeignKey("License")]
+		public Guid LicenseGuid { get; set; }
+
+		public LicenseGroupOption Group { get; set; }
+
+		public virtual License License { get; set; }
+	}
+}

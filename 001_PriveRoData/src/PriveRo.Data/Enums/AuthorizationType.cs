@@ -1,0 +1,8 @@
+namespace PriveRo.Data.Enums
+{
+    public enum AuthorizationType
+    {
+        Product,
+        Office
+    }
+}

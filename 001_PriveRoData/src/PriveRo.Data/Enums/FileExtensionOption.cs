@@ -1,0 +1,12 @@
+namespace PriveRo.Data.Enums
+{
+    public enum FileExtensionOption
+    {
+        NonBrowsable,
+        Pdf,
+        Jpeg,
+        Png,
+        Bmp,
+        Html,
+    }
+}

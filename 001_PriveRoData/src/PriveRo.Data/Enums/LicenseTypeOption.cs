@@ -1,0 +1,8 @@
+namespace PriveRo.Data.Enums
+{
+    public enum LicenseTypeOption
+    {
+        Undefined,
+        Edi
+    }
+}

@@ -1,0 +1,9 @@
+namespace PriveRo.Data.Enums
+{
+    public enum RoleTemplate
+    {
+        Custom,
+        Administrator,
+        Empty
+    }
+}

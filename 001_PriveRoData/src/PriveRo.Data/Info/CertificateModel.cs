@@ -1,0 +1,7 @@
+namespace PriveRo.Data.Info
+{
+    public class CertificateModel
+    {
+        public string Data { get; set; }
+    }
+}

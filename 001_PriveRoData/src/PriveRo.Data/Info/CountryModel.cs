@@ -1,0 +1,8 @@
+namespace PriveRo.Data.Info
+{
+    public class CountryModel
+    {
+        public string Code { get; set; }
+        public string Name { get; set; }
+    }
+}

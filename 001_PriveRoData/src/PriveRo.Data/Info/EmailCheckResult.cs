@@ -1,0 +1,8 @@
+namespace PriveRo.Data.Info
+{
+    public enum EmailCheckResult
+    {
+        ExistingUser = 1,
+        NewUser
+    }
+}

@@ -1,0 +1,10 @@
+namespace PriveRo.Data.Info
+{
+    public enum RegistrationResult
+    {
+        AuthorizationRequired = 1,
+        ExistingUser,
+        ExistingCompany,
+        NewCompany
+    }
+}

@@ -1,0 +1,8 @@
+namespace PriveRo.Data.Api.In
+{
+    public enum ArchiveActionType
+    {
+        In,
+        Out
+    }
+}

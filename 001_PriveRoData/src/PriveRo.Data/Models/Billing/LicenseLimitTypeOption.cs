@@ -1,0 +1,9 @@
+namespace PriveRo.Data.Models.Billing
+{
+    public enum LicenseLimitTypeOption
+    {
+        Undefined,
+        Unlimited,
+        Limited
+    }
+}

@@ -1,0 +1,13 @@
+namespace PriveRo.Data.Models.Docflow
+{
+    public enum FilterTypes
+    {
+        Inn = 1,
+        SenderInn = 2,
+        ReceiverInn = 3,
+        Name = 4,
+        SenderName = 5,
+        ReceiverName = 6,
+        Responsible = 7
+    }
+}

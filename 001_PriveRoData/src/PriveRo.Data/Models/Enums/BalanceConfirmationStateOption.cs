@@ -1,0 +1,10 @@
+namespace PriveRo.Data.Models.Enums
+{
+    public enum BalanceConfirmationStateOption
+    {
+        Undefined,
+        Blocked,
+        Confirmed,
+        Unсonfirmed,
+    }
+}

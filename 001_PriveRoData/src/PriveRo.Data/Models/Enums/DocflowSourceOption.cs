@@ -1,0 +1,7 @@
+namespace PriveRo.Data.Models.Enums
+{
+    public enum DocflowSourceOption
+    {
+        PriveRoWebClient = 1
+    }
+}

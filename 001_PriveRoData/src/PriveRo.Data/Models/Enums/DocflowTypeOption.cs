@@ -1,0 +1,22 @@
+namespace PriveRo.Data.Models.Enums
+{
+    public enum DocflowTypeOption
+    {
+        Unformalized = 1,
+        Invoices,
+        Act,
+        Torg12,
+        UPD,
+        Act25,
+        Torg26,
+        UpdInvoice,
+        Ukd,
+        UkdInvoice,
+        UPD2019,
+        UPD2021,
+        /// <summary>
+        /// b2b Черновик 
+        /// </summary>
+        Draft = 20
+    }
+}

@@ -1,0 +1,10 @@
+namespace PriveRo.Data.Models.Enums
+{
+    public enum DocflowViewListOption
+    {
+        Inbound = 1,
+        Outbound,
+        Archived,
+        Draft
+    }
+}

@@ -1,0 +1,12 @@
+namespace PriveRo.Data.Models.Enums
+{
+    public enum EntityTypeOption
+    {
+        Juridical = 1,
+        IndividualEntrepreneur,
+        Person,
+        Operator,
+        Foreign,
+        NeUch
+    }
+}

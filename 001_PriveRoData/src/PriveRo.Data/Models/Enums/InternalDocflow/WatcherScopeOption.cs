@@ -1,0 +1,9 @@
+namespace PriveRo.Data.Models.Enums.InternalDocflow
+{
+    public enum WatcherScopeOption
+    {
+        OnlyMe,
+        All,
+        Custom,
+    }
+}

@@ -1,0 +1,9 @@
+namespace PriveRo.Data.Models.Enums
+{
+    public enum RecordStateOption
+    {
+        Sent = 1,
+        Accepted,
+        Rejected
+    }
+}

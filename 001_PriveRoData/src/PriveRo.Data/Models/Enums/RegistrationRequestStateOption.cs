@@ -1,0 +1,13 @@
+namespace PriveRo.Data.Models.Enums
+{
+    public enum RegistrationRequestStateOption
+    {
+        New = 1,
+        RequestedToAdmin,
+        AcceptedByAdmin,
+        RejectedByAdmin,
+        Sent,
+        Rejected,
+        Registered
+    }
+}

@@ -1,0 +1,10 @@
+namespace PriveRo.Data.Models.Enums
+{
+    public enum RegistrationRequestTypeOption
+    {
+        Create = 1,
+        Change,
+        Prolongation,
+        AddMember = 9
+    }
+}

@@ -1,0 +1,8 @@
+namespace PriveRo.Data.Models.Enums
+{
+    public enum RoleOption
+    {
+        Administrator = 1,
+        Member
+    }
+}

@@ -1,0 +1,12 @@
+namespace PriveRo.Data.Models.Enums
+{
+    public enum SignerStatus
+    {
+        SellerEmployee = 1,
+        SellerInformationComposerEmployee,
+        OtherAuthorizedEmployee,
+        AuthorizedIndividual,
+        ReceiveOrgEmployee,
+        ReceiveFileCreatorEmployee
+    }
+}

@@ -1,0 +1,10 @@
+namespace PriveRo.Data.Models
+{
+    public enum InvalidDocflowMemberType:byte
+    {
+        Reflex,
+        AddressBook,
+        IncomingInvitations,
+        ExpiredCertificate
+    }
+}

@@ -1,0 +1,10 @@
+namespace PriveRo.Data.Track
+{
+    public enum TrackingState
+    {
+        NotChanged,
+        Modified,
+        Added,
+        Deleted
+    }
+}

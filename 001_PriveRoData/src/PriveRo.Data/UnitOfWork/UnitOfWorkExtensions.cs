@@ -1,0 +1,36 @@
+using System;
+using System.Data;
+using System.Threading.Tasks;
+using Npgsql;
+
+namespace PriveRo.Data.UnitOfWork
+{
+    public static class UnitOfWorkExtensions
+    {
+        public static async Task ExecuteInTransaction(this IUnitOfWork unitOfWork, Func<Task> act)
+
+        {
+            var transactionComplete = false;
+
+            while (!transactionComplete)
+            {
+                using (await unitOfWork.BeginTransactionAsync(IsolationLevel.RepeatableRead))
+                {
+                    try
+                    {
+                        await act();
+                        await unitOfWork.SaveChangesAsync();
+                        unitOfWork.CommitTransaction();
+
+                        transactionComplete = true;
+                    }
+                    catch (Exception ex) when (ex.InnerException is PostgresException
+                                               && ((PostgresException) ex.InnerException).SqlState == "40001")
+                    {
+                        // Повторить попытку
+                    }
+                }
+            }
+        }
+    }
+}

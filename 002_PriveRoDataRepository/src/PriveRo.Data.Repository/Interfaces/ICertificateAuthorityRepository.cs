@@ -1,0 +1,7 @@
+namespace PriveRo.Data.Repository.Interfaces
+{
+    public interface ICertificateAuthorityRepository
+    {
+        bool ContainsAnyWithInn(string inn);
+    }
+}

@@ -1,0 +1,26 @@
+using PriveRo.Data.Models.Docflow;
+using PriveRo.Data.Repository.Interfaces;
+using Microsoft.EntityFrameworkCore;
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace PriveRo.Data.Repository.Models
+{
+    public class PackageFileRepository  : BaseRepository, IPackageFileRepository
+    {        
+        public PackageFileRepository(PriveRoContext context) : base(context)
+        {
+        }
+
+        public async Task<PackageFile> GetFirstPackageFile(Guid docflowGuid)
+        {
+            var packageFile = await _db.PackageFiles.Include(pf => pf.Draft)
+                                                        .Where(p => p.Package.DocflowGuid == docflowGuid)
+                                                        .OrderBy(p => p.Package.Transaction.Code)
+                                                        .FirstOrDefaultAsync();
+
+            return packageFile;
+        }
+    }
+}

@@ -1,0 +1,909 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Threading.Tasks;
+using PriveRo.Data.Api;
+using PriveRo.Data.Constants;
+using PriveRo.Data.Constants.Docflow;
+using PriveRo.Data.Contexts;
+using PriveRo.Data.Helpers;
+using PriveRo.Data.Info;
+using PriveRo.Data.Models;
+using PriveRo.Data.Models.Api;
+using PriveRo.Data.Models.BaseTypes;
+using PriveRo.Data.Models.Dictionaries;
+using PriveRo.Data.Models.Docflow;
+using PriveRo.Data.Models.Enums;
+using PriveRo.Data.Models.Enums.InternalDocflow;
+using PriveRo.Data.Models.Identity;
+using PriveRo.Data.Repository.Interfaces;
+using PriveRo.Utils.Extensions;
+using Microsoft.EntityFrameworkCore;
+using LinqKit;
+using Bank = PriveRo.Data.Models.Bank;
+using Operator = PriveRo.Data.Models.Operator;
+
+namespace PriveRo.Data.Repository.Models
+{
+    public abstract partial class BaseMemberRepository : BaseRepository, IMemberRepository
+    {
+        protected abstract Expression<Func<Participant, bool>> ParticipantFilter { get; }
+
+        public abstract Task<List<Guid>> GetAuthorizedDocflowMembers(Guid operatorGuid);
+
+        public BaseMemberRepository(PriveRoContext context) : base(context)
+        {
+        }
+
+        #region Права доступа (модель ролей)
+
+        /// <summary>
+        /// Получить список активных прав доступа для пользователя по документу
+        /// </summary>
+        /// <param name="docflowGuid"></param>
+        /// <returns></returns>
+        public async Task<List<RightOption>> GetRights(Guid docflowGuid)
+        {
+            var rightsDictionary = await GetRightsWithDocflowId(it => it.DocflowGuid == docflowGuid);
+
+            if (rightsDictionary == null || !rightsDictionary.Any())
+            {
+                return await GetActiveAdministratorRights();
+            }
+
+            return rightsDictionary
+                .FirstOrDefault(rd => rd.DocflowGuid == docflowGuid)
+                ?.Rights ?? new List<RightOption>();
+        }
+
+        public virtual async Task<List<DocflowDetail<RightOption>>> GetRightsWithDocflowId(Guid[] docflows)
+        {
+            var rightsDictionary = await GetRightsWithDocflowId(d => docflows.Contains(d.DocflowGuid));
+            return rightsDictionary;
+        }
+
+        /// <summary>
+        /// Для текущих активных участников (из кэша) - определить доступные права по первой функции
+        /// </summary>
+        /// <param name="predicate"></param>
+        /// <returns></returns>
+        private async Task<List<DocflowDetail<RightOption>>> GetRightsWithDocflowId(Expression<Func<Docflow, bool>> predicate)
+        {
+            var docflows = await _db.Docflows.Where(predicate)
+                .SelectMany(d => d.DocflowRevisions
+                    .Where(r => r.State == RevisionStateOption.Actual)
+                    .SelectMany(r => r.RevisionParticipants)
+                    .SelectMany(p => p.Participant.Role.Permissions
+                        .Where(pr => pr.Function.FunctionId == FunctionOption.Active)
+                        .Select(pr => new
+                        {
+                            d.DocflowGuid,
+                            pr.RightId
+                        })))
+                .ToListAsync();
+
+            return docflows.GroupBy(d => d.DocflowGuid, (k, e) => new DocflowDetail<RightOption>(k, e.Select(i => i.RightId)))
+                .ToList();
+        }
+
+        public async Task<List<DocflowDetail<EdiRoleTypeOption>>> GetInternalRightsWithDocflowGuid(Guid[] docflows)
+        {
+            var rightsDictionary = await GetInternalRightsWithDocflowGuid(d => docflows.Contains(d.DocflowGuid));
+            return rightsDictionary;
+        }
+
+        /// <summary>
+        /// Для текущих активных внутренних участников (из кэша) - определить доступные права по первой функции
+        /// </summary>
+        /// <param name="predicate"></param>
+        /// <returns></returns>
+        private async Task<List<DocflowDetail<EdiRoleTypeOption>>> GetInternalRightsWithDocflowGuid(Expression<Func<Docflow, bool>> predicate)
+        {
+            var docflows = await _db.Docflows.Where(predicate)
+                .SelectMany(d => d.DocflowRevisions
+                    .Where(r => r.State == RevisionStateOption.Actual)
+                    .SelectMany(r => r.RevisionParticipants)
+                    .SelectMany(p => p.Participant.ParticipantRoles
+                        .Where(pr => pr.EdiRoleType.State == EdiRoleTypeStateOption.Active)
+                        .Select(pr => new
+                        {
+                            d.DocflowGuid,
+                            pr.RoleTypeId
+                        })))
+                .ToListAsync();
+
+            return docflows.GroupBy(d => d.DocflowGuid, (k, e) => new DocflowDetail<EdiRoleTypeOption>(k, e.Select(i => i.RoleTypeId)))
+                .ToList();
+        }
+
+        #region Внутренние роли
+
+        /// <summary>
+        /// Получить список доступных прав внутренней роли пользователя по документу
+        /// </summary>
+        /// <param name="docflowGuid"></param>
+        /// <returns></returns>
+        public async Task<List<EdiRoleTypeOption>> GetInternalRights(Guid docflowGuid)
+        {
+            var rightsDictionary = await GetInternalRightsWithDocflowGuid(it => it.DocflowGuid == docflowGuid);
+
+            return rightsDictionary
+                .FirstOrDefault(rd => rd.DocflowGuid == docflowGuid)
+                ?.Rights ?? new List<EdiRoleTypeOption>();
+        }
+
+        #endregion
+        /// <inheritdoc />
+        public virtual async Task<Participant> GetParticipant(Guid docflowGuid)
+        {
+            var rightsDictionary = await GetRightsWithDocflowId(it => it.DocflowGuid == docflowGuid);
+
+            return rightsDictionary
+                .FirstOrDefault(rd => rd.DocflowGuid == docflowGuid)
+                ?.Participant;
+        }
+
+        public virtual async Task<Participant> GetParticipantWithoutAwaitingPoa(Guid docflowGuid)
+        {
+            var rightsDictionary = await GetRightWithoutAwaitingPoa(it => it.DocflowGuid == docflowGuid);
+
+            return rightsDictionary
+                .FirstOrDefault(rd => rd.DocflowGuid == docflowGuid)
+                ?.Participant;
+        }
+
+        /// <summary>
+        /// Получить активного участника по гуиду системной записи участника документооборота
+        /// </summary>
+        /// <param name="memberGuid">Гуид системной записи участника</param>
+        /// <returns></returns>
+        public virtual Task<Participant> GetParticipantByDocflowMember(Guid memberGuid)
+        {
+            var result = _db.DocflowMembers
+               .Join(_db.Participants,
+                   dm => dm.MemberGuid,
+                   p => p.MemberGuid,
+                   (dm, p) => new {dm, p})
+                .Where(d =>
+                    d.dm.MemberGuid == memberGuid
+                ).Select(d => d.p)
+                .SingleOrDefaultAsync(ParticipantFilter);
+
+            return result;
+        }
+
+        /// <summary>
+        /// Получить список активных участников по документу
+        /// </summary>
+        /// <param name="docflowGuid">Идентификатор документа</param>
+        /// <returns>Активные участники</returns>
+        public async Task<List<Participant>> GetParticipants(Guid docflowGuid)
+        {
+            var result = await _db.DocflowRevisions
+                .Where(r => r.DocflowGuid == docflowGuid &&
+                            r.State == RevisionStateOption.Actual)
+                .Select(r => r.Author)
+                .Where(ParticipantFilter)
+                .ToListAsync();
+
+            return result;
+        }
+
+        /// <summary>
+        /// Получить список активных прав доступа для пользователя по гуиду роли 
+        /// </summary>
+        /// <param name="participantGuid">Гуид участника</param>
+        /// <returns></returns>
+        public async Task<List<RightOption>> GetParticipantRights(Guid participantGuid)
+        {
+            var result = await _db.Participants
+                .Join(
+                    _db.Permissions,
+                    p => p.RoleGuid,
+                    pr => pr.RoleGuid,
+                    (p, pr) => new { p, pr })
+                .Where(d => d.p.ParticipantGuid == participantGuid)
+                .Select(d => d.pr.RightId)
+                .ToListAsync();
+
+            return result;
+        }
+
+        /// <summary>
+        /// Получение списка активных участников, удовлетворяющих указанному условию.
+        /// </summary>
+        /// <param name="memberGuid">
+        /// Идентификатор абонента.
+        /// </param>
+        /// <param name="right">
+        /// Проверяемое право.
+        /// </param>
+        /// <returns>
+        /// Список найденных участников.
+        /// </returns>
+        public async Task<List<Participant>> GetParticipants(Guid memberGuid, RightOption right)
+        {
+            var participants = await _db.Participants
+                .Join(_db.Permissions,
+                    p => p.RoleGuid,
+                    pr => pr.RoleGuid,
+                    (p, pr) => new { p, pr })
+                .Where(d => d.p.MemberGuid == memberGuid)
+                .Where(d => d.pr.RightId == right)
+                .Select(d => d.p)
+                .ToListAsync();
+
+            return participants;
+        }
+
+        /// <summary>
+        /// Получение списка участников
+        /// с указанными ролями и сертификатами
+        /// </summary>
+        /// <param name="memberGuid">
+        /// Идентификатор участника ЭДО.
+        /// </param>
+        /// <param name="rights">
+        /// Список ролей.
+        /// </param>
+        /// <returns>
+        /// Список найденных участников.
+        /// </returns>
+        public async Task<List<ParticipantInfoModel>> GetParticipantsWithCertificates(Guid memberGuid, params RightOption[] rights)
+        {
+            var participants = await _db.ParticipantsWithCertificate
+                .Where(p => rights.Contains(p.Right) &&
+                            p.MemberGuid == memberGuid)
+                .ToListAsync();
+
+            return participants
+                .GroupBy(
+                    q => new
+                    {
+                        q.ParticipantGuid,
+                        q.Name,
+                        q.Surname,
+                        q.Patronymic,
+                        q.HasCertificate,
+                        q.IsLocked
+                    })
+                .Select(g => new ParticipantInfoModel
+                {
+                    ParticipantGuid = g.Key.ParticipantGuid,
+                    Name = g.Key.Name,
+                    Surname = g.Key.Surname,
+                    Patronymic = g.Key.Patronymic,
+                    Rights = g.Select(x => x.Right)
+                        .ToList(),
+                    HasCertificate = g.Key.HasCertificate,
+                    IsLocked = g.Key.IsLocked
+                })
+                .ToList();
+        }
+
+        /// <summary>
+        /// Получить список активных участников по документу и роли внутреннего документооборота
+        /// </summary>
+        /// <param name="docflowGuid"></param>
+        /// <param name="roleType"></param>
+        /// <returns></returns>
+        public async Task<List<Participant>> GetParticipants(Guid docflowGuid, EdiRoleTypeOption roleType)
+        {
+            var result = await _db.Participants
+                .Join(
+                    _db.DocflowRevisions,
+                    p => p.ParticipantGuid,
+                    r => r.AuthorGuid,
+                    (p, dr) => new { p, dr })
+                .Where(d => d.dr.DocflowGuid == docflowGuid && d.dr.State == RevisionStateOption.Actual)
+                .SelectMany(d => d.p.ParticipantRoles)
+                .Where(d => d.RoleTypeId == roleType)
+                .Select(pr => pr.Participant)
+                .ToListAsync();
+
+            return result;
+        }
+
+        public async Task<DocflowMember> GetDocflowMemberBaseInfo(string globalId)
+        {
+            var result = await GetBaseDocflowMemberQuery()
+                .Where(m => m.GlobalId.ToLower() == globalId.ToLower())
+                .SingleAsync();
+
+            return result;
+        }
+
+        //Этот метод следует использовать только в модуле ЭДО. Получаем информацию с модели концептуальной модели, для необходимой оболочки ЭДО.
+        public async Task<DocflowMember> GetDocflowMemberCustomInfo(string globalId)
+        {
+            var result = await
+               GetBaseDocflowMemberQuery()
+                .Include(dm => dm.EditorContractors)
+                .Where(m => m.GlobalId == globalId.ToUpper())
+                .SingleAsync();
+
+            return result;
+        }
+
+        /// <summary>
+        /// Получение участника с ролями
+        /// системных администраторов оператора.
+        /// </summary>
+        /// <param name="docflowGuid">
+        /// Идентификатор документа.
+        /// </param>
+        /// <returns>
+        /// Список участников с ролями системных администраторов.
+        /// </returns>
+        public async Task<List<Participant>> GetParticipantsWithInternalRoles(Guid docflowGuid)
+        {
+            var participants = await _db.DocflowRevisions
+                .Where(d => d.DocflowGuid == docflowGuid &&
+                            d.State == RevisionStateOption.Actual)
+                .Select(d => d.Author)
+                .Where(ParticipantFilter)
+                .Select(p => new Participant(p.ParticipantGuid,
+                    p.MemberGuid,
+                    p.RoleGuid,
+                    p.PersonGuid,
+                    p.DateOff,
+                    p.DeletedDate, 
+                    p.PersonInfo))
+                .AsExpandable()
+                .ToListAsync();
+
+            return participants;
+        }
+
+        /// <summary>
+        /// Получение списка участников,
+        /// связанных с указанным участников документооборота
+        /// </summary>
+        /// <param name="memberGuid">
+        /// Идентификатор участника документооборота.
+        /// </param>
+        /// <returns>Список участников</returns>
+        public async Task<List<Participant>> GetParticipantsByMember(Guid memberGuid)
+        {
+            var participants = await _db.DocflowMembers
+                .Join(_db.Participants,
+                    dm => dm.MemberGuid,
+                    p => p.MemberGuid,
+                    (dm, p) => new { dm, p })
+                .Where(d => d.dm.MemberGuid == memberGuid)
+                .Select(d => d.p)
+                .Where(ParticipantFilter)
+                .ToListAsync();
+
+            return participants;
+        }
+
+        //Этот метод следует использовать только в модуле ЭДО. Получаем информацию с модели концептуальной модели, для необходимой оболочки ЭДО.
+        public async Task<DocflowMember> GetDocflowMemberCustomInfo(Guid memberGuid)
+        {
+            var result = await GetBaseDocflowMemberQuery()
+                .Include(dm => dm.EditorContractors)
+                .Where(m => m.MemberGuid == memberGuid)
+                .SingleOrDefaultAsync();
+
+            if (result == null)
+            {
+                throw new InvalidOperationException($"Участник с идентификатором {memberGuid} не найден.");
+            }
+
+            return result;
+        }
+
+        public async Task<DocflowMember> GetDocflowMemberBaseInfo(Guid memberGuid)
+        {
+            var result = await GetBaseDocflowMemberQuery()
+                .Where(m => m.MemberGuid == memberGuid)
+                .SingleOrDefaultAsync();
+
+            if (result == null)
+            {
+                throw new InvalidOperationException($"Участник с идентификатором {memberGuid} не найден.");
+            }
+
+            return result;
+        }
+
+        public async Task<DocflowMember> GetDocflowMember(Guid abonentGuid, Guid directionGuid, Guid operatorGuid, DocflowMemberTypeOption type)
+        {
+            var docflowMembers = await _db.DocflowMembers
+            .Include(d => d.Settings)
+            .Include(d => d.Abonent)
+            .Where(m => m.AbonentGuid == abonentGuid && 
+                        m.DirectionGuid == directionGuid && 
+                        m.OperatorGuid == operatorGuid && 
+                        m.Type == type)
+            .SingleOrDefaultAsync();
+
+            return docflowMembers;
+        }
+
+        /// <summary>
+        /// Получить дополнительную информацию для участника документооборота
+        /// </summary>
+        /// <returns></returns>
+        private IQueryable<DocflowMember> GetBaseDocflowMemberQuery()
+        {
+            return _db.DocflowMembers
+                .Include(dm => dm.EditorContractors)
+                .Include(d => d.Operator)
+                .Include(d => d.Abonent)
+                .ThenInclude(a => a.Director)
+                .Include(d => d.Abonent)
+                .ThenInclude(a => a.LegalAddress)
+                .Include(d => d.Abonent)
+                .ThenInclude(a => a.Bank);
+        }
+
+        /// <summary>
+        /// Проверка, что текущий участник является администратором
+        /// </summary>
+        /// <returns></returns>
+        public async Task<bool> UserIsAdmin(Guid abonentGuid, Guid personGuid)
+        {
+            var result = await CheckAdminExistence(abonentGuid, p => p.PersonGuid == personGuid);
+
+            return result;
+        }
+
+        /// <summary>
+        /// Проверка, что другие администраторы есть (кроме текущего участника)
+        /// </summary>
+        /// <returns></returns>
+        public async Task<bool> OtherAdminExists(Guid abonentGuid, Guid personGuid)
+        {
+            var result = await CheckAdminExistence(abonentGuid, p => p.PersonGuid != personGuid);
+
+            return result;
+        }
+
+        /// <summary>
+        /// Получить гуид организации по гуиду роли <see cref="roles"/>
+        /// </summary>
+        /// <param name="roles">Гуид роли</param>
+        /// <returns>гуид организации</returns>
+        public async Task<Guid> GetAbonentGuid(List<Guid> roles)
+        {
+            var abonentGuid = await _db.Roles
+                .Where(r => roles.Contains(r.RoleGuid))
+                .Select(r => r.AbonentGuid)
+                .FirstOrDefaultAsync();
+
+            return abonentGuid;
+        }
+
+        /// <summary>
+        /// Получить права пользователя по роли
+        /// </summary>
+        /// <param name="roleGuid">Роль</param>
+        /// <returns></returns>
+        public IQueryable<RightOption> GetRoleRights(Guid roleGuid)
+        {
+            return _db.Permissions
+                .Where(p => p.RoleGuid == roleGuid)
+                .Select(p => p.RightId);
+        }
+
+        /// <summary>
+        /// Проверить что получателя можно добавить в документооборот
+        /// </summary>
+        /// <param name="recipient"></param>
+        /// <returns></returns>
+        public virtual bool CheckDocflowRecipient(DocflowMember recipient)
+        {
+            return recipient == null;
+        }
+
+        /// <summary>
+        /// Получить участника документооборота по олицетворенному участнику (абонент без оператора).
+        /// Если такого нет в системе, то создать
+        /// </summary>
+        /// <param name="abonentGuid">Идентификатор абонента участника</param>
+        /// <param name="operatorInfo">Информация об операторе</param>
+        /// <param name="gateGuid">Идентификатор шлюза</param>
+        /// <param name="type">Тип системной записи участника документооборота</param>
+        /// <param name="registrationOfficeGuid">Физическое лицо</param>
+        /// <returns></returns>
+        public Guid GetOrCreateDocflowMember(Guid abonentGuid, ParticipantInfo operatorInfo, Guid gateGuid, DocflowMemberTypeOption type, Guid? registrationOfficeGuid = null)
+        {
+            var docflowMember =
+                _db.DocflowMembers.FirstOrDefault(dm => dm.AbonentGuid == abonentGuid &&
+                                                        dm.DirectionGuid == Constants.Docflow.EDI.DirectionGuid &&
+                                                        dm.OperatorGuid == operatorInfo.Operator.OperatorGuid &&
+                                                        dm.GateGuid != null &&
+                                                        dm.Type == type);
+            if (docflowMember == null)
+            {
+                docflowMember = new DocflowMember(
+                    Guid.NewGuid(),
+                    abonentGuid,
+                    operatorInfo.AbonentId,
+                    operatorInfo.Operator.OperatorGuid,
+                    gateGuid,
+                    type,
+                    registrationOfficeGuid);
+
+                _db.DocflowMembers.Add(docflowMember);
+                _db.SaveChanges();
+            }
+
+            return docflowMember.MemberGuid;
+        }
+
+        public bool CheckDocflowMemberExistence(Guid abonentGuid, DocflowMemberTypeOption type = DocflowMemberTypeOption.Unknown)
+        {
+            return _db.DocflowMembers.Any(dm => dm.AbonentGuid == abonentGuid &&
+                                                dm.Type == type);
+        }
+
+        public async Task<DocflowMember> CreateDocflowMember(Guid abonentGuid, string globalId, Guid? gateGuid = null)
+        {
+            var contractorMemberId = new DocflowMemberId(globalId);
+
+            var @operator = await _db.Operators
+                .SingleAsync(o => o.Prefix.ToLower() == contractorMemberId.Prefix.ToLower());
+
+            var result = new DocflowMember(
+                contractorMemberId,
+                abonentGuid,
+                @operator.OperatorGuid
+            );
+
+            _db.DocflowMembers.Add(result);
+
+            return result;
+        }
+
+        public async Task<bool> HasAdminParticipant(Guid abonentGuid)
+        {
+            var hasAdminParticipant = await CheckAdminExistence(abonentGuid, null);
+
+            return hasAdminParticipant;
+        }
+
+        private async Task<bool> CheckAdminExistence(Guid abonentGuid, Expression<Func<Participant, bool>> participantFilter)
+        {
+            var result = await _db.Participants
+                            .AsExpandable()
+                            .Where(p => p.MemberGuid == abonentGuid &&
+                                        p.Role.AbonentGuid == abonentGuid &&
+                                        p.Role.Type == RoleTypeOption.Admin)
+                            .Where(ParticipantFilter)
+                            .Where(participantFilter ?? (p => true))
+                            .AnyAsync();
+
+            return result;
+        }
+
+        /// <summary>
+        /// Получить активных участников (без учета прав и сертификата)
+        /// </summary>
+        /// <returns></returns>
+        private IQueryable<Participant> GetActiveParticipants()
+        {
+            return _db.Participants
+                .AsExpandable()
+                .Where(p => p.DateOff == null &&
+                            p.DeletedDate == null);
+        }
+
+        private IQueryable<ParticipantCertificate> GetValidParticipantCertificates()
+        {
+            return _db.ParticipantCertificates
+                .AsExpandable()
+                .Where(p => p.IsMain &&
+                            p.Certificate.StartDate <= DateTime.Now &&
+                            p.Certificate.EndDate >= DateTime.Now);
+        }
+
+        public async Task<bool> HasActiveParticipantWithActiveCert(string globalId)
+        {
+            var result = await GetActiveParticipants()
+                    .SelectMany(p =>
+                        GetValidParticipantCertificates()
+                            .Where(pc => pc.MemberGuid == p.MemberGuid && pc.PersonGuid == p.PersonGuid)
+                            .Select(pc => new { p, pc })
+                    )
+                .SelectMany(pcp =>
+                    _db.DocflowMembers
+                        .Where(m => m.MemberGuid == pcp.p.MemberGuid && m.GlobalId.ToLower() == globalId.ToLower())
+                        .Select(m => new { m, pcp })
+                )
+                .AnyAsync();
+
+            return result;
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Получить идентификатор участника по глобальному
+        /// идентификатору.
+        /// </summary>
+        /// <param name="globalId">
+        /// Глобальный идентификатор.
+        /// </param>
+        /// <returns>
+        /// Возвращает идентификатор участника документооборота.
+        /// </returns>
+        public async Task<Guid> GetMemberGuid(string globalId)
+        {
+            Guid? memberGuid = await _db.DocflowMembers
+                .Where(dm => dm.GlobalId.ToUpper() == globalId.ToUpper())
+                .Select(dm => new Guid?(dm.MemberGuid))
+                .SingleOrDefaultAsync();
+
+            if (memberGuid == null)
+            {
+                throw new InvalidOperationException($"Участник с идентификатором {globalId} не найден.");
+            }
+
+            return memberGuid.Value;
+        }
+
+        /// <summary>
+        /// Получить участника по глобальному идентификатору.
+        /// </summary>
+        /// <param name="globalId">
+        /// Глобальный идентификатор.
+        /// </param>
+        /// <returns>
+        /// Возвращает участника документооборота <see cref="DocflowMember"/>.
+        /// </returns>
+        public async Task<DocflowMember> GetDocflowMemberByGlobalId(string globalId)
+        {
+            var result = await _db.DocflowMembers
+                .Where(dm => dm.GlobalId.ToUpper() == globalId.ToUpper())
+                .SingleOrDefaultAsync();
+
+            return result;
+        }
+        public async Task<Dictionary<string,Guid?>> GetMassMemberGuid(List<string> globalIdList)
+        {
+            var memberGuids = new Dictionary<string, Guid?>();
+            var docflowMembersList = await _db.DocflowMembers.Where(dc => globalIdList.Contains(dc.GlobalId.ToUpper())).ToListAsync();
+            if (docflowMembersList.Count > 0)
+            {
+                foreach (var docflowMember in docflowMembersList)
+                {
+                    for (int i = 0; i < globalIdList.Count; i++)
+                    {
+                        if (docflowMember.GlobalId == globalIdList[i])
+                        {
+                            memberGuids[docflowMember.GlobalId] = docflowMember.MemberGuid;
+                        }
+                        else if (!memberGuids.ContainsKey(globalIdList[i]))
+                        {
+                            memberGuids.Add(globalIdList[i], null);
+                        }
+                    }
+                }
+            }
+            else
+            {
+                foreach (var docflowGlobalId in globalIdList)
+                {
+                    if (!memberGuids.ContainsKey(docflowGlobalId))
+                    {
+                        memberGuids.Add(docflowGlobalId, null);
+                    }
+                }
+            }
+            return memberGuids;
+        }
+
+        /// <summary>
+        /// Получить глобалайди абонента.
+        /// </summary>
+        /// <param name="abonentGuid">
+        /// Идентификатор абонента.
+        /// </param>
+        /// <returns>
+        /// Список глобалайди.
+        /// </returns>
+        public async Task<List<string>> GetMemberGuids(Guid abonentGuid)
+        {
+            List<string> guids = await _db.DocflowMembers
+                .Where(m => m.AbonentGuid == abonentGuid)
+                .Select(m => m.GlobalId)
+                .ToListAsync();
+
+            return guids;
+        }
+
+        /// <summary>
+        /// Получить участника документооборота
+        /// по сырому идентификатору участника.
+        /// </summary>
+        /// <param name="rawId">
+        /// "Сырой" идентификатор участника.
+        /// </param>
+        /// <returns></returns>
+        public async Task<DocflowMember> GetDocflowMemberByRawId(string rawId)
+        {
+            // Проверка наличия получателя.
+            if (rawId.IsEmpty())
+            {
+                return null;
+            }
+
+            // Получение через поиск по глобальному идентификатору.
+            var @default = await _db.DocflowMembers
+                .Include(dm => dm.Abonent)
+                .Include(d => d.Operator)
+                .Where(a => a.GlobalId == rawId.ToUpper())
+                .SingleOrDefaultAsync();
+
+            return @default;
+        }
+
+        /// <summary>
+        /// Получить участника документооборота
+        /// по сырому идентификатору участника.
+        /// </summary>
+        /// <param name="rawId">
+        /// "Сырой" идентификатор участника.
+        /// </param>
+        /// <param name="type">Тип участника документооборота.</param>
+        /// <returns>
+        /// Возвращает участника документооборота <see cref="DocflowMember"/>.
+        /// </returns>
+        public async Task<DocflowMember> GetDocflowMemberByRawId(string rawId, DocflowMemberTypeOption? type)
+        {
+            // Проверка наличия получателя.
+            var recipient = await GetDocflowMemberByRawId(rawId);
+            
+            // Поиск по ИНН.
+            if (recipient == null && rawId.Length == 12)
+            {
+                recipient = await _db.DocflowMembers
+                    .Include(dm => dm.Abonent)
+                    .Where(d => d.Abonent.Inn == rawId &&
+                                d.DirectionGuid == Constants.Docflow.EDI.DirectionGuid &&
+                                (type == null || d.Type == type))
+                    .FirstOrDefaultAsync();
+            }
+
+            // Поиск по ИНН/КПП
+            if (recipient == null &&
+                rawId.Length == 19)
+            {
+                recipient = await _db.DocflowMembers
+                    .Include(dm => dm.Abonent)
+                    .Where(dm => dm.Abonent.Inn + dm.Abonent.Kpp == rawId &&
+                                 dm.DirectionGuid == Constants.Docflow.EDI.DirectionGuid &&
+                                 (type == null || dm.Type == type))
+                    .FirstOrDefaultAsync();
+            }
+
+            // Поиск по ИНН/КПП 
+            if (recipient == null &&
+                rawId.Length == 20)
+            {
+                recipient = await _db.DocflowMembers
+                    .Include(dm => dm.Abonent)
+                    .Where(dm => dm.Abonent.Inn + "_" + dm.Abonent.Kpp == rawId &&
+                                 dm.DirectionGuid == Constants.Docflow.EDI.DirectionGuid &&
+                                 (type == null || dm.Type == type))
+                    .FirstOrDefaultAsync();
+            }
+
+            return recipient;
+        }
+
+        /// <summary>
+        /// Получить участника документооборота
+        /// по сырому идентификатору участника или по идентификатору подрядчика
+        /// </summary>
+        /// <param name="rawId"> "Сырой" идентификатор участника</param>
+        /// <param name="contractorGuid"> идентификатор подрядчика</param>
+        /// <returns>
+        /// Возвращает участника документооборота <see cref="DocflowMember"/>.
+        /// </returns>
+        public async Task<DocflowMember> GetDocflowMemberByRawId(string rawId, Guid contractorGuid)
+        {
+            // Проверка наличия получателя.
+            var recipient = await GetDocflowMemberByRawId(rawId);
+            
+            // Если не нашли получателя, то проверяем в справочной записи
+            if (recipient == null)
+            {
+                var recipientsQuery = _db.DocflowMembers
+                        .Include(d => d.Abonent)
+                        .Include(d => d.AsContractor)
+                        .Include(d => d.AsOwner)
+                        .Where(d => d.AsContractor.Any(c => c.OwnerGuid == contractorGuid && c.StateId == AddressBookTypeOption.Accepted && c.RejectedDate == null) ||
+                                    d.AsOwner.Any(c => c.ContractorGuid == contractorGuid && c.StateId == AddressBookTypeOption.Accepted && c.RejectedDate == null));
+                
+                // Поиск по ИНН
+                if (rawId.Length == 12)
+                {
+                    recipient = await recipientsQuery.FirstOrDefaultAsync(d => d.Abonent.Inn == rawId && d.DirectionGuid == Constants.Docflow.EDI.DirectionGuid);
+                }
+
+                // Поиск по ИНН/КПП
+                if (rawId.Length == 19)
+                {
+                    recipient = await recipientsQuery
+                        .FirstOrDefaultAsync(dm => dm.Abonent.Inn + dm.Abonent.Kpp == rawId &&
+                                                   dm.DirectionGuid == Constants.Docflow.EDI.DirectionGuid);
+                }
+
+                // Поиск по ИНН/КПП 
+                if (rawId.Length == 20)
+                {
+                    recipient = await recipientsQuery
+                        .FirstOrDefaultAsync(dm => dm.Abonent.Inn + "_" + dm.Abonent.Kpp == rawId &&
+                                                   dm.DirectionGuid == Constants.Docflow.EDI.DirectionGuid);
+                }
+            }
+
+            return recipient;
+        }
+
+        public async Task<string[]> GetAllWatchers(Guid docflowGuid, Guid abonentGuid)
+        {
+            return await GetAllWatchersQuery(docflowGuid, abonentGuid).ToArrayAsync();
+        }
+
+        public async Task<string[]> GetAllWatchers(Guid[] docflowGuids, Guid[] abonentGuids)
+        {
+            return await GetAllWatchersQuery(docflowGuids, abonentGuids).ToArrayAsync();
+        }
+
+        public async Task<string[]> GetAllAdmins(Guid abonentGuid)
+        {
+            return await GetAllAdminsQuery(new[] { abonentGuid }).ToArrayAsync();
+        }
+
+        public async Task<List<DocflowMember>> GetDocflowMembers(IEnumerable<Guid> docflowMemberGuids)
+        {
+            var result = await _db.DocflowMembers
+                .Where(dm => docflowMemberGuids.Contains(dm.MemberGuid))
+                .ToListAsync();
+
+            return result;
+        }
+
+        /// <summary>
+        /// Задание (добавление) нового участника.
+        /// </summary>
+        /// <param name="participant">
+        /// Объект класса участник.
+        /// </param>
+        /// <returns>
+        /// Задание выполнено.
+        /// </returns>
+        public async Task AddParticipant(Participant participant)
+        {
+            await _db.Participants.AddAsync(participant);
+        }
+
+        /// <summary>
+        /// Удаление объекта класса
+        /// системный участник докфлоу.
+        /// </summary>
+        /// <param name="member">
+        /// Объект класса системный участник документопотока
+        /// к удалению.
+        /// </param>
+        public void Remove(DocflowMember member)
+        {
+            _db.DocflowMembers.Remove(member);
+        }
+
+        public async Task<bool> HasSetting(Guid? docflowMemberGuid, SettingsOption settingsOption)
+        {
+            bool hasSetting = await _db.DocflowMemberSettings
+                .AnyAsync(ds => ds.DocflowMemberGuid == docflowMemberGuid && ds.SettingId == settingsOption);
+
+            return hasSetting;
+
+        }
+    }
+}

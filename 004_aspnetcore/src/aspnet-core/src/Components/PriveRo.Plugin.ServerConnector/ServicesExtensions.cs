@@ -1,0 +1,27 @@
+namespace PriveRo.Plugin.ServerConnector
+{
+    using System;
+    using PriveRo.Plugin.ServerConnector.Clients;
+    using PriveRo.Plugin.ServerConnector.Domain;
+    using Microsoft.Extensions.DependencyInjection;
+    using WebSocketManager;
+
+    public static class ServicesExtensions
+    {
+        public static IServiceCollection AddServerConnector(this IServiceCollection services, Action<BackendHttpClientOptions> setup)
+        {
+            var options = new BackendHttpClientOptions();
+            setup(options);
+            services.AddSingleton(options);
+            services.AddSingleton<BackendHttpClientsContainer>();
+            services.AddScoped<Server.ServerHandler>();
+            services.AddScoped<WebSocketConnectionManager>();
+            services.AddSingleton<ISocketBackendClientHandler, SocketBackendClientHandler>();
+            services.AddScoped<UpdateService>();
+            services.AddScoped<ServiceDocsSigner>();
+            services.AddSingleton<DataSigner>();
+            services.AddScoped<IUpdateHttpClient, UpdateHttpHttpClient>();
+            return services;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace PriveRo.PlainObject.ViewModel.Document
+{
+    /// <summary>
+    /// Контейнер для конструктора
+    /// </summary>
+    public class ConstructingDocument : BaseDocument
+    {
+
+    }
+}

@@ -1,0 +1,31 @@
+namespace PriveRo.Utils.IO
+{
+	/// <summary> 
+	/// Represents a file stalled to memory (a sort of copy).
+	/// It consists of a file name and a byte array.
+	/// </summary>
+	public class MemFile
+	{
+		public string FileName { get; set; }
+
+		public byte[] FileBody { get; set; }
+
+		public MemFile()
+		{
+
+		}
+
+		public MemFile(string fileName, byte[] fileBody)
+		{
+			FileName = fileName;
+			FileBody = fileBody;
+		}
+
+		public override string ToString()
+		{
+			var sb = FileName;
+			if (FileBody != null) sb += " [" + FileBody.Length + "]";
+			return sb;
+		}
+	}
+}
