@@ -43,7 +43,7 @@ namespace PriveRo.Utils.Extensions
         /// </summary>
         /// <param name="byteString">Байтовая строка.</param>
         /// <returns>Строка base64.</returns>
-        public static string GetBase64String(string byteString)
+        public static string GetBase64String(this string byteString)
         {
             if (byteString.Length != 40) return byteString;
             try
@@ -61,7 +61,7 @@ namespace PriveRo.Utils.Extensions
             }
         }
 
-        public static string GetByteStringFromBase64String(string base64)
+        public static string GetByteStringFromBase64String(this string base64)
         {
             try
             {
