@@ -1,0 +1,27 @@
+using System.CodeDom.Compiler;
+using System.Diagnostics;
+using System.Xml.Serialization;
+
+namespace PriveRo.Services.Service_References.Dorterio.Crypto
+{
+    [GeneratedCode("dotnet-svcutil", "0.3.0.0")]
+    [DebuggerStepThrough]
+    [XmlType(Namespace = "tns")]
+    public class CreateSignatureResponse
+    {
+        private byte[] signatureField;
+
+        [XmlElement(DataType = "base64Binary", Order = 0)]
+        public byte[] Signature
+        {
+            get
+            {
+                return this.signatureField;
+            }
+            set
+            {
+                this.signatureField = value;
+            }
+        }
+    }
+}

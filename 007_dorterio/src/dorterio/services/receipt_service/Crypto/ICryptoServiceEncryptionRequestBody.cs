@@ -1,0 +1,26 @@
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.ServiceModel;
+
+namespace PriveRo.Services.Service_References.Dorterio.Crypto
+{
+    [GeneratedCode("dotnet-svcutil", "0.3.0.0")]
+    [DebuggerStepThrough]
+    [EditorBrowsable(EditorBrowsableState.Advanced)]
+    [MessageContract(IsWrapped = false)]
+    public class Encryption1
+    {
+        [MessageBodyMember(Namespace = "tns", Order = 0)]
+        public Encryption Encryption;
+
+        public Encryption1()
+        {
+        }
+
+        public Encryption1(Encryption Encryption)
+        {
+            this.Encryption = Encryption;
+        }
+    }
+}
