@@ -58,6 +58,7 @@ namespace PriveRo.Utils.Zip.Microsoft
 
 				using (var entryStream = entry.Open())
 				{
+					entryStream.SetLength(0);
 					await file.ContentStream.CopyToAsync(entryStream);
 				}
 			}
@@ -83,7 +84,7 @@ namespace PriveRo.Utils.Zip.Microsoft
 			basePath += Path.DirectorySeparatorChar;
 			Uri baseUri = new Uri(basePath);
 			Uri innerUri = new Uri(innerPath);
-			return baseUri.MakeRelativeUri(innerUri).ToString();
+			return Uri.UnescapeDataString(baseUri.MakeRelativeUri(innerUri).ToString());
 		}
 
 		private static string GetEntryPath(string destination, string entryName)
