@@ -16,12 +16,6 @@ namespace PriveRo.Data
 {
     public partial class PriveRoContext : DbContext, IUnitOfWork
     {
-        public virtual DbSet<Docflow> Docflows { get; set; }
-        public virtual DbSet<Package> Packages { get; set; }
-        public virtual DbSet<PackageFile> PackageFiles { get; set; }
-        public virtual DbSet<SignedFile> SignedFiles { get; set; }
-        public virtual DbSet<DorterioApiSession> DorterioApiSessions { get; set; }
-
         #region Вспогательные методы
 
         public async Task<List<Docflow>> GetDocflowsByOfficeId(Guid officeId)

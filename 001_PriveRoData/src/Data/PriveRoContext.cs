@@ -8,12 +8,10 @@ using System.Security.Claims;
 using PriveRo.Data.Models.Billing;
 using PriveRo.Data.Models.Docflow;
 using PriveRo.Data.Models.InternalDocflow;
-using PriveRo.Extensions;
 using PriveRo.Data.Models.Departments;
 using PriveRo.Data.Enums;
 using PriveRo.Data.Models.Docflow.Templates;
 using System;
-using PriveRo.Data.Enums.Docflows;
 
 namespace PriveRo.Data
 {

@@ -1,5 +1,4 @@
 using PriveRo.Data.Models;
-using PriveRo.Data.Models.Enumerables;
 using Microsoft.EntityFrameworkCore;
 
 namespace PriveRo.Data

@@ -36,7 +36,7 @@ namespace PriveRo.Data
         {
             var countries =
                 JsonConvert.DeserializeObject<List<Country>>(
-                    File.ReadAllText(Path.Combine(handbooksFolderPath,"CountriesCatalog.json")));
+                    System.IO.File.ReadAllText(Path.Combine(handbooksFolderPath,"CountriesCatalog.json")));
 
             foreach (var country in countries)
                 _context.Countries.Add(country);

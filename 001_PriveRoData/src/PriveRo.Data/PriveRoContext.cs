@@ -13,23 +13,8 @@ namespace PriveRo.Data
     /// <summary>
     /// Контекст базы данных.
     /// </summary>
-    public class PriveRoContext : DbContext, IUnitOfWork
+    public partial class PriveRoContext : DbContext, IUnitOfWork
     {
-        /// <summary>
-        /// Подразделения.
-        /// </summary>
-        public virtual DbSet<Department> Departments { get; set; }
-        
-        /// <summary>
-        /// Доверенности.
-        /// </summary>
-        public virtual DbSet<Poa> Poa { get; set; }
-        
-        /// <summary>
-        /// Доверенности участников.
-        /// </summary>
-        public virtual DbSet<ParticipantPoa> ParticipantPoa { get; set; }
-
         /// <summary>
         /// Настройка модели: ключи, индексы и значения по умолчанию.
         /// </summary>

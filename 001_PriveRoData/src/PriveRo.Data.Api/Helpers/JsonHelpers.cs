@@ -217,8 +217,8 @@ namespace PriveRo.Data.Helpers
                         ogrn = abonent.Ogrn,
                         logotype = abonent.LogoFileGuid,
                         tax_authority = abonent.TaxAuthority?.ToJson(),
-                        director = abonent.Director?.ToJson(abonent.DocflowMembers.First(m => m.Type == DocflowMemberTypeOption.DalneLia5).Participants.FirstOrDefault(p => p.PersonGuid == abonent.DirectorGuid)?.ParticipantGuid),
-                        chiefAccountant = abonent.ChiefAccountant?.ToJson(abonent.DocflowMembers.First(m => m.Type == DocflowMemberTypeOption.DalneLia5).Participants.SingleOrDefault(p => p.PersonGuid == abonent.ChiefAccountantGuid)?.ParticipantGuid),
+                        director = abonent.Director?.ToJson(abonent.DocflowMembers.First(m => m.Type == DocflowMemberTypeOption.AstralReport5).Participants.FirstOrDefault(p => p.PersonGuid == abonent.DirectorGuid)?.ParticipantGuid),
+                        chiefAccountant = abonent.ChiefAccountant?.ToJson(abonent.DocflowMembers.First(m => m.Type == DocflowMemberTypeOption.AstralReport5).Participants.SingleOrDefault(p => p.PersonGuid == abonent.ChiefAccountantGuid)?.ParticipantGuid),
 
                         actaddr = abonent.ActualAddress?.ToJson(),
                         addr = abonent.LegalAddress?.ToJson(),
@@ -235,7 +235,7 @@ namespace PriveRo.Data.Helpers
                         okopf = abonent.Okopf,
                         paymentAccount = abonent.PaymentAccount,
                         bank = abonent.Bank?.ToJson(),
-                        settings = abonent.DocflowMembers.SingleOrDefault(m => m.OperatorGuid == operatorGuid && m.DirectionGuid != Constants.Docflow.Operator.DirectionGuid && m.GateGuid.HasValue && m.Type == DocflowMemberTypeOption.DalneLia5)?.Settings.Select(s => s.SettingId).ToArray()
+                        settings = abonent.DocflowMembers.SingleOrDefault(m => m.OperatorGuid == operatorGuid && m.DirectionGuid != Constants.Docflow.Operator.DirectionGuid && m.GateGuid.HasValue && m.Type == DocflowMemberTypeOption.AstralReport5)?.Settings.Select(s => s.SettingId).ToArray()
                     };
                 default:
                     throw new System.InvalidOperationException();

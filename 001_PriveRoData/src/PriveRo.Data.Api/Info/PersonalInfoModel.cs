@@ -69,7 +69,7 @@ namespace PriveRo.Data.Info
 		public Guid? AvatarGuid { get; set; }
 
 		[Display(Name = "Дата рождения")]
-		[PastDate(allowCurrentDate: true)]
+		[PastDate(canBeCurrent: true)]
 		public DateTime? BirthDate { get; set; }
 
 		[Snils]

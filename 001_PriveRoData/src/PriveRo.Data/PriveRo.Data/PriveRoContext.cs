@@ -1,5 +1,3 @@
-using PriveRo.Constants;
-using PriveRo.Data.Conventions;
 using PriveRo.Data.Models.Api.In;
 using PriveRo.Data.Models.BaseTypes;
 using PriveRo.Data.Models.Docflow;

@@ -43,7 +43,7 @@ namespace PriveRo.Data.Track
                     if (replacingItem != null)
                     {
                         bool updateLegacy = !originalTrackers.Any(i => isKeyEqual(i.Key, replacingItem.Key));
-                        replacingItem.State = updateLegacy ? TrackingState.Added : TrackingState.Updated;
+                        replacingItem.State = updateLegacy ? TrackingState.Added : TrackingState.Modified;
                         result.Add(replacingItem);
                     }
                 }
@@ -59,7 +59,7 @@ namespace PriveRo.Data.Track
                     if (isKeyEqual(modifiedItem.Key, originalItem.Key))
                     {
                         var isEqualEntity = isEqual(modifiedItem.Entity, originalItem.Entity);
-                        modifiedItem.State = isEqualEntity ? TrackingState.NotModified : TrackingState.Updated;
+                        modifiedItem.State = isEqualEntity ? TrackingState.NotChanged : TrackingState.Modified;
                         result.Add(modifiedItem);
                     }
                     // Если ключи не равны, смотрим, какие элементы находятся
@@ -67,7 +67,7 @@ namespace PriveRo.Data.Track
                     else
                     {
                         bool updateLegacy = !originalTrackers.Any(i => isKeyEqual(i.Key, modifiedItem.Key));
-                        modifiedItem.State = updateLegacy ? TrackingState.Added : TrackingState.Updated;
+                        modifiedItem.State = updateLegacy ? TrackingState.Added : TrackingState.Modified;
                         result.Add(modifiedItem);
                     }
                 }
@@ -84,7 +84,7 @@ namespace PriveRo.Data.Track
                 foreach (var addItem in addItems)
                 {
                     addItem.State = originalTrackers.Any(i => isKeyEqual(i.Key, addItem.Key))
-                        ? TrackingState.Updated
+                        ? TrackingState.Modified
                         : TrackingState.Added;
                 }
 

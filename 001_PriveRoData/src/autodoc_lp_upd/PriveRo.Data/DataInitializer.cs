@@ -3,7 +3,6 @@ using PriveRo.Data.Models.Enums;
 using PriveRo.Utils;
 using PriveRo.Data.Models.Docflow;
 using PriveRo.Data.Models.Docflow.Templates;
-using PriveRo.Data.Models.FnsIntegration;
 using System;
 using System.Linq;
 

@@ -1,8 +1,5 @@
 using PriveRo.Data.Models.Api;
-using PriveRo.Data.Models.Api.MasterData;
-using PriveRo.Data.Models.Api.RDA;
 using PriveRo.Data.Models.Billing;
-using PriveRo.Data.Models.Creator;
 using PriveRo.Data.Models.Enums;
 using System.Collections.Generic;
 using System;

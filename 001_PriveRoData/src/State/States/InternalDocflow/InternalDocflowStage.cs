@@ -127,7 +127,7 @@ namespace PriveRo.Data.Models.InternalDocflow
 		/// Определяет статус этапа, доступен ли он для редактирования или нет
 		/// </summary>
 		[NotMapped]
-		public bool IsEditable => StageResult == StageResultOption.Null || StageResult == StageResultOption.Skipped;
+		public bool IsEditable => StageResult == StageResultOption.NotSet || StageResult == StageResultOption.Skipped;
 
 		/// <summary>
 		/// Причина отклонения этапа.

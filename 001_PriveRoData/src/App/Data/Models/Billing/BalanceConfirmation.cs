@@ -3,7 +3,6 @@ using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using PriveRo.Data.Models.Docflow;
 using PriveRo.Data.Models.Enums;
-using PriveRo.Data.Mvc;
 
 namespace PriveRo.Data.Models.Billing
 {

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using PriveRo.Data.Models.Identity;
-using PriveRo.Data.Mvc;
 
 namespace PriveRo.Data.Models.Billing
 {

@@ -1,5 +1,4 @@
 using System;
-using PriveRo.Data.Mvc;
 
 namespace PriveRo.Data.Models.Billing
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using PriveRo.Data.Mvc;
 using Newtonsoft.Json;
 
 namespace PriveRo.Data.Models.Billing

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
 using PriveRo.Data.Models.Enums;
-using PriveRo.Data.Mvc;
 
 namespace PriveRo.Data.Models.Billing
 {

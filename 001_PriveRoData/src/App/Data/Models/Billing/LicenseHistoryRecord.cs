@@ -3,7 +3,6 @@ using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using PriveRo.Data.Models.BaseTypes;
 using PriveRo.Data.Models.Identity;
-using PriveRo.Data.Mvc;
 using File = PriveRo.Data.Models.BaseTypes.File;
 
 namespace PriveRo.Data.Models.Billing

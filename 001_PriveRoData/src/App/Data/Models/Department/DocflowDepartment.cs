@@ -4,7 +4,6 @@ using System.ComponentModel.DataAnnotations.Schema;
 using PriveRo.Data.Models.Docflow;
 using PriveRo.Data.Track;
 using PriveRo.Data.Models.Identity;
-using PriveRo.Data.Mvc;
 
 namespace PriveRo.Data.Models.Departments
 {

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using PriveRo.Data.Models.Enums;
-using PriveRo.Data.Mvc;
 
 namespace PriveRo.Data.Models.Docflow
 {

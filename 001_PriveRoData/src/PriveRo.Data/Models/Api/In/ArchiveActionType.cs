@@ -1,8 +1,3 @@
 namespace PriveRo.Data.Api.In
 {
-    public enum ArchiveActionType
-    {
-        In,
-        Out
-    }
 }

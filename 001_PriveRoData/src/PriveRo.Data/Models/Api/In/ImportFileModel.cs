@@ -1,4 +1,3 @@
-using PriveRo.Data.Models.ReferenceElements;
 using PriveRo.Utils.IO;
 using System;
 using System.Collections.Generic;

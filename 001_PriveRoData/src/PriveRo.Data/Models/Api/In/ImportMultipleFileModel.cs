@@ -1,5 +1,4 @@
 using PriveRo.Data.Models.Api.In;
-using PriveRo.Data.Models.ReferenceElements;
 using System;
 using System.ComponentModel.DataAnnotations;
 

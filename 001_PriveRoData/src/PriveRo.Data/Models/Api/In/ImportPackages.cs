@@ -1,4 +1,3 @@
-using PriveRo.Data.Models.ReferenceElements;
 using PriveRo.Utils.IO;
 
 namespace PriveRo.Data.Api.In

@@ -1,0 +1,9 @@
+namespace PriveRo.Data.Models.Api
+{
+    /// <summary>
+    /// Базовая модель документа.
+    /// </summary>
+    public class DocumentModelBase
+    {
+    }
+}
