@@ -14,13 +14,12 @@ namespace PriveRo.Plugin.ServerConnector
             setup(options);
             services.AddSingleton(options);
             services.AddSingleton<BackendHttpClientsContainer>();
-            services.AddScoped<Server.ServerHandler>();
-            services.AddScoped<WebSocketConnectionManager>();
-            services.AddSingleton<ISocketBackendClientHandler, SocketBackendClientHandler>();
+            services.AddSingleton<Server.ServerHandler>();
+            services.AddSingleton<WebSocketConnectionManager>();
             services.AddScoped<UpdateService>();
             services.AddScoped<ServiceDocsSigner>();
             services.AddSingleton<DataSigner>();
-            services.AddScoped<IUpdateHttpClient, UpdateHttpHttpClient>();
+            services.AddSingleton<IUpdateHttpClient, UpdateHttpHttpClient>();
             return services;
         }
     }
