@@ -2,12 +2,12 @@ using PriveRo.Data.Models.Billing;
 using PriveRo.Data.Repository.Interfaces;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
-using IdentityRole = PriveRo.Data.Models.Identity.IdentityRole;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System;
 using PriveRo.Data.Models.Docflow;
+using PriveRo.Data.Models.Enums;
 
 namespace PriveRo.Data.Repository.Models
 {
@@ -57,15 +57,15 @@ namespace PriveRo.Data.Repository.Models
         {
             return await _docContext.BalanceConfirmations.Where(bc => DateTime.Now - bc.Docflow.SentDate > timeout)
                 .Where(bc => bc.Docflow.IsOutbound)
-                .Where(bc => bc.BalanceConfirmationState == BalanceConfirmationState.NotConfirmed)
+                .Where(bc => bc.BalanceConfirmationState == BalanceConfirmationStateOption.Unсonfirmed)
                 .Where(bc => !bc.Docflow.Packages.Any(p =>
-                    p.Transaction.TemplateId == TransactionTemplateType.Counteragents && p.Transaction.Code == "05" ||
-                    p.Transaction.TemplateId == TransactionTemplateType.Contract && p.Transaction.Code == "02" ||
-                    p.Transaction.TemplateId == TransactionTemplateType.OrderRequest && p.Transaction.Code == "05" ||
-                    p.Transaction.TemplateId == TransactionTemplateType.AcceptWork && p.Transaction.Code == "05" ||
-                    p.Transaction.TemplateId == TransactionTemplateType.Invoice && p.Transaction.Code == "02" ||
-                    p.Transaction.TemplateId == TransactionTemplateType.Nakladhnaja && p.Transaction.Code == "05" ||
-                    p.Transaction.TemplateId == TransactionTemplateType.Upd && p.Transaction.Code == "05"))
+                    p.Transaction.TemplateId == DocflowTypeOption.Counteragents && p.Transaction.Code == "05" ||
+                    p.Transaction.TemplateId == DocflowTypeOption.Contract && p.Transaction.Code == "02" ||
+                    p.Transaction.TemplateId == DocflowTypeOption.OrderRequest && p.Transaction.Code == "05" ||
+                    p.Transaction.TemplateId == DocflowTypeOption.Act && p.Transaction.Code == "05" ||
+                    p.Transaction.TemplateId == DocflowTypeOption.Invoices && p.Transaction.Code == "02" ||
+                    p.Transaction.TemplateId == DocflowTypeOption.Torg12 && p.Transaction.Code == "05" ||
+                    p.Transaction.TemplateId == DocflowTypeOption.UPD && p.Transaction.Code == "05"))
                 .Select(d => d.DocflowGuid).ToListAsync();
         }
     }

@@ -2,7 +2,6 @@ using PriveRo.Data.Models.Billing;
 using PriveRo.Data.Repository.Interfaces;
 using System.Threading.Tasks;
 using Microsoft.EntityFrameworkCore;
-using IdentityRole = PriveRo.Data.Models.Identity.IdentityRole;
 using System.Collections.Generic;
 using System.Linq;
 using PriveRo.Data.Models.Identity;

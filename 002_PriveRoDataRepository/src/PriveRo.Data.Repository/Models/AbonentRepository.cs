@@ -190,7 +190,7 @@ namespace PriveRo.Data.Repository.Models
             await _db.Participants.Join(_db.DocflowMembers, participant => participant.MemberGuid,
                     docflowMember => docflowMember.MemberGuid,
                     (participant, docflowMember) =>
-                        new {abonent = participant.Abonent, docflowMember})
+                        new {abonent = participant.DocflowMember.Abonent, docflowMember})
                 .Where(h =>
                     h.abonent.AbonentGuid == abonentGuid && h.docflowMember.Type == type)
                 .Select(h => h.abonent)
@@ -216,10 +216,10 @@ namespace PriveRo.Data.Repository.Models
         public async Task<bool> IsExistUser(Guid abonentGuid, string userEmail)
         {
             return await _db.Participants.Join(_db.Abonents,
-                    part => part.AbonentGuid,
+                    part => part.DocflowMember.AbonentGuid,
                     abon => abon.AbonentGuid,
                     (part, abon) => new {part, abon}).Where(arg =>
-                    arg.part.AbonentGuid == abonentGuid && arg.part.Login == userEmail)
+                    arg.part.DocflowMember.AbonentGuid == abonentGuid && arg.part.User.UserName == userEmail)
                 .Select(arg => arg.part)
                 .AnyAsync();
         }
@@ -236,7 +236,7 @@ namespace PriveRo.Data.Repository.Models
                     abonent => abonent.AbonentGuid,
                     member => member.AbonentGuid,
                     (abonent, member) => new {abonent, member})
-                .Where(x => x.member.Type == DocflowMemberTypeOption.Edi)
+                .Where(x => x.member.Type == DocflowMemberTypeOption.Unknown)
                 .Select(x => x.member)
                 .AnyAsync();
         }

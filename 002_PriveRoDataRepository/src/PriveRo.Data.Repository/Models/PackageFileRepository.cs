@@ -22,5 +22,14 @@ namespace PriveRo.Data.Repository.Models
 
             return packageFile;
         }
+
+        public async Task<string> GetJsonConverterName(Guid packageFileGuid)
+        {
+            return await _db.PackageFiles.Where(pf => pf.PackageFileGuid == packageFileGuid)
+                                         .SelectMany(pf => pf.TransactionDocument.Document.Versions)
+                                         .OrderByDescending(v => v.StartDate)
+                                         .Select(v => v.JsonConverterFileName)
+                                         .FirstOrDefaultAsync();
+        }
     }
 }

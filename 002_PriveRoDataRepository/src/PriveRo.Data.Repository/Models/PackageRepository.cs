@@ -217,16 +217,16 @@ namespace PriveRo.Data.Repository.Models
 		{
 			var code = await _db.Packages
 			                      .Include(p => p.Transaction)
-			                      .ThenInclude(t => t.UnformalizedDocuments)
+			                      .ThenInclude(t => t.TransactionDocuments)
 			                      .Join(_db.PackageFiles,
 				                      p => p.PackageGuid,
 				                      pf => pf.PackageGuid,
-				                      (p, pf) => new { p, pf })
+				                      (p, pf) => new { p, pf, p.Transaction.TransactionDocuments })
 			                      .SingleOrDefaultAsync(x => x.p.DocflowGuid == docflowGuid &&
 			                                                   x.pf.TransactionDocumentGuid != null &&
-			                                                   x.pf.DocumentBody != null);
+			                                                   x.pf.FileGuid != null);
 
-			      return code?.p.Transaction.UnformalizedDocuments.Single(u => u.TransactionUnformalizedDocumentGuid == code.pf.TransactionUnformalizedDocumentGuid).Code;
+			      return code?.TransactionDocuments.Single(u => u.TransactionDocumentGuid == code.pf.TransactionDocumentGuid).Code;
 		}
 		
 		

@@ -12,7 +12,11 @@ namespace PriveRo.Data.Repository.Models
 	public class RegistrationRequestRepository: BaseRepository, IRegistrationRequestRepository
 	{
 		private readonly RegistrationRequestStateOption[] _notSendSteps = 
-			{RegistrationRequestStateOption.Created, RegistrationRequestStateOption.CheckError, RegistrationRequestStateOption.ResponseCheckError};
+			{RegistrationRequestStateOption.New, RegistrationRequestStateOption.CheckError, RegistrationRequestStateOption.ResponseCheckError};
+
+		public RegistrationRequestRepository(PriveRoContext context) : base(context)
+		{
+		}
 
 		public async Task<bool> HasSentCreationRequests(Guid docflowMemberGuid)
 		{
@@ -22,7 +26,7 @@ namespace PriveRo.Data.Repository.Models
 				               .Where(r =>
 					               r.Participant.MemberGuid == docflowMemberGuid &&
 					               r.DocflowMemberGuid == docflowMemberGuid &&
-					               r.StateId == RegistrationRequestStateOption.AwaitingConfirmation &&
+					               r.StateId == RegistrationRequestStateOption.Sent &&
 					               r.Certificate.Participant == null)
 				               .AnyAsync();
 			return has;
@@ -33,9 +37,9 @@ namespace PriveRo.Data.Repository.Models
 			var has = await _db.RegistrationRequests
 				.Where(r =>
 		               r.DocflowMemberGuid == docflowMemberGuid &&
-		               r.StateId == RegistrationRequestStateOption.AwaitingConfirmation &&
-		               (r.Type == RegistrationRequestTypeOption.Registration ||
-		                r.Type == RegistrationRequestTypeOption.RegistrationRequestToApprove))
+		               r.StateId == RegistrationRequestStateOption.Sent &&
+		               (r.Type == RegistrationRequestTypeOption.Create ||
+		                r.Type == RegistrationRequestTypeOption.AddMember))
 				.AnyAsync();
 			return has;
 		}
@@ -44,7 +48,7 @@ namespace PriveRo.Data.Repository.Models
 		{
 			var has = await _db.RegistrationRequests.Where(r =>
 					r.DocflowMemberGuid == docflowMemberGuid &&
-					r.StateId == RegistrationRequestStateOption.AwaitingConfirmation &&
+					r.StateId == RegistrationRequestStateOption.Sent &&
 					r.Type == RegistrationRequestTypeOption.Change)
 				.AnyAsync();
 			return has;
@@ -62,8 +66,8 @@ namespace PriveRo.Data.Repository.Models
 			var has = await _db.RegistrationRequests.Where(r => !_notSendSteps.Contains(r.StateId) &&
 			                                           r.ParticipantGuid == participantGuid &&
 			                                           r.DocflowMemberGuid == docflowMemberGuid &&
-			                                           (r.Type == RegistrationRequestTypeOption.Registration ||
-			                                            r.Type == RegistrationRequestTypeOption.RegistrationRequestToApprove))
+			                                           (r.Type == RegistrationRequestTypeOption.Create ||
+			                                            r.Type == RegistrationRequestTypeOption.AddMember))
 				.AnyAsync();
 			return has;
 		}
@@ -74,8 +78,8 @@ namespace PriveRo.Data.Repository.Models
 					_notSendSteps.Contains(r.StateId) &&
 					r.ParticipantGuid == participantGuid &&
 					r.DocflowMemberGuid == docflowMemberGuid &&
-					(r.Type == RegistrationRequestTypeOption.Registration ||
-					 r.Type == RegistrationRequestTypeOption.RegistrationRequestToApprove))
+					(r.Type == RegistrationRequestTypeOption.Create ||
+					 r.Type == RegistrationRequestTypeOption.AddMember))
 				.ToListAsync();
 			return registrationRequests;
 		}
@@ -97,8 +101,8 @@ namespace PriveRo.Data.Repository.Models
 								   .Include(r => r.Participant)
 								   .Where(r => r.ParticipantGuid == participantGuid &&
 							               r.DocflowMemberGuid == docflowMemberGuid &&
-							               (r.Type == RegistrationRequestTypeOption.Registration ||
-							                r.Type == RegistrationRequestTypeOption.RegistrationRequestToApprove))
+							               (r.Type == RegistrationRequestTypeOption.Create ||
+							                r.Type == RegistrationRequestTypeOption.AddMember))
 								   .SingleOrDefaultAsync();
 			return request;
 		}
@@ -108,7 +112,7 @@ namespace PriveRo.Data.Repository.Models
 		{
 			var registrationRequest = new RegistrationRequest(
 					Guid.NewGuid(), 
-					RegistrationRequestStateOption.Created, 
+					RegistrationRequestStateOption.New, 
 					participantGuid,
 					null, 
 					null, 

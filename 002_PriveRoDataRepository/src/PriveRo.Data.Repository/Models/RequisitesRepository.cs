@@ -1,7 +1,6 @@
 using PriveRo.Data.Info;
 using PriveRo.Data.Models.BaseTypes;
 using PriveRo.Data.Models.Identity;
-using PriveRo.Data.Records.ParticipantInfo;
 using PriveRo.Data.Repository.Interfaces;
 using PriveRo.Data.Repository.Models;
 using PriveRo.Utils.Extensions;

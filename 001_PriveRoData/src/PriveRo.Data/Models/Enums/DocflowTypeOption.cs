@@ -14,6 +14,9 @@ namespace PriveRo.Data.Models.Enums
         UkdInvoice,
         UPD2019,
         UPD2021,
+        Counteragents,
+        Contract,
+        OrderRequest,
         /// <summary>
         /// b2b Черновик 
         /// </summary>

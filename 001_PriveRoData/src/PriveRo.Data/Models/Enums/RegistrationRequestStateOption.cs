@@ -8,6 +8,8 @@ namespace PriveRo.Data.Models.Enums
         RejectedByAdmin,
         Sent,
         Rejected,
-        Registered
+        Registered,
+        CheckError,
+        ResponseCheckError
     }
 }

@@ -205,7 +205,7 @@ namespace PriveRo.Data.Repository.Interfaces
         /// <summary>
         /// Проверка наличия члена документооборота
         /// </summary>
-        bool CheckDocflowMemberExistence(Guid abonentGuid, DocflowMemberTypeOption type = DocflowMemberTypeOption.All);
+        bool CheckDocflowMemberExistence(Guid abonentGuid, DocflowMemberTypeOption type = DocflowMemberTypeOption.Unknown);
 
         /// <summary>
         /// Создать член документооборота
