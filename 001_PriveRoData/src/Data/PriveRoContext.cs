@@ -19,6 +19,7 @@ namespace PriveRo.Data
 	{
 		private const int DorterioExpiredTimespan = 7200;
 		private Guid _contextGuid = Guid.NewGuid();
+		static PriveRoContext() { AppContext.SetSwitch("Npgsql.EnableLegacyTimestampBehavior", true); }
 		public PriveRoContext(DbContextOptions<PriveRoContext> options) : base(options) { }
 		public PriveRoContext() { }
 
@@ -131,6 +132,6 @@ namespace PriveRo.Data
         public virtual DbSet<DatabaseUpdateStatus> DatabaseUpdateStatus { get; set; }
         public virtual DbSet<InvalidDocflowMember> InvalidDocflowMembers { get; set; }
         #endregion
-        protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder) {}
+        protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder) => optionsBuilder.ConfigureWarnings(w => w.Ignore(Microsoft.EntityFrameworkCore.Diagnostics.CoreEventId.NavigationBaseIncludeIgnored));
     }
 }

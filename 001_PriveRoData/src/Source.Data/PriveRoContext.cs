@@ -26,7 +26,7 @@ namespace PriveRo.Data
 
         public async Task<List<Package>> GetFirstTransactionPackagesByDocflowId(List<Guid> docflowIds)
         {
-            return await Packages
+            return (await Packages
                 .Include(p => p.Docflow).ThenInclude(d => d.Initiator).ThenInclude(m => m.Operator)
                 .Include(p => p.Docflow).ThenInclude(d => d.Initiator).ThenInclude(i => i.Abonent).ThenInclude(m => m.Director)
                 .Include(p => p.Docflow).ThenInclude(d => d.Recipient).ThenInclude(m => m.Abonent)
@@ -37,8 +37,8 @@ namespace PriveRo.Data
                 .Include(p => p.PackageFiles).ThenInclude(pf => pf.SignedFiles)
                 .Include(p => p.PackageFiles).ThenInclude(pf => pf.File)
                 .Include(p => p.PackageFiles).ThenInclude(pf => pf.SignedFiles).ThenInclude(sf => sf.File)
-                .Where(p => docflowIds.Contains(p.DocflowGuid) && p == p.Docflow.InitialPackage)
-                .ToListAsync();
+                .Where(p => docflowIds.Contains(p.DocflowGuid))
+                .ToListAsync()).Where(p => p == p.Docflow.InitialPackage).ToList();
         }
     }
 }

@@ -155,7 +155,7 @@ namespace PriveRo.Data
         public override string ToString() => $"{nameof(PriveRoContext)}-{_contextGuid}";
 
         public IQueryable<T> GetDbAndLocalSet<T>(Expression<Func<T, bool>> filter) where T: class =>
-            this.Set<T>().Where(filter).Union(this.Set<T>().Local.Where(filter.Compile()));
+            this.Set<T>().Where(filter).AsEnumerable().Union(this.Set<T>().Local.Where(filter.Compile())).AsQueryable();
 
         public override int SaveChanges(bool acceptAllChangesOnSuccess)
         {

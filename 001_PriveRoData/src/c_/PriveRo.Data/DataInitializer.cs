@@ -30,6 +30,12 @@ namespace PriveRo.Data
             _context.PackageStates.Add(new PackageState(PackageStateOption.Sent, "Отправлен"));
             _context.PackageStates.Add(new PackageState(PackageStateOption.Error, "Ошибка"));
 
+            _context.PackageGroupStates.Add(new PackageGroupState(PackageGroupStateOption.Created, "Создан"));
+            _context.PackageGroupStates.Add(new PackageGroupState(PackageGroupStateOption.ToSend, "К отправке"));
+            _context.PackageGroupStates.Add(new PackageGroupState(PackageGroupStateOption.Sending, "Отправка"));
+            _context.PackageGroupStates.Add(new PackageGroupState(PackageGroupStateOption.Sent, "Отправлен"));
+            _context.PackageGroupStates.Add(new PackageGroupState(PackageGroupStateOption.Error, "Ошибка"));
+
             _context.DocflowStates.Add(new DocflowState(DocflowStateOption.Created, "Создан"));
             _context.DocflowStates.Add(new DocflowState(DocflowStateOption.ExpectedNotificationOfReceipt, "Ожидается извещение о получении"));
             _context.DocflowStates.Add(new DocflowState(DocflowStateOption.WaitForOperatorConfirmation, "Ожидается подтверждение оператора"));
@@ -53,6 +59,13 @@ namespace PriveRo.Data
             _context.RecordStates.Add(new RecordState(RecordStateOption.Sent, "Отправлено получателю"));
             _context.RecordStates.Add(new RecordState(RecordStateOption.Accepted, "Принято получателем"));
             _context.RecordStates.Add(new RecordState(RecordStateOption.Rejected, "Отвергнуто получателем"));
+
+            _context.Settings.Add(new Setting(SettingsOption.AutoApproveUpd, "Автоматическое согласование УПД"));
+            _context.Settings.Add(new Setting(SettingsOption.AutoApproveUkd, "Автоматическое согласование УКД"));
+            _context.Settings.Add(new Setting(SettingsOption.AutoApproveUnformal, "Автоматическое согласование неформализованных документов"));
+            _context.Settings.Add(new Setting(SettingsOption.ManualApproveUpd, "Ручное согласование УПД"));
+            _context.Settings.Add(new Setting(SettingsOption.ManualApproveUkd, "Ручное согласование УКД"));
+            _context.Settings.Add(new Setting(SettingsOption.ManualApproveUnformal, "Ручное согласование неформализованных документов"));
 
             _context.InvitationStates.Add(new InvitationState(InvitationStateOption.New, "Новое"));
             _context.InvitationStates.Add(new InvitationState(InvitationStateOption.Accepted, "Принято"));

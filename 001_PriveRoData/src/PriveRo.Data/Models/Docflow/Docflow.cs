@@ -18,7 +18,6 @@ namespace PriveRo.Data.Models.Docflow
     {
         /// <summary>Идентификатор документооборота</summary>
         [Key]
-        [ForeignKey("BalanceConfirmation")]
         [DatabaseGenerated(System.ComponentModel.DataAnnotations.Schema.DatabaseGeneratedOption.None)]
         public Guid DocflowGuid { get; set; }
         /// <summary>Идентификатор типа документооборота</summary>
