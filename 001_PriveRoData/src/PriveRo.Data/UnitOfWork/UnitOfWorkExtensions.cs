@@ -24,8 +24,8 @@ namespace PriveRo.Data.UnitOfWork
 
                         transactionComplete = true;
                     }
-                    catch (Exception ex) when (ex.InnerException is PostgresException
-                                               && ((PostgresException) ex.InnerException).SqlState == "40001")
+                    catch (Exception ex) when (ex.GetBaseException() is PostgresException
+                                               && ((PostgresException) ex.GetBaseException()).SqlState == "40001")
                     {
                         // Повторить попытку
                     }
