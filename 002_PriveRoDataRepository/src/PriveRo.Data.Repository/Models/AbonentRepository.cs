@@ -89,8 +89,8 @@ namespace PriveRo.Data.Repository.Models
                 {
                     if (!kpp.IsEmpty())
                         return useLocal
-                            ? await _db.GetDbAndLocalSet<Abonent>(a => a.Inn == inn && a.Kpp == kpp)
-                                .SingleOrDefaultAsync()
+                            ? _db.GetDbAndLocalSet<Abonent>(a => a.Inn == inn && a.Kpp == kpp)
+                                .SingleOrDefault()
                             : await _db.Abonents.SingleOrDefaultAsync(a => a.Inn == inn && a.Kpp == kpp);
                 }
                 else
@@ -99,7 +99,7 @@ namespace PriveRo.Data.Repository.Models
                         throw new InvalidOperationException(
                             "Заданный ИНН ИП не предполагает наличие КПП в запросе. Проверьте ИНН или удалите КПП из запроса");
                     return useLocal
-                        ? await _db.GetDbAndLocalSet<Abonent>(a => a.Inn == inn).SingleOrDefaultAsync()
+                        ? _db.GetDbAndLocalSet<Abonent>(a => a.Inn == inn).SingleOrDefault()
                         : await _db.Abonents.SingleOrDefaultAsync(a => a.Inn == inn);
                 }
             }
