@@ -28,6 +28,10 @@ namespace PriveRo.Data
                 new RegistrationRequestState(RegistrationRequestStateOption.Rejected, "Отклонено"));
             _context.RegistrationRequestStates.Add(
                 new RegistrationRequestState(RegistrationRequestStateOption.Registered, "Зарегистрировано"));
+            _context.RegistrationRequestStates.Add(
+                new RegistrationRequestState(RegistrationRequestStateOption.CheckError, "Ошибка проверки"));
+            _context.RegistrationRequestStates.Add(
+                new RegistrationRequestState(RegistrationRequestStateOption.ResponseCheckError, "Ошибка проверки ответа"));
 
             _context.SaveChanges();
         }

@@ -53,6 +53,10 @@ namespace PriveRo.Tests.Repository
 			await requests.SaveAsync();
 			Assert.Equal(isRegistration, await requests.HasSentRegistrationRequests(org.Member.MemberGuid));
 			Assert.Equal(!isRegistration, await requests.HasSentChangeRequests(org.Member.MemberGuid));
+
+			request.StateId = RegistrationRequestStateOption.CheckError;
+			await requests.SaveAsync();
+			Assert.Equal(isRegistration, await requests.HasNotSentRequests(org.Participant.ParticipantGuid, org.Member.MemberGuid));
 		}
 
 		[Theory] // lookup by INN/KPP: a legal entity needs its KPP, a sole proprietor has none
