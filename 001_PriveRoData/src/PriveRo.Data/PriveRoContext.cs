@@ -33,6 +33,8 @@ namespace PriveRo.Data
 
             modelBuilder.Entity<ResponsibleParticipant>().HasKey(a => new { a.ParticipantGuid, a.ContractorGuid, a.OwnerGuid });
 
+            modelBuilder.Entity<ContragentView>().ToTable((string)null).ToView("ContragentView");
+
             modelBuilder.Entity<DocflowMemberSetting>().HasKey(a => new { a.DocflowMemberGuid, a.SettingId });
 
             modelBuilder.Entity<ParticipantsWithCertificateView>().HasKey(a => new { a.ParticipantGuid, a.Right });

@@ -107,7 +107,7 @@ namespace PriveRo.Data.Repository.Builders
                 case ContractorsColumnType.Inn:
                     return ascending ? $@"ORDER BY ""Inn""" : $@"ORDER BY ""Inn"" DESC";
                 
-                case ContractorsColumnType.RegDate:
+                case ContractorsColumnType.CreationDate:
                     return ascending ? $@"ORDER BY ""CreationDate""" : $@"ORDER BY ""CreationDate"" DESC";
             }
 

@@ -68,7 +68,7 @@ namespace PriveRo.Data.Repository.Models
         public async Task<int> GetCount(Guid ownerGuid, string search)
         {
             return await _db.EditorContractors
-                            .FromSql(GetFindSql(ownerGuid, search), ownerGuid, $"%{search}%")
+                            .FromSqlRaw(GetFindSql(ownerGuid, search), ownerGuid, $"%{search}%")
                             .CountAsync();
         }
 
@@ -81,7 +81,7 @@ namespace PriveRo.Data.Repository.Models
         public async Task<List<EditorContractor>> Get(Guid ownerGuid, string search, int offset, int count)
         {
             return await _db.EditorContractors
-                                    .FromSql(GetFindSql(ownerGuid, search), ownerGuid, $"%{search}%")
+                                    .FromSqlRaw(GetFindSql(ownerGuid, search), ownerGuid, $"%{search}%")
                                     .Skip(offset)
                                     .Take(count)
                                     .ToListAsync();
@@ -95,7 +95,7 @@ namespace PriveRo.Data.Repository.Models
         public async Task<List<EditorContractor>> GetEditorContractors(string inn, string kpp)
         {
             return await _db.EditorContractors
-                            .Where(a => a.Inn == inn && (a.Kpp == kpp || a.Kpp.IsEmpty() && kpp.IsEmpty()))
+                            .Where(a => a.Inn == inn && (a.Kpp == kpp || string.IsNullOrEmpty(a.Kpp) && kpp.IsEmpty()))
                             .ToListAsync();
         }
 

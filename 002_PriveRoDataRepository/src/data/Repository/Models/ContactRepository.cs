@@ -16,7 +16,6 @@ namespace PriveRo.Data.Repository.Models
     using PriveRo.Data.Api;
     using PriveRo.Data.Repository.Interfaces;
     using PriveRo.Data.Models.Docflow;
-    using PriveRo.Data.Repository.QueryExtensions;
     using PriveRo.PlainObject.Models;
 
     public class ContactRepository : BaseRepository, IContactRepository
@@ -47,7 +46,7 @@ namespace PriveRo.Data.Repository.Models
 
             var globalIds = new List<string>();
 
-            var contragents = await _db.ContragentInfos.FromSql(sql).ToListAsync();
+            var contragents = await _db.ContragentInfos.FromSqlRaw(sql).ToListAsync();
 
             foreach (var contragent in contragents)
             {
@@ -55,7 +54,7 @@ namespace PriveRo.Data.Repository.Models
                 globalIds.Add(member?.GlobalId);
             }
 
-            var total = await _db.ContragentInfos.FromSql(sqlCount).CountAsync();
+            var total = await _db.ContragentInfos.FromSqlRaw(sqlCount).CountAsync();
 
             return new ListResultModel<ContragentView>(total, contragents, globalIds);
         }
@@ -64,7 +63,7 @@ namespace PriveRo.Data.Repository.Models
         {
             string sql = _sqlBuilder.GetCountSql(memberGuids);
 
-            var count = await _db.ContragentInfos.FromSql(sql).CountAsync();
+            var count = await _db.ContragentInfos.FromSqlRaw(sql).CountAsync();
 
             return count;
         }
@@ -73,10 +72,19 @@ namespace PriveRo.Data.Repository.Models
         {
             return await _db.AddressBookRecords
                 .AnyAsync(book =>
-                    book.StateId == AddressBookRecordState.Accepted &&
+                    book.StateId == RecordStateOption.Accepted &&
                     !book.RejectedDate.HasValue &&
                     ((member1 == book.OwnerGuid && member2 == book.ContractorGuid)
                      || (member2 == book.OwnerGuid && member1 == book.ContractorGuid)));
+        }
+
+        public async Task<CompanyMainInfo> GetContractorCompanyInfo(Guid recordGuid)
+        {
+            return await _db.AddressBookRecords
+                .Where(record => record.RecordGuid == recordGuid)
+                .Select(record => new CompanyMainInfo(record.Contractor.Abonent.Inn, record.Contractor.Abonent.Kpp,
+                    record.Contractor.Abonent.ShortName, record.Contractor.GlobalId))
+                .SingleOrDefaultAsync();
         }
 
         public async Task<string> GetOwnerGlobalId(Guid recordGuid)
