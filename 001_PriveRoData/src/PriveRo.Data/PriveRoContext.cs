@@ -41,6 +41,8 @@ namespace PriveRo.Data
 
             modelBuilder.Entity<ParticipantPoa>().HasKey(a => new { a.ParticipantGuid, a.PoaGuid });
 
+            modelBuilder.Entity<EdiDocflowView>().ToTable((string)null).ToView("EdiDocflowView");
+
             modelBuilder.Entity<Participant>().HasIndex(a => new { a.PersonGuid, a.MemberGuid }).IsUnique();
             modelBuilder.Entity<Person>().HasIndex(a => a.RegistratorId).IsUnique();
             modelBuilder.Entity<Person>().HasIndex(a => a.Snils).IsUnique();

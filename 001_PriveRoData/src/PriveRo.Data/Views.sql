@@ -38,3 +38,65 @@ SELECT ec."EditorContractorGuid",
 FROM "EditorContractors" ec
 LEFT JOIN "DocflowMembers" m ON m."MemberGuid" = ec."SourceMemberGuid"
 LEFT JOIN "Operators" o ON o."OperatorGuid" = m."OperatorGuid";
+
+-- EdiDocflowView
+-- Документообороты для списков и карточки: строка на документооборот, пользователя абонента-владельца (WatcherGuid)
+-- и подразделение документооборота (DepartmentGuid). Запись списка (RecordGuid) - группа документов или документооборот
+-- вне группы; ответственный внутреннего документооборота - в полях InitiatorName, InitiatorSurname, InitiatorPatronymic.
+CREATE OR REPLACE VIEW "EdiDocflowView" AS
+SELECT d."DocflowGuid",
+       d."WorkflowGuid",
+       d."Name" AS "DocflowName",
+       d."IsArchived",
+       d."IsOutbound",
+       d."StateId" AS "DocflowStateId",
+       d."CreationDate",
+       d."SentDate",
+       d."DocumentDate",
+       d."MainDocumentCode",
+       d."TemplateId",
+       tpl."Name" AS "TemplateName",
+       st."Name" AS "StateName",
+       COALESCE(idf."StateId", 0) AS "InternalDocflowStateId",
+       sm."GlobalId" AS "SenderGlobalId",
+       sm."MemberGuid" AS "SenderGuid",
+       sa."FullName" AS "SenderFullName",
+       sa."ShortName" AS "SenderShortName",
+       sa."Inn" AS "SenderInn",
+       sa."Kpp" AS "SenderKpp",
+       rm."GlobalId" AS "RecipientGlobalId",
+       rm."MemberGuid" AS "RecipientGuid",
+       ra."FullName" AS "RecipientFullName",
+       ra."ShortName" AS "RecipientShortName",
+       ra."Inn" AS "RecipientInn",
+       ra."Kpp" AS "RecipientKpp",
+       sa."ShortName" AS "InitiatorShortName",
+       rp."Name" AS "InitiatorName",
+       rp."Surname" AS "InitiatorSurname",
+       rp."Patronymic" AS "InitiatorPatronymic",
+       d."IsMainInGroup",
+       d."IsPrimaryInGroup",
+       d."GroupGuid",
+       g."Name" AS "GroupName",
+       g."PrimaryCount",
+       w."UserGuid" AS "WatcherGuid",
+       COALESCE(d."GroupGuid", d."DocflowGuid") AS "RecordGuid",
+       (SELECT s."RejectMessage"
+        FROM "InternalDocflowStages" s
+        WHERE s."DocflowId" = d."DocflowGuid" AND s."RejectMessage" IS NOT NULL
+        ORDER BY s."EndDate" DESC NULLS LAST, s."Position" DESC
+        LIMIT 1) AS "InnerRejectMessage",
+       dd."DepartmentGuid"
+FROM "Docflows" d
+JOIN "DocflowTemplates" tpl ON tpl."TemplateId" = d."TemplateId"
+JOIN "DocflowStates" st ON st."StateId" = d."StateId"
+JOIN "Participants" w ON w."MemberGuid" = d."OwnerGuid" AND w."UserGuid" IS NOT NULL
+LEFT JOIN "InternalDocflows" idf ON idf."DocflowGuid" = d."DocflowGuid"
+LEFT JOIN "Participants" resp ON resp."ParticipantGuid" = idf."ResponsibleId"
+LEFT JOIN "Persons" rp ON rp."PersonGuid" = resp."PersonGuid"
+LEFT JOIN "DocflowMembers" sm ON sm."MemberGuid" = d."InitiatorGuid"
+LEFT JOIN "Abonents" sa ON sa."AbonentGuid" = sm."AbonentGuid"
+LEFT JOIN "DocflowMembers" rm ON rm."MemberGuid" = d."RecipientGuid"
+LEFT JOIN "Abonents" ra ON ra."AbonentGuid" = rm."AbonentGuid"
+LEFT JOIN "DocflowGroups" g ON g."GroupGuid" = d."GroupGuid"
+LEFT JOIN "DocflowDepartments" dd ON dd."DocflowGuid" = d."DocflowGuid";

@@ -5,6 +5,8 @@ using PriveRo.Data.Models.Docflow;
 
 namespace PriveRo.Data.Repository.Builders
 {
+    using Models = PriveRo.Data.Models;
+
     public class DocflowExressionFilterBuilder
     {
         public static Expression<Func<Models.Docflow.Docflow, bool>> GetExpression(DocumentFiltersModel filters)

@@ -11,7 +11,6 @@ using PriveRo.Data.Models.Docflow;
 using PriveRo.Data.Models.Docflow.Templates;
 using PriveRo.Data.Models.Enums;
 using PriveRo.Data.Models.Identity;
-using PriveRo.Data.Models.Validation;
 using PriveRo.Data.Repository.Builders;
 using PriveRo.Data.Repository.Interfaces;
 using PriveRo.PlainObject.ViewModel.Docflow;
@@ -144,7 +143,7 @@ namespace PriveRo.Data.Repository.Models
 
             string countSqlString = _sqlBuilder.GetSqlForDocumentsCount(participant.UserGuid.Value);
 
-            var itemsCount = await _db.EdiDocflowInfos.FromSql(countSqlString).CountAsync();
+            var itemsCount = await _db.EdiDocflowInfos.FromSqlRaw(countSqlString).CountAsync();
 
             return itemsCount;
         }
@@ -155,7 +154,7 @@ namespace PriveRo.Data.Repository.Models
             var request = await _db.Docflows.Where(predicate).Select(x => new
             {
                 x.DocflowGuid,
-                test = x.Packages.Where(p => p.Transaction.Code == "01").OrderBy(t => t.CreationDate).First().IsSignRequired
+                test = x.Packages.Any(p => p.PackageFiles.Any(f => f.HasErrors))
             })
                 .ToListAsync();
 
@@ -193,7 +192,7 @@ namespace PriveRo.Data.Repository.Models
             var request = await _db.Docflows.Where(predicate).Select(x => new
             {
                 x.DocflowGuid,
-                test = x.Packages.Where(p => p.Transaction.Code == "01").OrderBy(t => t.CreationDate).First().MainFileName
+                test = x.Packages.Where(p => p.Transaction.Code == "01").OrderBy(t => t.CreationDate).First().PackageFiles.Select(f => f.File.Name).FirstOrDefault()
             })
                 .ToListAsync();
 
@@ -205,7 +204,7 @@ namespace PriveRo.Data.Repository.Models
             var request = await _db.Docflows.Where(predicate).Select(x => new
             {
                 x.DocflowGuid,
-                test = x.Drafts.OrderBy(t => t.CreationDate).First().MainFileName
+                test = x.Packages.SelectMany(p => p.PackageFiles).Where(f => f.Draft != null).OrderBy(t => t.CreationDate).First().Draft.Name
             })
                 .ToListAsync();
 
@@ -279,7 +278,7 @@ namespace PriveRo.Data.Repository.Models
                     sqlCount = _sqlBuilder.GetSqlForRecordsCount(userGuid);
                 }
 
-                var itemsCount = await _db.EdiDocflowInfos.FromSql(sqlCount).CountAsync();
+                var itemsCount = await _db.EdiDocflowInfos.FromSqlRaw(sqlCount).CountAsync();
 
                 return itemsCount;
             }
@@ -303,7 +302,7 @@ namespace PriveRo.Data.Repository.Models
                     filters.SortingColumn = DocflowOrderField.SentDate;
                     break;
                 default:
-                    filters.SortingColumn = DocflowOrderField.CreateDate;
+                    filters.SortingColumn = DocflowOrderField.CreationDate;
                     break;
             }
         }
@@ -344,7 +343,7 @@ namespace PriveRo.Data.Repository.Models
 
             try
             {
-                var documents = await _db.EdiDocflowInfos.FromSql(sql).ToListAsync();
+                var documents = await _db.EdiDocflowInfos.FromSqlRaw(sql).ToListAsync();
 
                 var documentGroups = documents
                     .Select(docflow => SelectSingleDocflow(docflow))
@@ -362,7 +361,8 @@ namespace PriveRo.Data.Repository.Models
                     })
                     .ToList();
 
-                var viewList = new ListResultModel<EdiDocflowViewModel>(10, documentGroups);
+                var totalCount = await _db.EdiDocflowInfos.FromSqlRaw(_sqlBuilder.GetSqlForRecordsCount(userGuid)).CountAsync();
+                var viewList = new ListResultModel<EdiDocflowViewModel>(totalCount, documentGroups);
                 return viewList;
             }
             catch (Exception ex)
@@ -437,7 +437,7 @@ namespace PriveRo.Data.Repository.Models
             var me = new EdiDocflowMemberViewModel();
             var other = new EdiDocflowMemberViewModel();
 
-            if (docflow.TemplateId == DocflowTypeOption.InformalLetter)
+            if (docflow.TemplateId == DocflowTypeOption.Unformalized)
             {
                 me = docflow.SenderGuid != null ? new EdiDocflowMemberViewModel
                 {
@@ -566,7 +566,7 @@ namespace PriveRo.Data.Repository.Models
 
             var sql = _sqlBuilder.GetSqlForRecordsCount(userGuid);
 
-            var count = await _db.EdiDocflowInfos.FromSql(sql).CountAsync();
+            var count = await _db.EdiDocflowInfos.FromSqlRaw(sql).CountAsync();
 
             return count;
         }
@@ -578,7 +578,7 @@ namespace PriveRo.Data.Repository.Models
 
             var sql = _sqlBuilder.GetSqlForDocflowGuids(userGuid);
 
-            var docflowGuids = await _db.EdiDocflowInfos.FromSql(sql)
+            var docflowGuids = await _db.EdiDocflowInfos.FromSqlRaw(sql)
                 .Select(d => d.DocflowGuid)
                 .ToListAsync();
 
@@ -611,11 +611,22 @@ namespace PriveRo.Data.Repository.Models
             return docflowModels;
         }
 
+        private async Task<List<Guid>> GetDocflowGuidsWithTransactions(Expression<Func<Docflow, bool>> predicate, Transaction[] transaction)
+        {
+            var transactionGuids = transaction.Select(t => t.TransactionGuid).ToArray();
+            var docflowGuids = await _db.Docflows.Where(predicate)
+                .Where(d => d.Packages.Any(p => transactionGuids.Contains(p.TransactionGuid)))
+                .Select(d => d.DocflowGuid)
+                .ToListAsync();
+
+            return docflowGuids;
+        }
+
         public async Task<int> GetGroupSentCount(Guid groupGuid)
         {
             var count = await _db.Docflows.Where(d =>
                     d.GroupGuid == groupGuid && d.IsOutbound &&
-                    d.StateId != DocflowStateOption.Unsent)
+                    d.StateId != DocflowStateOption.Created)
                 .AsNoTracking()
                 .CountAsync();
 
@@ -626,7 +637,7 @@ namespace PriveRo.Data.Repository.Models
         {
             var count = await _db.Docflows.Where(d =>
                     d.GroupGuid == groupGuid && d.IsOutbound &&
-                    d.StateId == DocflowStateOption.Unsent)
+                    d.StateId == DocflowStateOption.Created)
                 .AsNoTracking()
                 .CountAsync();
 
@@ -637,15 +648,14 @@ namespace PriveRo.Data.Repository.Models
         {
             var firstDocflow = await _db.Docflows
                 .Include(d => d.Initiator)
-                .ThenInclude(d => d.Abonent)
-                .ThenInclude(d => d.SendPackages.OrderByDescending(drq => drq.CreationDate).Take(1))
+                .ThenInclude(d => d.AsPackageSender.OrderByDescending(drq => drq.CreationDate).Take(1))
                 .OrderBy(d => d.CreationDate)
                 .Where(d =>
                     d.GroupGuid == groupGuid && d.IsOutbound &&
-                    d.StateId != DocflowStateOption.Unsent)
+                    d.StateId != DocflowStateOption.Created)
                 .FirstOrDefaultAsync();
 
-            return firstDocflow?.Initiator.Abonent.SendPackages.FirstOrDefault()?.CreationDate;
+            return firstDocflow?.Initiator.AsPackageSender.FirstOrDefault()?.CreationDate;
         }
 
         public async Task<ListResultModel<EdiDocflowViewModel>> GetDocflows(Guid userGuid, DocumentFiltersModel filters,
@@ -675,7 +685,7 @@ namespace PriveRo.Data.Repository.Models
 
             try
             {
-                var documents = await _db.EdiDocflowInfos.FromSql(sql).FirstOrDefaultAsync();
+                var documents = await _db.EdiDocflowInfos.FromSqlRaw(sql).FirstOrDefaultAsync();
 
                 if (documents == null)
                 {

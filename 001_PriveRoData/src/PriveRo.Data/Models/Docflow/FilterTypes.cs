@@ -2,6 +2,7 @@ namespace PriveRo.Data.Models.Docflow
 {
     public enum FilterTypes
     {
+        All = 0,
         Inn = 1,
         SenderInn = 2,
         ReceiverInn = 3,

@@ -17,6 +17,10 @@ namespace PriveRo.Data.Models.Enums
         Counteragents,
         Contract,
         OrderRequest,
+        ContractDiscrepancyProtocol,
+        DiscrepancyInQuantity,
+        NonConformingProducts,
+        DiscrepancyInPrice,
         /// <summary>
         /// b2b Черновик 
         /// </summary>

@@ -5,6 +5,7 @@ namespace PriveRo.Data.Models.Enums
         Inbound = 1,
         Outbound,
         Archived,
-        Draft
+        Draft,
+        OnConfirmation
     }
 }

@@ -61,8 +61,8 @@ namespace PriveRo.Data.Repository.Models
 		{
 			var maxPosition = await _db.InternalDocflowStages
 				.Where(d => d.DocflowId == docflowGuid)
-				.Select(d => d.Position)
-				.MaxAsync();
+				.Select(d => (int?)d.Position)
+				.MaxAsync() ?? 0;
 
 			foreach (var stage in stages)
 			{
@@ -103,7 +103,7 @@ namespace PriveRo.Data.Repository.Models
 			stage.StageTypeId = modifiedStage.StageTypeId; //*	Тип стадии
 			stage.StartDate = modifiedStage.StartDate;  //	Дата начала стадии
 			stage.EndDate = modifiedStage.EndDate; //	Дата окончания стадии
-			stage.StageResult = StageResultOption.NotExecuted; //	Результат стадии
+			stage.StageResult = StageResultOption.NotSet; //	Результат стадии
 			stage.RejectMessage = null; //	Причина не подготовки к подписанию
 		}
 
@@ -143,7 +143,7 @@ namespace PriveRo.Data.Repository.Models
 		public async Task<InternalDocflowStage> GetNextStage(Guid docflowGuid)
 		{
 			var nextStage = await _db.InternalDocflowStages
-				.Where(s => s.DocflowId == docflowGuid && s.StageResult == StageResultOption.NotExecuted)
+				.Where(s => s.DocflowId == docflowGuid && s.StageResult == StageResultOption.NotSet)
 				.OrderBy(s => s.Position)
 				.FirstOrDefaultAsync();
 			return nextStage;
@@ -239,7 +239,7 @@ namespace PriveRo.Data.Repository.Models
 					p => p.ParticipantGuid,
 					ir => ir.ParticipantId,
 					(p, ir) => new { p, ir })
-				.Where(h => h.ir.DocflowGuid == docflowGuid && h.ir.RoleTypeId == roleType)
+				.Where(h => h.ir.DocflowGuid == docflowGuid && !_db.InternalDocflowRoles.Any(r => r.DocflowGuid == docflowGuid && r.ParticipantId == h.p.ParticipantGuid && r.RoleTypeId == roleType))
 				.Select(h => h.p)
 				.Distinct()
 				.ToListAsync();
@@ -263,6 +263,30 @@ namespace PriveRo.Data.Repository.Models
 		public async Task<List<Guid>> GetByResponsible(Guid participantGuid)
 		 => await _db.InternalDocflowStages
 				.Where(s => s.ParticipantId == participantGuid)
+				.Select(s => s.DocflowId)
+				.Distinct()
+				.ToListAsync();
+
+		/// <summary>
+		/// Получить архивные документообороты, в этапах которых участвует участник
+		/// </summary>
+		/// <param name="participantGuid">Идентификатор участника</param>
+		/// <returns>Документооборооты</returns>
+		private async Task<List<Guid>> GetByArchive(Guid participantGuid)
+		 => await _db.InternalDocflowStages
+				.Where(s => s.ParticipantId == participantGuid && s.InternalDocflow.Docflow.IsArchived)
+				.Select(s => s.DocflowId)
+				.Distinct()
+				.ToListAsync();
+
+		/// <summary>
+		/// Получить документообороты, в которых участник отказал на своем этапе
+		/// </summary>
+		/// <param name="participantGuid">Идентификатор участника</param>
+		/// <returns>Документооборооты</returns>
+		private async Task<List<Guid>> GetByDenied(Guid participantGuid)
+		 => await _db.InternalDocflowStages
+				.Where(s => s.ParticipantId == participantGuid && s.StageResult == StageResultOption.Negative)
 				.Select(s => s.DocflowId)
 				.Distinct()
 				.ToListAsync();

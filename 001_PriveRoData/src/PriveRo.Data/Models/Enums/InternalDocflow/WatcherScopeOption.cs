@@ -5,5 +5,8 @@ namespace PriveRo.Data.Models.Enums.InternalDocflow
         OnlyMe,
         All,
         Custom,
+        Archive,
+        Denied,
+        Responsible,
     }
 }

@@ -40,8 +40,8 @@ namespace PriveRo.Data.Repository.Builders
 	,COUNT(CASE WHEN tres.""IsOutbound"" AND tres.""DocflowStateId"" != 1 THEN tres.""DocflowGuid"" END) OVER(PARTITION BY tres.""GroupGuid"") ""GroupSentCount""
     FROM
     (SELECT DISTINCT v.*,
-                    first_value(p.""IsSignRequired"") OVER(PARTITION BY v.""DocflowGuid"" ORDER BY t.""Code"") ""IsSignRequired"",
-                    bool_or(pf.""HasErrors"") OVER(PARTITION BY v.""DocflowGuid"") ""HasErrors"",
+                    COALESCE(first_value(p.""IsSignRequired"") OVER(PARTITION BY v.""DocflowGuid"" ORDER BY t.""Code""), false) ""IsSignRequired"",
+                    COALESCE(bool_or(pf.""HasErrors"") OVER(PARTITION BY v.""DocflowGuid""), false) ""HasErrors"",
                     first_value(p.""SentDate"") OVER(PARTITION BY v.""GroupGuid"" ORDER BY v.""IsOutbound"" DESC, t.""Code"", p.""SentDate"") ""GroupSentDate"",
                     first_value(p.""RejectMessage"") OVER(PARTITION BY v.""DocflowGuid"" ORDER BY CASE WHEN p.""RejectMessage"" IS NULL THEN '1900-01-01' ELSE p.""CreationDate"" END DESC) ""OuterRejectMessage"",
                     first_value(p.""Comment"") OVER(PARTITION BY v.""DocflowGuid"" ORDER BY CASE WHEN p.""Comment"" IS NULL THEN '1900-01-01' WHEN p.""Comment"" = '' THEN '1900-01-01' ELSE p.""CreationDate"" END DESC) ""Comment""
@@ -52,25 +52,25 @@ namespace PriveRo.Data.Repository.Builders
             GROUP BY ""RecordGuid"", ""PrimaryCount""
             {_inboundGroupFilter}
             ) n ON v.""RecordGuid"" = n.""RecordGuid""
-        JOIN ""Packages"" p on v.""DocflowGuid"" = p.""DocflowGuid""
-        JOIN ""Transactions"" t ON p.""TransactionGuid"" = t.""TransactionGuid""
-        JOIN ""PackageFiles"" pf ON pf.""PackageGuid"" = p.""PackageGuid""
+        LEFT JOIN ""Packages"" p on v.""DocflowGuid"" = p.""DocflowGuid""
+        LEFT JOIN ""Transactions"" t ON p.""TransactionGuid"" = t.""TransactionGuid""
+        LEFT JOIN ""PackageFiles"" pf ON pf.""PackageGuid"" = p.""PackageGuid""
     WHERE n.row_number > {_startRecord} AND n.row_number <= {_endRecord}
     ) tres
     ORDER BY tres.""{_orderInfo.ColumnName}"" {_orderInfo.AscDesc}";
 
         public string GetSqlForSignleDocflow(Guid userGuid, Guid docflowGuid) => $@"SELECT DISTINCT v.*,
-                    first_value(p.""IsSignRequired"") OVER (PARTITION BY v.""DocflowGuid"" ORDER BY t.""Code"") ""IsSignRequired"",
-                    bool_or(pf.""HasErrors"") OVER (PARTITION BY v.""DocflowGuid"") ""HasErrors"",
+                    COALESCE(first_value(p.""IsSignRequired"") OVER (PARTITION BY v.""DocflowGuid"" ORDER BY t.""Code""), false) ""IsSignRequired"",
+                    COALESCE(bool_or(pf.""HasErrors"") OVER (PARTITION BY v.""DocflowGuid""), false) ""HasErrors"",
                     first_value(p.""Comment"") OVER (PARTITION BY v.""DocflowGuid"" ORDER BY CASE WHEN p.""Comment"" IS NULL THEN '1900-01-01' WHEN p.""Comment"" = '' THEN '1900-01-01' ELSE p.""CreationDate"" END DESC) ""Comment"",
                     first_value(p.""SentDate"") OVER (PARTITION BY v.""GroupGuid"" ORDER BY v.""IsOutbound"" DESC, t.""Code"", p.""SentDate"") ""GroupSentDate"",
                     first_value(p.""RejectMessage"") OVER (PARTITION BY v.""DocflowGuid"" ORDER BY CASE WHEN p.""RejectMessage"" IS NULL THEN '1900-01-01' ELSE p.""CreationDate"" END DESC) ""OuterRejectMessage"",
                     0 as ""GroupUnsentCount"",
                     0 as ""GroupSentCount""
                 FROM ""EdiDocflowView"" v
-                JOIN ""Packages"" p on v.""DocflowGuid"" = p.""DocflowGuid""
-                JOIN ""Transactions"" t ON p.""TransactionGuid"" = t.""TransactionGuid""
-                JOIN ""PackageFiles"" pf ON pf.""PackageGuid"" = p.""PackageGuid""
+                LEFT JOIN ""Packages"" p on v.""DocflowGuid"" = p.""DocflowGuid""
+                LEFT JOIN ""Transactions"" t ON p.""TransactionGuid"" = t.""TransactionGuid""
+                LEFT JOIN ""PackageFiles"" pf ON pf.""PackageGuid"" = p.""PackageGuid""
                 WHERE v.""WatcherGuid"" = '{userGuid}' 
                 and v.""DocflowGuid"" = '{docflowGuid}'";
 
@@ -122,7 +122,7 @@ namespace PriveRo.Data.Repository.Builders
             if (filters.SortingColumn == null) return;
             switch (filters.SortingColumn)
             {
-                case DocflowOrderField.DocumentName:
+                case DocflowOrderField.Name:
                     _orderInfo.ColumnName = "DocflowName";
                     break;
                 case DocflowOrderField.Initiator:
@@ -131,22 +131,22 @@ namespace PriveRo.Data.Repository.Builders
                 case DocflowOrderField.Recipient:
                     _orderInfo.ColumnName = "RecipientShortName";
                     break;
-                case DocflowOrderField.DocflowState:
+                case DocflowOrderField.State:
                     _orderInfo.ColumnName = "DocflowStateId";
                     break;
-                case DocflowOrderField.RejectReasons:
+                case DocflowOrderField.Owner:
                     _orderInfo.ColumnName = "InitiatorSurname";
                     break;
-                case DocflowOrderField.CreatedAt:
+                case DocflowOrderField.CreationDate:
                     _orderInfo.ColumnName = "CreationDate";
                     break;
                 case DocflowOrderField.SentDate:
                     _orderInfo.ColumnName = "SentDate";
                     break;
-                case DocflowOrderField.DocumentKindType:
+                case DocflowOrderField.DocflowTemplate:
                     _orderInfo.ColumnName = "TemplateName";
                     break;
-                case DocflowOrderField.DocumentState:
+                case DocflowOrderField.InternalStage:
                     _orderInfo.ColumnName = "InternalDocflowStateId";
                     break;
             }
@@ -156,22 +156,22 @@ namespace PriveRo.Data.Repository.Builders
         {
             switch (listType)
             {
-                case DocflowViewListOption.Unsent:
+                case DocflowViewListOption.Inbound:
                     _baseFilter = @"AND ( (NOT v.""IsOutbound"" AND NOT v.""IsArchived"" AND v.""DocflowStateId"" != 1 AND v.""TemplateId"" != 20 ) OR (NOT v.""IsOutbound"" AND NOT v.""IsArchived"" AND v.""DocflowStateId"" = 19 AND v.""TemplateId"" = 20 ) OR (v.""IsOutbound"" AND NOT v.""IsArchived"" AND v.""TemplateId"" = 20 AND (v.""DocflowStateId"" = 6 OR v.""DocflowStateId"" = 10)) )";
                     _inboundGroupFilter = @"HAVING COUNT(CASE WHEN v.""IsPrimaryInGroup"" THEN v.""DocflowGuid"" END) >= COALESCE(v.""PrimaryCount"", 0)";
                     _stateFilter = @" ((NOT query.""IsOutbound"" AND NOT query.""IsArchived"" AND query.""DocflowStateId"" != 1 AND query.""TemplateId"" != 20 ) OR (NOT query.""IsOutbound"" AND NOT query.""IsArchived"" AND query.""DocflowStateId"" = 19 AND query.""TemplateId"" = 20 ) OR (query.""IsOutbound"" AND NOT query.""IsArchived"" AND query.""TemplateId"" = 20 AND (query.""DocflowStateId"" = 6 OR query.""DocflowStateId"" = 10 OR query.""DocflowStateId"" = 19)))";
                     break;
-                case DocflowViewListOption.Sent:
+                case DocflowViewListOption.Outbound:
                     _baseFilter = @"AND ((v.""IsOutbound"" AND NOT v.""IsArchived"" AND v.""DocflowStateId"" != 1 AND v.""TemplateId"" != 20) OR (v.""IsOutbound"" AND NOT v.""IsArchived"" AND v.""DocflowStateId"" = 19 AND v.""TemplateId"" = 20) OR (NOT v.""IsOutbound"" AND NOT v.""IsArchived"" AND v.""TemplateId"" = 20 AND (v.""DocflowStateId"" = 5 OR v.""DocflowStateId"" = 10)) )";
                     _stateFilter = @"((query.""IsOutbound"" AND NOT query.""IsArchived"" AND query.""DocflowStateId"" != 1 AND query.""TemplateId"" != 20) OR (query.""IsOutbound"" AND NOT query.""IsArchived"" AND query.""DocflowStateId"" = 19 AND query.""TemplateId"" = 20) OR (NOT query.""IsOutbound"" AND NOT query.""IsArchived"" AND query.""TemplateId"" = 20 AND (query.""DocflowStateId"" = 5 OR query.""DocflowStateId"" = 10)) )";
                     _inboundGroupFilter = "";
                     break;
-                case DocflowViewListOption.Archive:
+                case DocflowViewListOption.Archived:
                     _baseFilter = @"AND v.""IsArchived""";
                     _inboundGroupFilter = "";
                     _stateFilter = "query.\"IsArchived\"";
                     break;
-                case DocflowViewListOption.ErrorStates:
+                case DocflowViewListOption.Draft:
                 default:
                     _baseFilter = @"AND ((v.""IsOutbound"" AND NOT v.""IsArchived"" AND (v.""DocflowStateId"" = 1 OR v.""DocflowStateId"" = 16 OR v.""DocflowStateId"" = 18 )) OR (NOT v.""IsOutbound"" AND NOT v.""IsArchived"" AND (v.""DocflowStateId"" = 17 OR v.""DocflowStateId"" = 18 )))";
                     _inboundGroupFilter = "";
@@ -184,22 +184,22 @@ namespace PriveRo.Data.Repository.Builders
         {
             switch (listType)
             {
-                case DocflowViewListOption.Unsent:
+                case DocflowViewListOption.Inbound:
                     _baseFilter = @"AND ( (NOT v.""IsOutbound"" AND NOT v.""IsArchived"" AND v.""StateId"" != 1 AND v.""TemplateId"" != 20 ) OR (NOT v.""IsOutbound"" AND NOT v.""IsArchived"" AND v.""StateId"" = 19 AND v.""TemplateId"" = 20 ) OR (v.""IsOutbound"" AND NOT v.""IsArchived"" AND v.""TemplateId"" = 20 AND (v.""StateId"" = 6 OR v.""StateId"" = 10)) )";
                     _inboundGroupFilter = "";
                     _stateFilter = @" ((NOT query.""IsOutbound"" AND NOT query.""IsArchived"" AND query.""StateId"" != 1 AND query.""TemplateId"" != 20 ) OR (NOT query.""IsOutbound"" AND NOT query.""IsArchived"" AND query.""StateId"" = 19 AND query.""TemplateId"" = 20 ) OR (query.""IsOutbound"" AND NOT query.""IsArchived"" AND query.""TemplateId"" = 20 AND (query.""StateId"" = 6 OR query.""StateId"" = 10 OR query.""StateId"" = 19)))";
                     break;
-                case DocflowViewListOption.Sent:
+                case DocflowViewListOption.Outbound:
                     _baseFilter = @"AND ((v.""IsOutbound"" AND NOT v.""IsArchived"" AND v.""StateId"" != 1 AND v.""TemplateId"" != 20) OR (v.""IsOutbound"" AND NOT v.""IsArchived"" AND v.""StateId"" = 19 AND v.""TemplateId"" = 20) OR (NOT v.""IsOutbound"" AND NOT v.""IsArchived"" AND v.""TemplateId"" = 20 AND (v.""StateId"" = 5 OR v.""StateId"" = 10)) )";
                     _stateFilter = @"((query.""IsOutbound"" AND NOT query.""IsArchived"" AND query.""StateId"" != 1 AND query.""TemplateId"" != 20) OR (query.""IsOutbound"" AND NOT query.""IsArchived"" AND query.""StateId"" = 19 AND query.""TemplateId"" = 20) OR (NOT query.""IsOutbound"" AND NOT query.""IsArchived"" AND query.""TemplateId"" = 20 AND (query.""StateId"" = 5 OR query.""StateId"" = 10)) )";
                     _inboundGroupFilter = "";
                     break;
-                case DocflowViewListOption.Archive:
+                case DocflowViewListOption.Archived:
                     _baseFilter = @"AND v.""IsArchived""";
                     _inboundGroupFilter = "";
                     _stateFilter = "query.\"IsArchived\"";
                     break;
-                case DocflowViewListOption.ErrorStates:
+                case DocflowViewListOption.Draft:
                 default:
                     _baseFilter = @"AND ((v.""IsOutbound"" AND NOT v.""IsArchived"" AND (v.""StateId"" = 1 OR v.""StateId"" = 16 OR v.""StateId"" = 18 )) OR (NOT v.""IsOutbound"" AND NOT v.""IsArchived"" AND (v.""StateId"" = 17 OR v.""StateId"" = 18 )))";
                     _inboundGroupFilter = "";
@@ -262,7 +262,7 @@ namespace PriveRo.Data.Repository.Builders
                 {
                     //суфикс для фильтра по ИНН
                     //необходимо именование типа ...Inn для соответствия конвенциям сортировки
-                    case FilterTypes.SenderOrRecipientInn:
+                    case FilterTypes.Inn:
                         if (!IsInnValid(filters.Search))
                         {
                             throw new InvalidOperationException("Неверный формат ИНН");
@@ -279,24 +279,24 @@ namespace PriveRo.Data.Repository.Builders
                         _customFilter = $@"AND (lower(v.""SenderInn"") LIKE ('%{search}%'))";
                         break;
                     //фильтр по получателю
-                    case FilterTypes.RecipientInn:
+                    case FilterTypes.ReceiverInn:
                         if (!IsInnValid(filters.Search))
                         {
                             throw new InvalidOperationException("Неверный формат ИНН");
                         }
                         _customFilter = $@"AND (lower(v.""RecipientInn"") LIKE ('%{search}%'))";
                         break;
-                    case FilterTypes.DocumentName:
+                    case FilterTypes.Name:
                         _customFilter =
                             $@"AND (lower(v.""DocflowName"") LIKE ('%{search}%') OR lower(v.""GroupName"") LIKE ('%{search}%'))";
                         break;
-                    case FilterTypes.Initiator:
+                    case FilterTypes.SenderName:
                         _customFilter = $@"AND (lower(v.""InitiatorShortName"") LIKE('%{search}%'))";
                         break;
-                    case FilterTypes.Recipient:
+                    case FilterTypes.ReceiverName:
                         _customFilter = $@"AND (lower(v.""RecipientShortName"") LIKE('%{search}%'))";
                         break;
-                    case FilterTypes.RejectReasons:
+                    case FilterTypes.Responsible:
                         _customFilter = $@"AND (lower(v.""InitiatorSurname"") LIKE ('%{search}%'))";
                         break;
                     //фильтр по всем полям
@@ -335,7 +335,7 @@ namespace PriveRo.Data.Repository.Builders
 
         public void ApplyDateFilter(DocumentFiltersModel filters)
         {
-            if (filters.ListType == DocflowViewListOption.Archive)
+            if (filters.ListType == DocflowViewListOption.Archived)
             {
                 //для архива дополнительно необходимо учитывать дату отправки
                 if (filters.StartDate != null)
@@ -374,9 +374,9 @@ namespace PriveRo.Data.Repository.Builders
         {
             switch (listType)
             {
-                case DocflowViewListOption.Sent:
+                case DocflowViewListOption.Outbound:
                     return "SentDate";
-                case DocflowViewListOption.ErrorStates:
+                case DocflowViewListOption.Draft:
                     return "DocumentDate";
                 default:
                     return "CreationDate";
