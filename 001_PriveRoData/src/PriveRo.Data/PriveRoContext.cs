@@ -38,6 +38,7 @@ namespace PriveRo.Data
             modelBuilder.Entity<DocflowMemberSetting>().HasKey(a => new { a.DocflowMemberGuid, a.SettingId });
 
             modelBuilder.Entity<ParticipantsWithCertificateView>().HasKey(a => new { a.ParticipantGuid, a.Right });
+            modelBuilder.Entity<ParticipantsWithCertificateView>().ToTable((string)null).ToView("ParticipantsWithCertificateView");
 
             modelBuilder.Entity<ParticipantPoa>().HasKey(a => new { a.ParticipantGuid, a.PoaGuid });
 

@@ -100,3 +100,24 @@ LEFT JOIN "DocflowMembers" rm ON rm."MemberGuid" = d."RecipientGuid"
 LEFT JOIN "Abonents" ra ON ra."AbonentGuid" = rm."AbonentGuid"
 LEFT JOIN "DocflowGroups" g ON g."GroupGuid" = d."GroupGuid"
 LEFT JOIN "DocflowDepartments" dd ON dd."DocflowGuid" = d."DocflowGuid";
+
+-- ParticipantsWithCertificateView
+-- Сотрудники участника документооборота (MemberGuid), строка на каждое право роли сотрудника (Right);
+-- HasCertificate - есть действующий основной сертификат, IsLocked - сотрудник отключен (DateOff). Удаленные не входят.
+CREATE OR REPLACE VIEW "ParticipantsWithCertificateView" AS
+SELECT p."MemberGuid",
+       p."ParticipantGuid",
+       pe."Name",
+       pe."Surname",
+       pe."Patronymic",
+       pr."RightId" AS "Right",
+       EXISTS (SELECT 1
+               FROM "ParticipantCertificates" pc
+               JOIN "Certificates" c ON c."CertificateGuid" = pc."CertificateGuid"
+               WHERE pc."ParticipantGuid" = p."ParticipantGuid" AND pc."IsMain"
+                 AND c."StartDate" <= LOCALTIMESTAMP AND c."EndDate" >= LOCALTIMESTAMP) AS "HasCertificate",
+       p."DateOff" IS NOT NULL AS "IsLocked"
+FROM "Participants" p
+JOIN "Persons" pe ON pe."PersonGuid" = p."PersonGuid"
+JOIN "Permissions" pr ON pr."RoleGuid" = p."RoleGuid"
+WHERE p."DeletedDate" IS NULL;

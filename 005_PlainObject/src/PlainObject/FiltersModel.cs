@@ -8,6 +8,8 @@ namespace PriveRo.PlainObject.Models
     public string SortingColumn { get; set; }
     public string SortingOrder { get; set; }
     public string GlobalId { get; set; }
+    public System.DateTime? DateFrom { get; set; }
+    public System.DateTime? DateTo { get; set; }
 
     public int Offset { get; set; }
   }

@@ -1,3 +1,4 @@
+using PriveRo.Data.Models.Enums;
 using PriveRo.Data.Models.Identity;
 using PriveRo.Data.Repository.Models;
 using PriveRo.PlainObject.Models;
@@ -39,89 +40,81 @@ namespace PriveRo.Data.Repository.Models
                             || d.DirectionGuid != Constants.Docflow.Operator.DirectionGuid
                             || d.OperatorGuid == operatorGuid
                             || d.GateGuid != null
-                            || d.Type == (int)DocflowMemberTypes.SystemOperator)
+                            || d.Type == DocflowMemberTypeOption.SystemOperator)
                    select d.MemberGuid).ToListAsync();
 
         public async override Task<ListResultModel<ProfileInfo>> GetUserCertificates(FiltersModel filter, Guid operatorGuid)
         {
-            List<string> operators = (await GetAuthorizedDocflowMembers(operatorGuid)).Select(g => g.ToString()).ToList();
+            List<Guid> operators = await GetAuthorizedDocflowMembers(operatorGuid);
 
-            var query = from profile in _db.Profiles
-                        where profile.ProfileType.Code == "USERCERTIFICATEPROFILE"
-                        join p in _db.Persons on profile.PersonGuid equals p.PersonGuid
-                        join user in _db.Users on profile.PersonGuid equals user.PersonGuid
-                        join post in _db.Posts on user.PostId equals post.PostGuid
-                        where user.UserState == UserState.ValidUser
+            var query = from profile in _db.ParticipantCertificates
+                        join p in _db.Persons on profile.Participant.PersonGuid equals p.PersonGuid
+                        join user in _db.Users on profile.Participant.PersonGuid equals user.PersonGuid
+                        join post in _db.Posts on profile.Participant.PostGuid equals post.PostGuid
+                        where profile.Participant.DeletedDate == null
                         select new ProfileInfo
                         {
-                            LastName = p.Lastname,
-                            FirstName = p.Firstname,
-                            MiddleName = p.Middlename,
-                            UserName = user.UserName,
-                            UserGuid = user.UserGuid,
-                            PersonGuid = p.PersonGuid,
-                            OfficeName = post.PostFullName,
-                            Phone = user.PhoneNumbers,
-                            Gate = user.Gate == null ? "" : user.Gate.GlobalId,
-                            UserLogin = user.UserLogin,
-                            LegalEntity = user.LegalEntity.ShortName,
-                            Operator = user.DocflowMember.GlobalId
+                            ParticipantGuid = profile.ParticipantGuid,
+                            Name = p.Name + " " + (p.Patronymic ?? "") + " " + p.Surname,
+                            Post = post.Name,
+                            IsActivated = profile.Participant.DateStart != null,
+                            CertStart = profile.Certificate.StartDate,
+                            CertEnd = profile.Certificate.EndDate,
+                            DateStart = profile.Participant.DateStart,
+                            DateOff = profile.Participant.DateOff,
+                            ShortName = profile.Participant.DocflowMember.Abonent.ShortName,
+                            Inn = profile.Participant.DocflowMember.Abonent.Inn,
+                            DocflowMemberGuid = profile.Participant.MemberGuid
                         };
-            if (!operators.Contains(PriveRo.Data.Models.Constants.Docflow.SystemGuid.ToString()))
-                query = query.Where(a => operators.Contains(a.Operator));
+            if (!await _db.DocflowMembers.AnyAsync(d => operators.Contains(d.MemberGuid) && d.Type == DocflowMemberTypeOption.SystemOperator))
+                query = query.Where(a => operators.Contains(a.DocflowMemberGuid));
 
-            query = NotDeleted(query, filter.datefrom, filter.dateto);
+            query = NotDeleted(query, filter.DateFrom, filter.DateTo);
 
 
             var count = await query.CountAsync();
-            if (!string.IsNullOrWhiteSpace(filter.search))
+            if (!string.IsNullOrWhiteSpace(filter.Search))
             {
-                var search = filter.search.ToUpper();
+                var search = filter.Search.ToUpper();
                 var searchQuery = query.Where(f =>
-                        (f.LastName.ToUpper().Contains(search)) ||
-                        (f.FirstName.ToUpper().Contains(search))
+                        (f.Name.ToUpper().Contains(search))
                 );
                 query = searchQuery;
             }
 
-            if (filter.sort != null
-                && typeof(ProfileInfo).GetProperty(filter.sort.field ?? string.Empty, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase) != null)
+            if (filter.SortingColumn != null
+                && typeof(ProfileInfo).GetProperty(filter.SortingColumn ?? string.Empty, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase) != null)
             {
-                query = query.OrderBy("@0 @1".Format(filter.sort.field, filter.sort.desc ? "desc" : "asc"));
+                query = query.OrderBy("@0 @1".Format(filter.SortingColumn, filter.SortingOrder == "desc" ? "desc" : "asc"));
             }
 
-            var contentQuery = query.Skip((filter.page - 1) * filter.pagesize)
-                        .Take(filter.pagesize);
+            var contentQuery = query.Skip((filter.Page - 1) * filter.Count)
+                        .Take(filter.Count);
 
             var content = await contentQuery.ToListAsync();
-            return new ListResultModel<ProfileInfo>(content, count);
+            return new ListResultModel<ProfileInfo>(count, content);
         }
 
         public async override Task<ListResultModel<ParticipantInfo>> GetAbonentParticipants(FiltersModel filter, Guid abonentGuid, Guid operatorGuid)
         {
             var query = await (from p in _db.Participants
                                join m in _db.DocflowMembers on p.MemberGuid equals m.MemberGuid
-                               where (from profile in _db.Profiles
-                                      where profile.ProfileType.Code == "USERCERTIFICATEPROFILE"
-                                      join u in _db.Users on profile.PersonGuid equals u.PersonGuid
-                                      where u.Gate != null
-                                      select u.Gate.GlobalId).Contains(m.GlobalId)
+                               where (from profile in _db.ParticipantCertificates
+                                      join u in _db.Users on profile.Participant.PersonGuid equals u.PersonGuid
+                                      where profile.Participant.DocflowMember.GateGuid != null
+                                      select profile.Participant.DocflowMember.GlobalId).Contains(m.GlobalId)
                                && m.AbonentGuid == abonentGuid && p.UserGuid == null
-                               select new ParticipantInfo
+                               select new ProfileInfo
                                {
                                    ParticipantGuid = p.ParticipantGuid,
-                                   LastName = p.Person.Lastname,
-                                   FirstName = p.Person.Firstname,
-                                   MiddleName = p.Person.Middlename,
-                                   OfficeGuid = p.OfficeGuid ?? Guid.Empty,
-                                   OfficeName = p.Office.OfficeName,
-                                   PostGuid = p.PostGuid ?? Guid.Empty,
-                                   PostName = p.Post.PostName,
-                                   MemberGuid = m.MemberGuid,
-                                   DocflowName = m.DocflowName,
-                                   DirectionGuid = m.DirectionGuid,
-                                   DirectionName = m.Direction.DirectionName,
-                                   Type = m.Type,
+                                   Name = p.Person.Name + " " + (p.Person.Patronymic ?? "") + " " + p.Person.Surname,
+                                   Post = p.Post.Name,
+                                   IsActivated = p.DateStart != null,
+                                   DateStart = p.DateStart,
+                                   DateOff = p.DateOff,
+                                   DocflowMemberGuid = m.MemberGuid,
+                                   ShortName = m.Abonent.ShortName,
+                                   Inn = m.Abonent.Inn,
                                }).ToListAsync();
 
             var listParticipants = new List<ParticipantInfo>();
@@ -132,7 +125,7 @@ namespace PriveRo.Data.Repository.Models
 
                 foreach (var item in query)
                 {
-                    if (authorizedDocflowMembers.Contains(item.MemberGuid))
+                    if (authorizedDocflowMembers.Contains(item.DocflowMemberGuid))
                     {
                         listParticipants.Add(item);
                     }
@@ -141,21 +134,19 @@ namespace PriveRo.Data.Repository.Models
 
             var count = listParticipants.Count;
 
-            if (!string.IsNullOrWhiteSpace(filter.search))
+            if (!string.IsNullOrWhiteSpace(filter.Search))
             {
-                var word = filter.search.ToLower();
+                var word = filter.Search.ToLower();
                 listParticipants = listParticipants.Where(f =>
-                        ((f.LastName != null && f.LastName.ToLower().Contains(word)) ||
-                        (f.FirstName != null && f.FirstName.ToLower().Contains(word)) ||
-                        (f.MiddleName != null && f.MiddleName.ToLower().Contains(word)))
+                        ((f.Name != null && f.Name.ToLower().Contains(word)))
                 ).ToList();
             }
 
-            var contentQuery = listParticipants.Skip((filter.page - 1) * filter.pagesize)
-                        .Take(filter.pagesize);
+            var contentQuery = listParticipants.Skip((filter.Page - 1) * filter.Count)
+                        .Take(filter.Count);
 
             var content = contentQuery.ToList();
-            return new ListResultModel<ParticipantInfo>(content, count);
+            return new ListResultModel<ParticipantInfo>(count, content);
         }
     }
 }

@@ -42,6 +42,13 @@ public class ParticipantRepository(PriveRoContext context) : BaseRepository(cont
                            p.DocflowMember.Abonent.Kpp == kpp);
     }
 
+    public Task<bool> IsCertRegistered(Guid memberGuid, string skid)
+    {
+        return _db.Participants
+            .AnyAsync(p => p.MemberGuid == memberGuid &&
+                           p.Certificates.Any(c => c.Certificate.Skid == skid));
+    }
+
     public async Task<List<Guid>> GetActiveParticipantGuids(Guid memberGuid)
     {
         var actives = await _db.Participants

@@ -26,7 +26,7 @@ namespace PriveRo.Data.Repository.Models
                                 CONCAT(VARIADIC regexp_split_to_array(p.""{nameof(Person.Snils)}"", '[^0-9]')) = CONCAT(VARIADIC regexp_split_to_array({{0}}, '[^0-9]'))";
 
 			var person = await _db.Persons
-								  .FromSql(sql, snils)
+								  .FromSqlRaw(sql, snils)
 								  .FirstOrDefaultAsync();
 
 			return person;

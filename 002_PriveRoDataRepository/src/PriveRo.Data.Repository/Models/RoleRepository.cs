@@ -77,7 +77,7 @@ namespace PriveRo.Data.Repository.Models
             return
                 await _db.Roles
                     .Where(r =>
-                        r.Rights.Any(rg => rg.RightId == RightOption.RoleEdit)
+                        r.Rights.Any(rg => rg.RightId == RightOption.UserManagement)
                         &&
                         (r.Name != "Администратор" || r.Rights.Count < rightsCount))
                     .ToListAsync();
@@ -95,7 +95,7 @@ namespace PriveRo.Data.Repository.Models
         {
             return
                await _db.Abonents
-                    .Where(a => a.Roles.All(r => r.Rights.All(rg => rg.RightId != RightOption.RoleEdit)))
+                    .Where(a => a.Roles.All(r => r.Rights.All(rg => rg.RightId != RightOption.UserManagement)))
                     .Select(a => a.AbonentGuid)
                     .Distinct()
                     .ToListAsync();

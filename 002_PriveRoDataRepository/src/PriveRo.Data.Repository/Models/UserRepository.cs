@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using PriveRo.Data.Repository.Interfaces;
-using PriveRo.Data.Models.Docflow.Enum;
 using PriveRo.Data.Models.Identity;
 using Microsoft.EntityFrameworkCore;
 using PriveRo.Utils.Extensions;
 using PriveRo.Data.Info;
-using Accessiblity = PriveRo.Data.Models.Enums.Accessiblity;
 
 namespace PriveRo.Data.Repository.Models {
   public class UserRepository : BaseRepository, IUserRepository {
@@ -46,14 +44,14 @@ namespace PriveRo.Data.Repository.Models {
       return result;
     }
     public async Task<List<Guid>> GetMemberGuids(Guid userGuid) {
-      var members = await _db.DocflowMembers.Where(m => m.User == userGuid).Select(m => m.SryGuid).ToListAsync();
+      var members = await _db.DocflowMembers.Where(m => m.Participants.Any(p => p.UserGuid == userGuid)).Select(m => m.MemberGuid).ToListAsync();
       return members;
     }
     public async Task<Guid?> GetParticipantGuid(Guid userGuid, Guid docflowMemberGuid) {
-      var participant = await (from p in _db.DocflowParticipants
+      var participant = await (from p in _db.Participants
                                where p.UserGuid == userGuid
-                                  && p.DocflowMemberGuid == docflowMemberGuid
-                               select p.DocflowParticipantGuid).FirstOrDefaultAsync();
+                                  && p.MemberGuid == docflowMemberGuid
+                               select p.ParticipantGuid).FirstOrDefaultAsync();
       return participant;
     }
     public void Remove(User user) => _db.Users.Remove(user);
@@ -64,31 +62,31 @@ namespace PriveRo.Data.Repository.Models {
     }
     public async Task<User> Get(string skid, string ogrn) {
       var account = await (from p in _db.Persons
-                           from u in p.Users
-                           join a in _db.DocflowMembers
-                             on u.UserGuid equals a.User
+                           join u in _db.Users on p.PersonGuid equals u.PersonGuid
+                           join a in _db.Participants
+                             on u.UserGuid equals a.UserGuid
                              into uda
-                           from a in uda.WhenEmpty(null)
-                           join d in _db.Organisations
-                             on a.AccountGuid equals d.OrganisationGuid
+                           from a in uda.DefaultIfEmpty()
+                           join d in _db.Abonents
+                             on a.DocflowMember.AbonentGuid equals d.AbonentGuid
                              into ad
-                           from d in ad.WhenEmpty(null)
-                           where p.Skid == skid && d.Ogrn == ogrn
+                           from d in ad.DefaultIfEmpty()
+                           where p.Certificates.Any(c => c.Skid == skid) && d.Ogrn == ogrn
                            select u).FirstOrDefaultAsync();
       return account;
     }
     public async Task<User> GetByINN(string skid, string inn) {
       var account = await (from p in _db.Persons
-                           from u in p.Users
-                           join a in _db.DocflowMembers
-                             on u.UserGuid equals a.User
+                           join u in _db.Users on p.PersonGuid equals u.PersonGuid
+                           join a in _db.Participants
+                             on u.UserGuid equals a.UserGuid
                              into uda
-                           from a in uda.WhenEmpty(null)
-                           join d in _db.Organisations
-                             on a.AccountGuid equals d.OrganisationGuid
+                           from a in uda.DefaultIfEmpty()
+                           join d in _db.Abonents
+                             on a.DocflowMember.AbonentGuid equals d.AbonentGuid
                              into ad
-                           from d in ad.WhenEmpty(null)
-                           where p.Skid == skid && d.Inn == inn
+                           from d in ad.DefaultIfEmpty()
+                           where p.Certificates.Any(c => c.Skid == skid) && d.Inn == inn
                            select u).FirstOrDefaultAsync();
       return account;
     }

@@ -45,7 +45,7 @@ namespace PriveRo.Data.Repository.Models
         {
             var df = _db.Participants.Join(_db.Docflows, p => p.MemberGuid, d => d.OwnerGuid, (p, d) => new { p, d })
                 .Where(h => h.d.DocflowGuid == docflowGuid).Select(h => h.p);
-            if (_sessionContext.AuthorizationType == AuthorizationType.ApiWithOfficeDefinition)
+            if (_sessionContext.AuthorizationType == AuthorizationType.Office)
                 df = df.Where(ParticipantFilterByOffice);
             else df = df.Where(ParticipantFilter);
             return await df.FirstAsync();
@@ -55,7 +55,7 @@ namespace PriveRo.Data.Repository.Models
         {
             var df = _db.Participants.Join(_db.Docflows, p => p.MemberGuid, d => d.OwnerGuid, (p, d) => new { p, d })
                 .Where(h => h.d.DocflowGuid == docflowGuid && h.p.IsAwaitingPoa == false).Select(h => h.p);
-            if (_sessionContext.AuthorizationType == AuthorizationType.ApiWithOfficeDefinition)
+            if (_sessionContext.AuthorizationType == AuthorizationType.Office)
                 df = df.Where(ParticipantFilterByOffice);
             else df = df.Where(ParticipantFilter);
             return await df.FirstAsync();
@@ -65,7 +65,7 @@ namespace PriveRo.Data.Repository.Models
         {
             var df = _db.DocflowMembers.Join(_db.Participants, dm => dm.MemberGuid, p => p.MemberGuid,
                 (dm, p) => new { dm, p }).Where(h => h.dm.MemberGuid == memberGuid).Select(h => h.p);
-            if (_sessionContext.AuthorizationType == AuthorizationType.ApiWithOfficeDefinition)
+            if (_sessionContext.AuthorizationType == AuthorizationType.Office)
                 df = df.Where(ParticipantFilterByOffice);
             else df = df.Where(ParticipantFilter);
             return df.FirstOrDefaultAsync();
@@ -74,8 +74,9 @@ namespace PriveRo.Data.Repository.Models
         public override async Task<List<DocflowDetail<RightOption>>> GetRightsWithDocflowId(Guid[] docflows)
         {
             var rights = await 
-                _db.Rights.Join(_db.AccessControleEntries, r => r.AccessControleEntryGuid, a => a.AccessControleEntryGuid,
-                        (r, a) => new { r, a }).Where(h => h.a.MemberGuid == _sessionContext.OperatorGuid && docflows.Contains(h.a.DocflowGuid))
+                _db.Permissions.Join(_db.Docflows.Join(_db.Participants.Where(ParticipantFilter), d => d.OwnerGuid, p => p.MemberGuid,
+                            (d, p) => new { d.DocflowGuid, p.MemberGuid, p.RoleGuid }), r => r.RoleGuid, a => a.RoleGuid,
+                        (r, a) => new { r, a }).Where(h => h.a.MemberGuid == _sessionContext.DoclfowMemberGuid && docflows.Contains(h.a.DocflowGuid))
                     .Select(h => new { h.a.DocflowGuid, h.r.RightId }).ToListAsync();
             return rights.GroupBy(i => i.DocflowGuid, i => i.RightId,
                         (k, e) => new DocflowDetail<RightOption>(k, e, null)).ToList();

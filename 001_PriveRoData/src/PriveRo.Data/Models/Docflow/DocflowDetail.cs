@@ -28,5 +28,8 @@ namespace PriveRo.Data.Models.Docflow
 
         /// <summary>Расширенная информация</summary>
         public IEnumerable<T> Details { get; set; }
+
+        /// <summary>Участник, к которому относится расширенная информация</summary>
+        public Identity.Participant Participant { get; set; }
     }
 }

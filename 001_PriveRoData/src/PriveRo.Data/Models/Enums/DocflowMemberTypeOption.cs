@@ -5,5 +5,6 @@ namespace PriveRo.Data.Models.Enums
         Unknown = 0,
         SecureStorage = 6,
         AstralReport5 = 19,
+        SystemOperator,
     }
 }

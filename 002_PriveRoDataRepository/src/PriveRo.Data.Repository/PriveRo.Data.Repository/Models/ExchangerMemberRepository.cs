@@ -1,7 +1,7 @@
 using PriveRo.Data.Models.Identity;
-using PriveRo.Utils.Helpers;
 using Microsoft.EntityFrameworkCore;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
@@ -23,6 +23,17 @@ namespace PriveRo.Data.Repository.Models
         public override async Task<bool> IsAuthorizedDocflowMember(string globalId)
         {
             return true; //для обменника не нужна авторизация
+        }
+
+        /// <summary>
+        /// Для обменника доступны все участники документооборота оператора
+        /// </summary>
+        public override async Task<List<Guid>> GetAuthorizedDocflowMembers(Guid operatorGuid)
+        {
+            return await _db.DocflowMembers
+                            .Where(d => d.OperatorGuid == operatorGuid)
+                            .Select(d => d.MemberGuid)
+                            .ToListAsync();
         }
 
         public override bool CheckDocflowRecipient(DocflowMember recipient)

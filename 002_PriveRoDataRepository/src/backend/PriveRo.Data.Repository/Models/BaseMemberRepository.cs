@@ -4,15 +4,11 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
 using PriveRo.Data.Api;
-using PriveRo.Data.Constants;
-using PriveRo.Data.Constants.Docflow;
-using PriveRo.Data.Contexts;
 using PriveRo.Data.Helpers;
 using PriveRo.Data.Info;
 using PriveRo.Data.Models;
 using PriveRo.Data.Models.Api;
 using PriveRo.Data.Models.BaseTypes;
-using PriveRo.Data.Models.Dictionaries;
 using PriveRo.Data.Models.Docflow;
 using PriveRo.Data.Models.Enums;
 using PriveRo.Data.Models.Enums.InternalDocflow;
@@ -23,6 +19,8 @@ using Microsoft.EntityFrameworkCore;
 using LinqKit;
 using Bank = PriveRo.Data.Models.Bank;
 using Operator = PriveRo.Data.Models.Operator;
+using FiltersModel = PriveRo.PlainObject.Models.FiltersModel;
+using ProfileInfo = PriveRo.PlainObject.Models.ProfileInfo;
 
 namespace PriveRo.Data.Repository.Models
 {
@@ -31,6 +29,73 @@ namespace PriveRo.Data.Repository.Models
         protected abstract Expression<Func<Participant, bool>> ParticipantFilter { get; }
 
         public abstract Task<List<Guid>> GetAuthorizedDocflowMembers(Guid operatorGuid);
+
+        public abstract Task<bool> IsAuthorizedDocflowMember(string globalId);
+
+        /// <summary>
+        /// Проверить, что текущий участник зарегистрирован в указанном офисе
+        /// </summary>
+        /// <param name="officeGuid">Идентификатор офиса</param>
+        /// <returns></returns>
+        public virtual async Task<bool> IsAuthorizedOffice(Guid officeGuid)
+        {
+            return await _db.Participants
+                .Where(ParticipantFilter)
+                .AnyAsync(p => p.DocflowMember.RegistrationOfficeGuid == officeGuid);
+        }
+
+        /// <summary>
+        /// Получить сотрудников абонента в доступных участниках документооборота
+        /// </summary>
+        public virtual async Task<ListResultModel<PriveRo.PlainObject.Models.ParticipantInfo>> GetAbonentParticipants(FiltersModel filter, Guid abonentGuid, Guid operatorGuid)
+        {
+            var members = await GetAuthorizedDocflowMembers(operatorGuid);
+            var query = _db.Participants
+                .Where(ParticipantFilter)
+                .Where(p => p.DocflowMember.AbonentGuid == abonentGuid && members.Contains(p.MemberGuid))
+                .Select(p => new PriveRo.PlainObject.Models.ParticipantInfo
+                {
+                    ParticipantGuid = p.ParticipantGuid,
+                    Name = p.Person.Name + " " + (p.Person.Patronymic ?? "") + " " + p.Person.Surname,
+                    Post = p.Post.Name,
+                    IsActivated = p.DateStart != null,
+                    DateStart = p.DateStart,
+                    DateOff = p.DateOff
+                });
+
+            var count = await query.CountAsync();
+            var content = await query.Skip((filter.Page - 1) * filter.Count).Take(filter.Count).ToListAsync();
+            return new ListResultModel<PriveRo.PlainObject.Models.ParticipantInfo>(count, content);
+        }
+
+        /// <summary>
+        /// Получить сертификаты сотрудников в доступных участниках документооборота
+        /// </summary>
+        public virtual async Task<ListResultModel<ProfileInfo>> GetUserCertificates(FiltersModel filter, Guid operatorGuid)
+        {
+            var members = await GetAuthorizedDocflowMembers(operatorGuid);
+            var query = _db.Participants
+                .Where(ParticipantFilter)
+                .Where(p => members.Contains(p.MemberGuid))
+                .SelectMany(p => p.Certificates.Select(c => new ProfileInfo
+                {
+                    ParticipantGuid = p.ParticipantGuid,
+                    Name = p.Person.Name + " " + (p.Person.Patronymic ?? "") + " " + p.Person.Surname,
+                    Post = p.Post.Name,
+                    IsActivated = p.DateStart != null,
+                    CertStart = c.Certificate.StartDate,
+                    CertEnd = c.Certificate.EndDate,
+                    DateStart = p.DateStart,
+                    DateOff = p.DateOff,
+                    DocflowMemberGuid = p.MemberGuid,
+                    ShortName = p.DocflowMember.Abonent.ShortName,
+                    Inn = p.DocflowMember.Abonent.Inn
+                }));
+
+            var count = await query.CountAsync();
+            var content = await query.Skip((filter.Page - 1) * filter.Count).Take(filter.Count).ToListAsync();
+            return new ListResultModel<ProfileInfo>(count, content);
+        }
 
         public BaseMemberRepository(PriveRoContext context) : base(context)
         {
@@ -54,7 +119,7 @@ namespace PriveRo.Data.Repository.Models
 
             return rightsDictionary
                 .FirstOrDefault(rd => rd.DocflowGuid == docflowGuid)
-                ?.Rights ?? new List<RightOption>();
+                ?.Details?.ToList() ?? new List<RightOption>();
         }
 
         public virtual async Task<List<DocflowDetail<RightOption>>> GetRightsWithDocflowId(Guid[] docflows)
@@ -71,20 +136,60 @@ namespace PriveRo.Data.Repository.Models
         private async Task<List<DocflowDetail<RightOption>>> GetRightsWithDocflowId(Expression<Func<Docflow, bool>> predicate)
         {
             var docflows = await _db.Docflows.Where(predicate)
-                .SelectMany(d => d.DocflowRevisions
-                    .Where(r => r.State == RevisionStateOption.Actual)
-                    .SelectMany(r => r.RevisionParticipants)
-                    .SelectMany(p => p.Participant.Role.Permissions
-                        .Where(pr => pr.Function.FunctionId == FunctionOption.Active)
+                .Join(GetActiveParticipants().Where(ParticipantFilter),
+                    d => d.OwnerGuid,
+                    p => p.MemberGuid,
+                    (d, p) => new { d, p })
+                .SelectMany(h => h.p.Role.Rights
                         .Select(pr => new
                         {
-                            d.DocflowGuid,
+                            h.d.DocflowGuid,
+                            Participant = h.p,
                             pr.RightId
-                        })))
+                        }))
                 .ToListAsync();
 
-            return docflows.GroupBy(d => d.DocflowGuid, (k, e) => new DocflowDetail<RightOption>(k, e.Select(i => i.RightId)))
+            return docflows.GroupBy(d => d.DocflowGuid, (k, e) => new DocflowDetail<RightOption>(k, e.Select(i => i.RightId)) { Participant = e.First().Participant })
                 .ToList();
+        }
+
+        /// <summary>
+        /// Для текущих активных участников без ожидающей утверждения доверенности - определить доступные права
+        /// </summary>
+        /// <param name="predicate"></param>
+        /// <returns></returns>
+        private async Task<List<DocflowDetail<RightOption>>> GetRightWithoutAwaitingPoa(Expression<Func<Docflow, bool>> predicate)
+        {
+            var docflows = await _db.Docflows.Where(predicate)
+                .Join(GetActiveParticipants().Where(ParticipantFilter).Where(p => !p.IsAwaitingPoa),
+                    d => d.OwnerGuid,
+                    p => p.MemberGuid,
+                    (d, p) => new { d, p })
+                .SelectMany(h => h.p.Role.Rights
+                        .Select(pr => new
+                        {
+                            h.d.DocflowGuid,
+                            Participant = h.p,
+                            pr.RightId
+                        }))
+                .ToListAsync();
+
+            return docflows.GroupBy(d => d.DocflowGuid, (k, e) => new DocflowDetail<RightOption>(k, e.Select(i => i.RightId)) { Participant = e.First().Participant })
+                .ToList();
+        }
+
+        /// <summary>
+        /// Права текущего активного участника с ролью администратора
+        /// </summary>
+        /// <returns></returns>
+        private async Task<List<RightOption>> GetActiveAdministratorRights()
+        {
+            return await GetActiveParticipants()
+                .Where(ParticipantFilter)
+                .Where(p => p.Role.Type == RoleOption.Administrator)
+                .SelectMany(p => p.Role.Rights.Select(r => r.RightId))
+                .Distinct()
+                .ToListAsync();
         }
 
         public async Task<List<DocflowDetail<EdiRoleTypeOption>>> GetInternalRightsWithDocflowGuid(Guid[] docflows)
@@ -101,16 +206,18 @@ namespace PriveRo.Data.Repository.Models
         private async Task<List<DocflowDetail<EdiRoleTypeOption>>> GetInternalRightsWithDocflowGuid(Expression<Func<Docflow, bool>> predicate)
         {
             var docflows = await _db.Docflows.Where(predicate)
-                .SelectMany(d => d.DocflowRevisions
-                    .Where(r => r.State == RevisionStateOption.Actual)
-                    .SelectMany(r => r.RevisionParticipants)
-                    .SelectMany(p => p.Participant.ParticipantRoles
-                        .Where(pr => pr.EdiRoleType.State == EdiRoleTypeStateOption.Active)
-                        .Select(pr => new
+                .Join(_db.InternalDocflowRoles,
+                    d => d.DocflowGuid,
+                    pr => pr.DocflowGuid,
+                    (d, pr) => pr)
+                .Join(GetActiveParticipants().Where(ParticipantFilter),
+                    pr => pr.ParticipantId,
+                    p => p.ParticipantGuid,
+                    (pr, p) => new
                         {
-                            d.DocflowGuid,
+                            pr.DocflowGuid,
                             pr.RoleTypeId
-                        })))
+                        })
                 .ToListAsync();
 
             return docflows.GroupBy(d => d.DocflowGuid, (k, e) => new DocflowDetail<EdiRoleTypeOption>(k, e.Select(i => i.RoleTypeId)))
@@ -130,7 +237,7 @@ namespace PriveRo.Data.Repository.Models
 
             return rightsDictionary
                 .FirstOrDefault(rd => rd.DocflowGuid == docflowGuid)
-                ?.Rights ?? new List<EdiRoleTypeOption>();
+                ?.Details?.ToList() ?? new List<EdiRoleTypeOption>();
         }
 
         #endregion
@@ -174,16 +281,45 @@ namespace PriveRo.Data.Repository.Models
         }
 
         /// <summary>
+        /// Получить активного участника инициатора документооборота по сертификату
+        /// </summary>
+        /// <param name="docflowGuid">Идентификатор документооборота</param>
+        /// <param name="skid">Идентификатор ключа сертификата</param>
+        /// <returns></returns>
+        public async Task<Participant> GetInitiatorParticipant(Guid docflowGuid, string skid)
+        {
+            var initiatorGuid = await _db.Docflows
+                .Where(d => d.DocflowGuid == docflowGuid)
+                .Select(d => d.InitiatorGuid)
+                .SingleOrDefaultAsync();
+
+            return initiatorGuid == null ? null : await GetParticipantBySkid(initiatorGuid.Value, skid);
+        }
+
+        /// <summary>
+        /// Получить активного участника по гуиду системной записи участника и сертификату
+        /// </summary>
+        /// <param name="memberGuid">Гуид системной записи участника</param>
+        /// <param name="skid">Идентификатор ключа сертификата</param>
+        /// <returns></returns>
+        public async Task<Participant> GetParticipantBySkid(Guid memberGuid, string skid)
+        {
+            return await GetActiveParticipants()
+                .Where(p => p.MemberGuid == memberGuid &&
+                            p.Certificates.Any(c => c.Certificate.Skid == skid))
+                .FirstOrDefaultAsync();
+        }
+
+        /// <summary>
         /// Получить список активных участников по документу
         /// </summary>
         /// <param name="docflowGuid">Идентификатор документа</param>
         /// <returns>Активные участники</returns>
         public async Task<List<Participant>> GetParticipants(Guid docflowGuid)
         {
-            var result = await _db.DocflowRevisions
-                .Where(r => r.DocflowGuid == docflowGuid &&
-                            r.State == RevisionStateOption.Actual)
-                .Select(r => r.Author)
+            var result = await _db.Docflows
+                .Where(r => r.DocflowGuid == docflowGuid)
+                .SelectMany(r => r.Owner.Participants)
                 .Where(ParticipantFilter)
                 .ToListAsync();
 
@@ -292,12 +428,12 @@ namespace PriveRo.Data.Repository.Models
         {
             var result = await _db.Participants
                 .Join(
-                    _db.DocflowRevisions,
+                    _db.InternalDocflowRoles,
                     p => p.ParticipantGuid,
-                    r => r.AuthorGuid,
+                    r => r.ParticipantId,
                     (p, dr) => new { p, dr })
-                .Where(d => d.dr.DocflowGuid == docflowGuid && d.dr.State == RevisionStateOption.Actual)
-                .SelectMany(d => d.p.ParticipantRoles)
+                .Where(d => d.dr.DocflowGuid == docflowGuid)
+                .Select(d => d.dr)
                 .Where(d => d.RoleTypeId == roleType)
                 .Select(pr => pr.Participant)
                 .ToListAsync();
@@ -338,18 +474,20 @@ namespace PriveRo.Data.Repository.Models
         /// </returns>
         public async Task<List<Participant>> GetParticipantsWithInternalRoles(Guid docflowGuid)
         {
-            var participants = await _db.DocflowRevisions
-                .Where(d => d.DocflowGuid == docflowGuid &&
-                            d.State == RevisionStateOption.Actual)
-                .Select(d => d.Author)
+            var participants = await _db.Docflows
+                .Where(d => d.DocflowGuid == docflowGuid)
+                .SelectMany(d => d.Owner.Participants)
                 .Where(ParticipantFilter)
-                .Select(p => new Participant(p.ParticipantGuid,
-                    p.MemberGuid,
-                    p.RoleGuid,
-                    p.PersonGuid,
-                    p.DateOff,
-                    p.DeletedDate, 
-                    p.PersonInfo))
+                .Select(p => new Participant
+                {
+                    ParticipantGuid = p.ParticipantGuid,
+                    MemberGuid = p.MemberGuid,
+                    RoleGuid = p.RoleGuid,
+                    PersonGuid = p.PersonGuid,
+                    DateOff = p.DateOff,
+                    DeletedDate = p.DeletedDate,
+                    Person = p.Person
+                })
                 .AsExpandable()
                 .ToListAsync();
 
@@ -570,9 +708,9 @@ namespace PriveRo.Data.Repository.Models
         {
             var result = await _db.Participants
                             .AsExpandable()
-                            .Where(p => p.MemberGuid == abonentGuid &&
+                            .Where(p => p.DocflowMember.AbonentGuid == abonentGuid &&
                                         p.Role.AbonentGuid == abonentGuid &&
-                                        p.Role.Type == RoleTypeOption.Admin)
+                                        p.Role.Type == RoleOption.Administrator)
                             .Where(ParticipantFilter)
                             .Where(participantFilter ?? (p => true))
                             .AnyAsync();
@@ -606,7 +744,7 @@ namespace PriveRo.Data.Repository.Models
             var result = await GetActiveParticipants()
                     .SelectMany(p =>
                         GetValidParticipantCertificates()
-                            .Where(pc => pc.MemberGuid == p.MemberGuid && pc.PersonGuid == p.PersonGuid)
+                            .Where(pc => pc.Participant.MemberGuid == p.MemberGuid && pc.Participant.PersonGuid == p.PersonGuid)
                             .Select(pc => new { p, pc })
                     )
                 .SelectMany(pcp =>
@@ -817,8 +955,8 @@ namespace PriveRo.Data.Repository.Models
                         .Include(d => d.Abonent)
                         .Include(d => d.AsContractor)
                         .Include(d => d.AsOwner)
-                        .Where(d => d.AsContractor.Any(c => c.OwnerGuid == contractorGuid && c.StateId == AddressBookTypeOption.Accepted && c.RejectedDate == null) ||
-                                    d.AsOwner.Any(c => c.ContractorGuid == contractorGuid && c.StateId == AddressBookTypeOption.Accepted && c.RejectedDate == null));
+                        .Where(d => d.AsContractor.Any(c => c.OwnerGuid == contractorGuid && c.StateId == RecordStateOption.Accepted && c.RejectedDate == null) ||
+                                    d.AsOwner.Any(c => c.ContractorGuid == contractorGuid && c.StateId == RecordStateOption.Accepted && c.RejectedDate == null));
                 
                 // Поиск по ИНН
                 if (rawId.Length == 12)
@@ -859,6 +997,38 @@ namespace PriveRo.Data.Repository.Models
         public async Task<string[]> GetAllAdmins(Guid abonentGuid)
         {
             return await GetAllAdminsQuery(new[] { abonentGuid }).ToArrayAsync();
+        }
+
+        /// <summary>
+        /// Пользователи активных участников абонента в участнике-владельце документа
+        /// </summary>
+        private IQueryable<string> GetAllWatchersQuery(Guid docflowGuid, Guid abonentGuid)
+        {
+            return GetAllWatchersQuery(new[] { docflowGuid }, new[] { abonentGuid });
+        }
+
+        private IQueryable<string> GetAllWatchersQuery(Guid[] docflowGuids, Guid[] abonentGuids)
+        {
+            return _db.Docflows
+                .Where(d => docflowGuids.Contains(d.DocflowGuid))
+                .SelectMany(d => d.Owner.Participants)
+                .Where(p => p.DateOff == null && p.DeletedDate == null && p.UserGuid != null &&
+                            abonentGuids.Contains(p.DocflowMember.AbonentGuid))
+                .Select(p => p.UserGuid.Value.ToString())
+                .Distinct();
+        }
+
+        /// <summary>
+        /// Пользователи активных участников абонентов с ролью администратора
+        /// </summary>
+        private IQueryable<string> GetAllAdminsQuery(Guid[] abonentGuids)
+        {
+            return _db.Participants
+                .Where(p => p.DateOff == null && p.DeletedDate == null && p.UserGuid != null &&
+                            abonentGuids.Contains(p.DocflowMember.AbonentGuid) &&
+                            p.Role.Type == RoleOption.Administrator)
+                .Select(p => p.UserGuid.Value.ToString())
+                .Distinct();
         }
 
         public async Task<List<DocflowMember>> GetDocflowMembers(IEnumerable<Guid> docflowMemberGuids)
