@@ -75,7 +75,8 @@ namespace PriveRo.Tests.Repository.Docflows
 			var docflow = new Docflow(type, from.MemberGuid, to.MemberGuid, owner.MemberGuid, DocflowSourceOption.PriveRoWebClient, name, outbound)
 				{ StateId = state, CreationDate = created, SentDate = created.AddHours(1), GroupGuid = group?.GroupGuid };
 			var transaction = ctx.Transactions.Include(t => t.TransactionDocuments).First(t => t.TemplateId == type && t.Code == "01");
-			var package = new Package { DocflowGuid = docflow.DocflowGuid, TransactionGuid = transaction.TransactionGuid, Name = name + ".zip", IsSignRequired = signRequired };
+			var package = new Package { DocflowGuid = docflow.DocflowGuid, TransactionGuid = transaction.TransactionGuid, Name = name + ".zip",
+				IsSignRequired = signRequired, SenderGuid = from.MemberGuid, ReceiverGuid = to.MemberGuid };
 			ctx.AddRange(docflow, package);
 			if (withFile)
 				ctx.Add(new PackageFile(package.PackageGuid, transaction.TransactionDocuments.First()) { File = new File(name + ".xml", 10, "h"), HasErrors = fileHasErrors });
