@@ -14,8 +14,10 @@ namespace PriveRo.Examples
             {
                 case "dorterio":
                     return await DorterioExample.RunAsync(args);
+                case "data":
+                    return await DataExample.RunAsync(args);
                 default:
-                    Console.WriteLine("usage: PriveRo.Examples dorterio <url>");
+                    Console.WriteLine("usage: PriveRo.Examples dorterio <url> | data <connection string>");
                     return 1;
             }
         }

@@ -17,6 +17,8 @@ namespace PriveRo.Data.Repository
 			services.AddScoped<IResponsibleRepository, ResponsibleRepository>();
 			// Репозиторий габоритно-весовых комплектов
 			services.AddScoped<IPackageRepository, PackageRepository>();
+			// Репозиторий файлов габоритно-весовых комплектов
+			services.AddScoped<IPackageFileRepository, PackageFileRepository>();
 			// Репозиторий документооборотов
 			services.AddScoped<IDocflowRepository, DocflowRepository>();
 			// Репозиторий внутренних документооборотов
