@@ -133,10 +133,10 @@ namespace PriveRo.Data.Repository.Models
         /// </summary>
         /// <param name="predicate"></param>
         /// <returns></returns>
-        private async Task<List<DocflowDetail<RightOption>>> GetRightsWithDocflowId(Expression<Func<Docflow, bool>> predicate)
+        private async Task<List<DocflowDetail<RightOption>>> GetRightsWithDocflowId(Expression<Func<Docflow, bool>> predicate, bool withoutAwaitingPoa = false)
         {
             var docflows = await _db.Docflows.Where(predicate)
-                .Join(GetActiveParticipants().Where(ParticipantFilter),
+                .Join(GetActiveParticipants().Where(ParticipantFilter).Where(p => !withoutAwaitingPoa || !p.IsAwaitingPoa),
                     d => d.OwnerGuid,
                     p => p.MemberGuid,
                     (d, p) => new { d, p })
@@ -158,24 +158,9 @@ namespace PriveRo.Data.Repository.Models
         /// </summary>
         /// <param name="predicate"></param>
         /// <returns></returns>
-        private async Task<List<DocflowDetail<RightOption>>> GetRightWithoutAwaitingPoa(Expression<Func<Docflow, bool>> predicate)
+        private Task<List<DocflowDetail<RightOption>>> GetRightWithoutAwaitingPoa(Expression<Func<Docflow, bool>> predicate)
         {
-            var docflows = await _db.Docflows.Where(predicate)
-                .Join(GetActiveParticipants().Where(ParticipantFilter).Where(p => !p.IsAwaitingPoa),
-                    d => d.OwnerGuid,
-                    p => p.MemberGuid,
-                    (d, p) => new { d, p })
-                .SelectMany(h => h.p.Role.Rights
-                        .Select(pr => new
-                        {
-                            h.d.DocflowGuid,
-                            Participant = h.p,
-                            pr.RightId
-                        }))
-                .ToListAsync();
-
-            return docflows.GroupBy(d => d.DocflowGuid, (k, e) => new DocflowDetail<RightOption>(k, e.Select(i => i.RightId)) { Participant = e.First().Participant })
-                .ToList();
+            return GetRightsWithDocflowId(predicate, true);
         }
 
         /// <summary>
