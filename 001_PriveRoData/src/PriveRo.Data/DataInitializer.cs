@@ -69,7 +69,7 @@ namespace PriveRo.Data
         {
             _context.Operators.Add(new Operator(Constants.Docflow.Operator.КА.AbonentId, Constants.Docflow.Operator.КА.Name, Constants.Docflow.Operator.КА.Inn, Constants.Docflow.Operator.КА.Kpp, Constants.Docflow.Operator.КА_Guid));
             _context.Operators.Add(new Operator("2BM", "Контур", "6663003127", "667301001"));
-            _context.Operators.Add(new Operator("2BM", "Такском", "7704211201", "770401001"));
+            _context.Operators.Add(new Operator("2AL", "Такском", "7704211201", "770401001"));
             _context.Operators.Add(new Operator("2BE", "Тензор", "7605016030", "760401001"));
             _context.Operators.Add(new Operator("2IG", "Synerdocs", "1835056809", "184001001"));
             _context.Operators.Add(new Operator("2BK", "Корус", "7801392271", "780201001"));

@@ -38,7 +38,7 @@ namespace PriveRo.Tests.Data
 		[InlineData("Password", "Pa1", false)]
 		[InlineData("Password", "Passw0rd~", false)]
 		[InlineData("PostIndex", "248000", true)]
-		[InlineData("PostIndex", "24800", false)]
+		[InlineData("PostIndex", "1250091", false)]
 		[InlineData("PersonalAccount", "5512345678", true)]
 		[InlineData("PersonalAccount", "4412345678", false)]
 		public void Attribute_AcceptsOnlyWellFormedValues(string kind, string value, bool valid)

@@ -88,6 +88,14 @@ namespace PriveRo.Tests.Repository
 			Assert.True(await abonents.IsRegistered(org.Abonent.AbonentGuid, DocflowMemberTypeOption.Unknown));
 			Assert.True(await abonents.IsExistUser(org.Abonent.AbonentGuid, org.User.UserName));
 
+			// a contractor's member is tied to the operator of its prefix
+			var members = new ExchangerMemberRepository(db);
+			foreach (var (prefix, name) in new[] { ("2BM", "Контур"), ("2AL", "Такском") })
+			{
+				var member = await members.CreateDocflowMember(org.Abonent.AbonentGuid, prefix + Guid.NewGuid());
+				Assert.Equal(name, db.Operators.Find(member.OperatorGuid).Name);
+			}
+
 			// create-or-get: an organisation added in this unit of work is found before it is saved, and once only
 			var created = await abonents.GetByInnAndKpp("500100732259", useLocal: true)
 				?? new Abonent("ИП Петров", "Петров", "500100732259", null, null, null, null, null);

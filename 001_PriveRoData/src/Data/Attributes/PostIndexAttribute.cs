@@ -16,7 +16,7 @@ namespace PriveRo.Data.Attributes
                 return null;
             }
 
-            var regex = new Regex(@"^[0-9]{6}");
+            var regex = new Regex(@"^[0-9]{6}$");
             return regex.IsMatch(str) 
                        ? ValidationResult.Success 
                        : new ValidationResult("Почтовый индекс не соответствует формату");

@@ -80,6 +80,7 @@ namespace PriveRo.Tests.Repository.Members
 			Assert.False(await roles.IsRoleExist(org.Abonent.AbonentGuid, "Подписант"));
 			var signer = roles.CreateRole(org.Abonent.AbonentGuid, "Подписант", new List<RightOption> { RightOption.Sign, RightOption.SendOutcomingDocuments });
 			await ctx.SaveChangesAsync();
+			Assert.DoesNotContain(org.Abonent.AbonentGuid, await roles.GetAbonentsWithoutAdminRight());
 			await roles.AssignRole(new List<Participant> { org.Worker }, signer);
 			await ctx.SaveChangesAsync();
 			Assert.Equal(new[] { RightOption.Sign, RightOption.SendOutcomingDocuments }, (await roles.GetRights(signer.RoleGuid)).OrderBy(r => r));
@@ -161,6 +162,9 @@ namespace PriveRo.Tests.Repository.Members
 			await new RoleRepository(ctx).AssignRole(new List<Participant> { org.Worker }, org.AdminRole);
 			await ctx.SaveChangesAsync();
 			Assert.True(await exchanger.OtherAdminExists(org.Abonent.AbonentGuid, org.Admin.PersonGuid));
+			// as the signed-in admin: the other admin is seen
+			Assert.True(await new MemberRepository(ctx, SignIn(ctx, org.Admin)).OtherAdminExists(org.Abonent.AbonentGuid, org.Admin.PersonGuid));
+			Assert.True(await new MemberRepository(ctx, SignIn(ctx, org.Worker)).OtherAdminExists(org.Abonent.AbonentGuid, org.Worker.PersonGuid));
 		}
 	}
 }

@@ -268,6 +268,7 @@ namespace PriveRo.Data.Models.Identity
 		/// <summary>
 		/// Ссылка на сущность Role
 		/// </summary>
+		[ForeignKey(nameof(Role.AbonentGuid))]
 		public virtual ICollection<Role> Roles { get; set; }
 
 		#endregion

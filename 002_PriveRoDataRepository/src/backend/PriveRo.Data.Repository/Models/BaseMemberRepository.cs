@@ -696,7 +696,6 @@ namespace PriveRo.Data.Repository.Models
                             .Where(p => p.DocflowMember.AbonentGuid == abonentGuid &&
                                         p.Role.AbonentGuid == abonentGuid &&
                                         p.Role.Type == RoleOption.Administrator)
-                            .Where(ParticipantFilter)
                             .Where(participantFilter ?? (p => true))
                             .AnyAsync();
 
