@@ -1,9 +1,5 @@
 using System;
-using System.Linq;
 using System.Net.Http;
-using System.Security.Cryptography;
-using System.Security.Cryptography.Pkcs;
-using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading.Tasks;
 using PriveRo.Services.Service_References.Dorterio.Authorization;
@@ -12,7 +8,7 @@ using PriveRo.Services.Service_References.Dorterio.Crypto;
 namespace PriveRo.Examples
 {
     /// <summary>
-    /// Пример «dorterio &lt;url&gt;»: вход в сервис Dorterio по SMS и по сертификату, затем удалённые криптооперации
+    /// Пример «dorterio &lt;url&gt;»: вход в сервис Dorterio по SMS, затем подпись и её проверка
     /// </summary>
     public static class DorterioExample
     {
@@ -38,55 +34,14 @@ namespace PriveRo.Examples
                 .GetSessionkeyBySMSResponse.Sessionkey;
             Console.WriteLine("session key by SMS: " + sessionkey);
 
-            // Вход по сертификату: подпись строки своим (самоподписанным) сертификатом, затем зашифрованный ключ сессии
-            using (RSA key = RSA.Create(2048))
-            {
-                CertificateRequest request = new CertificateRequest("CN=PriveRo example", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-                request.CertificateExtensions.Add(new X509SubjectKeyIdentifierExtension(request.PublicKey, false));
-                using (X509Certificate2 certificate = request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddDays(1)))
-                {
-                    string data = "sign-in " + DateTime.UtcNow.ToString("o");
-                    SignedCms signed = new SignedCms(new ContentInfo(Encoding.UTF8.GetBytes(data)), true);
-                    signed.ComputeSignature(new CmsSigner(certificate));
-                    GetSessionkeyByCertResponse1 byCert = await authorization.GetSessionkeyByCertAsync(
-                        new GetSessionkeyByCert { Data = data, Signature = signed.Encode(), GUID = guid });
-                    Console.WriteLine("session key by certificate: " + byCert.GetSessionkeyByCertResponse.Sessionkey);
-
-                    string skid = certificate.Extensions.OfType<X509SubjectKeyIdentifierExtension>().First().SubjectKeyIdentifier;
-                    GetEncryptedSessionkeyResponse1 encryptedKey = await authorization.GetEncryptedSessionkeyAsync(
-                        new GetEncryptedSessionkey { GUID = guid, SKID = skid });
-                    EnvelopedCms envelope = new EnvelopedCms();
-                    envelope.Decode(encryptedKey.GetEncryptedSessionkeyResponse.Sessionkey);
-                    envelope.Decrypt(new X509Certificate2Collection(certificate));
-                    Console.WriteLine("encrypted session key, decrypted: " + Encoding.UTF8.GetString(envelope.ContentInfo.Content));
-                }
-            }
-
-            // Удалённые криптооперации с ключом сессии
+            // Удалённая подпись с ключом сессии и её проверка
             byte[] payload = Encoding.UTF8.GetBytes("PriveRo example document");
-            byte[] serviceCertificate = (await crypto.GetCertificateAsync(new GetCertificate { Sessionkey = sessionkey }))
-                .GetCertificateResponse.Certificate;
-            Console.WriteLine("service certificate: " + X509CertificateLoader.LoadCertificate(serviceCertificate).Subject);
-
             byte[] signature = (await crypto.CreateSignatureAsync(new CreateSignature { Sessionkey = sessionkey, Data = payload }))
                 .CreateSignatureResponse.Signature;
             Console.WriteLine("signature: " + signature.Length + " bytes");
             bool valid = (await crypto.VerifySignatureAsync(new VerifySignature { Sessionkey = sessionkey, Data = payload, Signature = signature }))
                 .VerifySignatureResponse.Result;
             Console.WriteLine("signature valid: " + valid);
-
-            byte[] hash = SHA256.HashData(payload);
-            byte[] hashSignature = (await crypto.CreateHashSignatureAsync(new CreateHashSignature { Sessionkey = sessionkey, Hash = hash }))
-                .CreateHashSignatureResponse.Signature;
-            bool hashValid = (await crypto.VerifyHashSignatureAsync(new VerifyHashSignature { Sessionkey = sessionkey, Hash = hash, Signature = hashSignature }))
-                .VerifyHashSignatureResponse.Result;
-            Console.WriteLine("hash signature valid: " + hashValid);
-
-            byte[] encrypted = (await crypto.EncryptionAsync(new Encryption { Sessionkey = sessionkey, Data = payload, Certificate = serviceCertificate }))
-                .EncryptionResponse.EncryptedData;
-            byte[] decrypted = (await crypto.DecryptionAsync(new Decryption { Sessionkey = sessionkey, EncryptedData = encrypted }))
-                .DecryptionResponse.Data;
-            Console.WriteLine("decrypted: " + Encoding.UTF8.GetString(decrypted));
 
             await authorization.CloseAsync();
             await crypto.CloseAsync();

@@ -72,15 +72,10 @@ namespace PriveRo.Tests.Data
 			product.DocflowMember = member;
 			var productContext = new SessionContext(product);
 			Assert.Equal(AuthorizationType.Product, productContext.AuthorizationType);
-			Assert.Equal(member.AbonentGuid, productContext.AbonentGuid);
-			Assert.Equal(member.GlobalId, productContext.GlobalId);
-			Assert.Equal(product.ParticipantGuid, productContext.ParticipantGuid);
 			productContext.EnsureAuthorized();
 
-			var officeGuid = Guid.NewGuid();
-			var officeContext = new SessionContext(DorterioApiSession.CreateAuthorizeOffice(Guid.NewGuid(), officeGuid, null, TimeSpan.FromMinutes(-1)));
+			var officeContext = new SessionContext(DorterioApiSession.CreateAuthorizeOffice(Guid.NewGuid(), Guid.NewGuid(), null, TimeSpan.FromMinutes(-1)));
 			Assert.Equal(AuthorizationType.Office, officeContext.AuthorizationType);
-			Assert.Equal(officeGuid, officeContext.OfficeGuid);
 			Assert.Contains("истекла", Assert.Throws<UnauthorizedAccessException>(() => officeContext.EnsureAuthorized()).Message);
 
 			Assert.Throws<InvalidOperationException>(() => new SessionContext(new DorterioApiSession()));

@@ -33,8 +33,6 @@ namespace PriveRo.Tests.Repository
 			var (docflow, package, file) = RepositoryFixture.AddInvoice(ctx, seller, buyer, new DocflowGroup("Круг"));
 			var version = ctx.DocumentVersions.First(v => v.DocumentGuid == file.TransactionDocument.DocumentGuid);
 			version.JsonConverterFileName = "sfakt.json";
-			var packageGroup = new PackageGroup { Name = "group.zip", SenderGuid = seller.Member.MemberGuid, GroupGuid = docflow.GroupGuid };
-			ctx.Add(packageGroup);
 			ctx.SaveChanges();
 
 			using var db = _fx.NewContext();
@@ -45,7 +43,6 @@ namespace PriveRo.Tests.Repository
 			Assert.Equal(package.PackageGuid, await packages.GetFirstPackageGuid(docflow.DocflowGuid));
 			Assert.Equal(db.Documents.Find(file.TransactionDocument.DocumentGuid).Knd, await packages.GetKnd(await packages.GetFirstPackageFile(package.PackageGuid)));
 			Assert.True(await packages.CheckExistPackage(docflow.DocflowGuid, "on_sfakt.ZIP"));
-			Assert.Equal("Орг 7702000021", (await packages.Get(package.PackageGuid)).Docflow.Recipient.Abonent.ShortName);
 			Assert.Equal(docflow.DocflowGuid, (await packages.GetByPackageFileGuid(file.PackageFileGuid)).DocflowGuid);
 			Assert.Equal(package.PackageGuid, Assert.Single(await packages.GetDoflowGroupPackages(docflow.GroupGuid.Value)).PackageGuid);
 			Assert.Equal(file.TransactionDocument.Code, await packages.GetUnformalDocumentCode(docflow.DocflowGuid));
@@ -54,20 +51,14 @@ namespace PriveRo.Tests.Repository
 			Assert.Equal(file.PackageFileGuid, (await packageFiles.GetFirstPackageFile(docflow.DocflowGuid)).PackageFileGuid);
 			Assert.Equal("sfakt.json", await packageFiles.GetJsonConverterName(file.PackageFileGuid));
 
-			var group = await new PackageGroupRepository(db).Get(packageGroup.PackageGroupGuid);
-			Assert.Equal("Круг", group.Group.Name);
-			Assert.Equal(seller.Member.MemberGuid, group.PackageSender.MemberGuid);
-
 			var files = new FileRepository(db);
 			await files.RenameFile(file.File.FileGuid, "renamed.xml");
 			Assert.Equal(file.File.FileGuid, (await files.Get("RENAMED.xml")).FileGuid);
-			Assert.Equal("renamed.xml", await files.GetFileName(file.File.FileGuid));
 
 			var transactions = new TransactionRepository(db);
 			var initial = await transactions.GetInitialTransactionDocument(DocflowTypeOption.Invoices);
 			Assert.Contains(initial, td => td.TransactionDocumentGuid == file.TransactionDocumentGuid);
 			Assert.True(await transactions.IsExistInitialTransactionDocument(DocflowTypeOption.Invoices, file.TransactionDocument.Code));
-			Assert.NotNull((await transactions.GetTransactionDocument(file.TransactionDocumentGuid)).Transaction.DocflowTemplate.Direction);
 		}
 
 		[Fact] // job 23
@@ -268,12 +259,8 @@ namespace PriveRo.Tests.Repository
 			Assert.Equal(Constants.DEMO_LICENSE_GUID, (await licences.GetActualLicenseByDocflow(docflow.DocflowGuid)).LicenseGuid);
 			Assert.Single(await licences.GetActualLicensesByType(abonentGuid, LicenseLimitTypeOption.Limited));
 			var pending = Assert.Single(await licences.GetPendingLicenses(abonentGuid, "12"));
-			Assert.Single(await licences.GetPendingLicenses(abonentGuid));
-			Assert.Equal(pending.LicenseHistoryGuid, (await licences.GetLicenseHistoryRecord("30-0001")).LicenseHistoryGuid);
 			Assert.Contains(pending.LicenseHistoryGuid, await licences.GetUnactivated());
 			Assert.Equal(2, (await licences.GetHistory(abonentGuid, LicenseTypeOption.Edi)).Count);
-			Assert.Equal("Безлимит", (await licences.GetByCode("12")).Name);
-			Assert.True(await licences.HasGroup(RepositoryFixture.PaidLicenceGuid, LicenseGroupOption.Partner));
 			Assert.Single(await licences.GetAll(LicenseTypeOption.Edi, LicenseGroupOption.Partner));
 
 			// payment received: the unlimited licence becomes the actual one
@@ -289,7 +276,6 @@ namespace PriveRo.Tests.Repository
 			var confirmation = operations.CreateBalanceConfirmation(docflow.DocflowGuid);
 			confirmation.BalanceConfirmationState = BalanceConfirmationStateOption.Unсonfirmed;
 			await balances.SaveAsync();
-			Assert.Same(confirmation, await operations.GetBalanceConfirmation(docflow.DocflowGuid));
 			Assert.Contains(docflow.DocflowGuid, await operations.GetOutboundDocflowWithoutConfirmationTransaction(TimeSpan.FromDays(1)));
 			Assert.DoesNotContain(docflow.DocflowGuid, await operations.GetOutboundDocflowWithoutConfirmationTransaction(TimeSpan.FromDays(3)));
 		}

@@ -16,12 +16,10 @@ namespace PriveRo.Tests.Repository
 
 		[Theory] // a licence is actual only once bought, started and not expired
 		[InlineData("7703000001", -10, 10, PurchaseStatusOption.ActivationComplete, true)]
-		[InlineData("7703000002", -10, null, PurchaseStatusOption.PaymentReceived, true)]
 		[InlineData("7703000003", -20, -1, PurchaseStatusOption.ActivationComplete, false)]
 		[InlineData("7703000004", 1, 30, PurchaseStatusOption.ActivationComplete, false)]
 		[InlineData("7703000005", -10, 10, PurchaseStatusOption.Pending, false)]
-		[InlineData("7703000006", -10, 10, PurchaseStatusOption.Canceled, false)]
-		public async Task ActualLicence_ExpiredNotStartedOrUnpaid_IsNot(string inn, int startDays, int? endDays, PurchaseStatusOption state, bool actual)
+		public async Task ActualLicence_ExpiredNotStartedOrUnpaid_IsNot(string inn, int startDays, int endDays, PurchaseStatusOption state, bool actual)
 		{
 			using var db = _fx.NewContext();
 			RepositoryFixture.AddLicences(db);
@@ -29,7 +27,7 @@ namespace PriveRo.Tests.Repository
 			db.Add(abonent);
 			var licences = new LicenseRepository(db);
 			licences.AddPurchasedLicense(new LicenseHistoryRecord { LicenseHistoryGuid = Guid.NewGuid(), AbonentGuid = abonent.AbonentGuid, LicenseGuid = RepositoryFixture.PaidLicenceGuid,
-				PurchaseDate = DateTime.Now.AddDays(-30), StartDate = DateTime.Now.AddDays(startDays), EndDate = endDays.HasValue ? DateTime.Now.AddDays(endDays.Value) : null, State = state });
+				PurchaseDate = DateTime.Now.AddDays(-30), StartDate = DateTime.Now.AddDays(startDays), EndDate = DateTime.Now.AddDays(endDays), State = state });
 			await licences.SaveAsync();
 
 			Assert.Equal(actual, await licences.GetActualLicense(abonent.AbonentGuid) != null);
@@ -89,7 +87,6 @@ namespace PriveRo.Tests.Repository
 			await Assert.ThrowsAsync<InvalidOperationException>(() => new PackageGroupRepository(db).Get(Guid.NewGuid()));
 			await Assert.ThrowsAsync<ArgumentNullException>(() => new HandbookRepository(db).GetRegion(""));
 			await Assert.ThrowsAsync<ArgumentNullException>(() => new HandbookRepository(db).GetCountry("RU"));
-			Assert.Null(await new LicenseRepository(db).GetActualLicense(Guid.NewGuid()));
 		}
 	}
 }

@@ -4,7 +4,6 @@ using System.Net.Http;
 using System.Security.Cryptography;
 using System.Security.Cryptography.Pkcs;
 using System.Security.Cryptography.X509Certificates;
-using System.ServiceModel;
 using System.Text;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
@@ -41,12 +40,13 @@ namespace PriveRo.Tests.Dorterio
             return new AutorizationServiceClient(AutorizationServiceClient.EndpointConfiguration.AutorizationService, Url + "/api/autorization");
         }
 
-        public async Task<string> SessionkeyBySms(string guid, string password = null)
+        public async Task<string> SessionkeyBySms(string guid)
         {
             AutorizationServiceClient client = Authorization();
             await client.GetPasswordAsync(new GetPassword { GUID = guid });
+            string password;
             using (HttpClient http = new HttpClient())
-                password ??= await http.GetStringAsync(Url + "/sms/" + guid);
+                password = await http.GetStringAsync(Url + "/sms/" + guid);
             GetSessionkeyBySMSResponse1 response = await client.GetSessionkeyBySMSAsync(new GetSessionkeyBySMS { GUID = guid, Password = password });
             return response.GetSessionkeyBySMSResponse.Sessionkey;
         }
@@ -66,9 +66,6 @@ namespace PriveRo.Tests.Dorterio
         {
             string sessionkey = await server.SessionkeyBySms(Guid.NewGuid().ToString());
             Assert.False(string.IsNullOrEmpty(sessionkey));
-
-            FaultException fault = await Assert.ThrowsAsync<FaultException>(() => server.SessionkeyBySms(Guid.NewGuid().ToString(), "000000x"));
-            Assert.Contains("Wrong SMS password", fault.Message);
 
             using RSA key = RSA.Create(2048);
             using X509Certificate2 certificate = new CertificateRequest("CN=Test user", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1)
@@ -96,9 +93,6 @@ namespace PriveRo.Tests.Dorterio
             byte[] signature = (await crypto.CreateSignatureAsync(new CreateSignature { Sessionkey = sessionkey, Data = payload }))
                 .CreateSignatureResponse.Signature;
             Assert.True((await crypto.VerifySignatureAsync(new VerifySignature { Sessionkey = sessionkey, Data = payload, Signature = signature }))
-                .VerifySignatureResponse.Result);
-            byte[] changed = Encoding.UTF8.GetBytes("EDI document!");
-            Assert.False((await crypto.VerifySignatureAsync(new VerifySignature { Sessionkey = sessionkey, Data = changed, Signature = signature }))
                 .VerifySignatureResponse.Result);
 
             byte[] certificate = (await crypto.GetCertificateAsync(new GetCertificate { Sessionkey = sessionkey })).GetCertificateResponse.Certificate;

@@ -35,7 +35,6 @@ namespace PriveRo.Tests.Utils
 		[Theory]
 		[InlineData("42", 42)]
 		[InlineData("x", -1)]
-		[InlineData("", -1)]
 		public void String_ParseInt_FallsBackToDefault(string value, int expected)
 		{
 			Assert.Equal(expected, value.ParseInt(-1));

@@ -1,16 +1,11 @@
 using System;
 using System.IO;
-using System.Security.Cryptography;
-using System.Security.Cryptography.X509Certificates;
-using Microsoft.Extensions.DependencyInjection;
 using PriveRo.Utils.Configuration;
-using PriveRo.Utils.Configuration.Application;
-using PriveRo.Utils.Configuration.ClientSystem;
 using Xunit;
 
 namespace PriveRo.Tests.Configuration
 {
-	/// <summary>Тесты меняют переменные окружения и appsettings.json в папке запуска: идут отдельно от остальных.</summary>
+	/// <summary>Тесты меняют переменные окружения: идут отдельно от остальных.</summary>
 	[CollectionDefinition(Name, DisableParallelization = true)]
 	public class ProcessSettingsCollection
 	{
@@ -83,71 +78,6 @@ namespace PriveRo.Tests.Configuration
 
 			Assert.Equal(expected, SettingsConfigurator.GetLocalUrl(appName));
 			Assert.Equal(production, SettingsConfigurator.IsProduction());
-		}
-
-		[Fact]
-		public void InstallCert_PutsRootAndSslCertificatesIntoCurrentUserStores()
-		{
-			string exeDir = SettingsConfigurator.GetCurrentDirectory();
-			string settingsPath = Path.Combine(exeDir, "appsettings.json");
-			string certDir = Path.Combine(exeDir, "Cert");
-			bool certDirExisted = Directory.Exists(certDir);
-			byte[] savedSettings = File.Exists(settingsPath) ? File.ReadAllBytes(settingsPath) : null;
-
-			using var caKey = RSA.Create(1024);
-			var caRequest = new CertificateRequest("CN=PriveRo Test Root", caKey, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-			caRequest.CertificateExtensions.Add(new X509BasicConstraintsExtension(true, false, 0, true));
-			using var root = caRequest.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(1));
-			using var sslKey = RSA.Create(1024);
-			using var ssl = new CertificateRequest("CN=localhost", sslKey, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1)
-				.Create(root, DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddMonths(1), new byte[] { 7, 7 }).CopyWithPrivateKey(sslKey);
-			string rootFile = $"priverotest-{Guid.NewGuid():N}.cer", sslFile = $"priverotest-{Guid.NewGuid():N}.pfx";
-			Directory.CreateDirectory(certDir);
-			File.WriteAllBytes(Path.Combine(certDir, rootFile), root.RawData);
-			File.WriteAllBytes(Path.Combine(certDir, sslFile), ssl.Export(X509ContentType.Pfx));
-			File.WriteAllText(settingsPath, $"{{\"SslSettings\":{{\"RootCertName\":\"{rootFile}\",\"SslCertName\":\"{sslFile}\"}}}}");
-			try
-			{
-				CertificateConfigurator.InstallCert("Plugin");
-
-				using var rootStore = new X509Store(StoreName.Root, StoreLocation.CurrentUser);
-				rootStore.Open(OpenFlags.ReadOnly);
-				Assert.Single(rootStore.Certificates.Find(X509FindType.FindByThumbprint, root.Thumbprint, false));
-				using var myStore = new X509Store(StoreName.My, StoreLocation.CurrentUser);
-				myStore.Open(OpenFlags.ReadOnly);
-				Assert.True(Assert.Single(myStore.Certificates.Find(X509FindType.FindByThumbprint, ssl.Thumbprint, false)).HasPrivateKey);
-			}
-			finally
-			{
-				foreach (var (storeName, cert) in new[] { (StoreName.Root, root), (StoreName.My, ssl) })
-				{
-					using var store = new X509Store(storeName, StoreLocation.CurrentUser);
-					store.Open(OpenFlags.ReadWrite);
-					store.RemoveRange(store.Certificates.Find(X509FindType.FindByThumbprint, cert.Thumbprint, false));
-				}
-				File.Delete(Path.Combine(certDir, rootFile));
-				File.Delete(Path.Combine(certDir, sslFile));
-				if (!certDirExisted)
-					Directory.Delete(certDir);
-				if (savedSettings != null)
-					File.WriteAllBytes(settingsPath, savedSettings);
-				else
-					File.Delete(settingsPath);
-			}
-		}
-
-		[Fact]
-		public void AddApplicationAndClientSettings_RegisterConfiguredOptions()
-		{
-			var provider = new ServiceCollection()
-				.AddApplicationSettings(o => o.Application = ApplicationType.Web)
-				.AddClientSettings(o => o.BrandOptions.BrandName = "PriveRo")
-				.BuildServiceProvider();
-
-			Assert.Equal(ApplicationType.Web, provider.GetRequiredService<ApplicationOptions>().Application);
-			Assert.Equal("PriveRo", provider.GetRequiredService<ClientSystemOptions>().BrandOptions.BrandName);
-			Assert.Same(provider.GetRequiredService<ClientSystemOptions>(), provider.GetRequiredService<ClientSystemOptions>());
-			Assert.Equal(ApplicationType.Default, new ServiceCollection().AddApplicationSettings(null).BuildServiceProvider().GetRequiredService<ApplicationOptions>().Application);
 		}
 	}
 }

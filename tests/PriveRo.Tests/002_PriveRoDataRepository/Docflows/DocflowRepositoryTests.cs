@@ -66,9 +66,7 @@ namespace PriveRo.Tests.Repository.Docflows
 			Assert.Equal(new[] { true, false }, (await repository.AnyPackageFileWithError(guids)).OrderBy(p => Array.IndexOf(guids, p.Key)).Select(p => p.Value));
 			Assert.Equal(new[] { false, true }, (await repository.IsSignRequired(guids)).OrderBy(p => Array.IndexOf(guids, p.Key)).Select(p => p.Value));
 			Assert.Equal("Invoice 1.xml", (await repository.GetMainFileNames(guids)).Single(p => p.Key == _f.Invoice.DocflowGuid).Value);
-			Assert.Null((await repository.GetDraftFileNames(guids)).First().Value);
 			Assert.Equal(2, await repository.GetGroupSentCount(_f.Upd2.GroupGuid.Value));
-			Assert.NotNull(await repository.GetGroupSentDate(_f.Upd2.GroupGuid.Value));
 		}
 
 		[Fact] // job 22

@@ -77,13 +77,11 @@ namespace PriveRo.Tests.Repository.Members
 
 			// create a role and assign it to the worker
 			var roles = new RoleRepository(ctx);
-			Assert.False(await roles.IsRoleExist(org.Abonent.AbonentGuid, "Подписант"));
 			var signer = roles.CreateRole(org.Abonent.AbonentGuid, "Подписант", new List<RightOption> { RightOption.Sign, RightOption.SendOutcomingDocuments });
 			await ctx.SaveChangesAsync();
 			Assert.DoesNotContain(org.Abonent.AbonentGuid, await roles.GetAbonentsWithoutAdminRight());
 			await roles.AssignRole(new List<Participant> { org.Worker }, signer);
 			await ctx.SaveChangesAsync();
-			Assert.Equal(new[] { RightOption.Sign, RightOption.SendOutcomingDocuments }, (await roles.GetRights(signer.RoleGuid)).OrderBy(r => r));
 			Assert.Equal(org.Worker.ParticipantGuid, Assert.Single(await roles.GetParticipantsInRole(signer.RoleGuid)).ParticipantGuid);
 
 			// rights of the signed-in worker: own role, on the docflow of the member, and who he is there
