@@ -76,7 +76,14 @@ namespace PriveRo.Utils.Zip.Microsoft
 				var stream = File.OpenRead(file);
 				fs.Add(new StreamedFile(name, stream));
 			}
-			return await Compress(fs);
+			try
+			{
+				return await Compress(fs);
+			}
+			finally
+			{
+				fs.ForEach(f => f.Dispose());
+			}
 		}
 
 		private string MakeRelativePath(string basePath, string innerPath)
@@ -105,7 +112,7 @@ namespace PriveRo.Utils.Zip.Microsoft
 			{
 				foreach (ZipArchiveEntry entry in zip.Entries)
 				{
-					if (entry.CompressedLength == 0)
+					if (string.IsNullOrEmpty(entry.Name))
 					{
 						string destfile = GetEntryPath(destination, entry.FullName);
 						if (!Directory.Exists(destfile))

@@ -35,16 +35,20 @@ namespace PriveRo.Tests.Zip
 			Directory.CreateDirectory(Path.Combine(root, "src", "nested folder"));
 			File.WriteAllText(Path.Combine(root, "src", "nested folder", "file 1.txt"), "один");
 			File.WriteAllText(Path.Combine(root, "src", "top.txt"), "два");
+			File.WriteAllText(Path.Combine(root, "src", "empty.txt"), "");
 
 			var zip = new ZipService();
 			string zipPath = Path.Combine(root, "a.zip");
 			using (var archive = await zip.CompressDirectory(Path.Combine(root, "src")))
 			using (var file = File.Create(zipPath))
 				await archive.CopyToAsync(file);
+			// Архив собран: ни один файл папки не остаётся открытым.
+			Assert.DoesNotContain(Directory.GetFiles("/proc/self/fd"), fd => new FileInfo(fd).LinkTarget?.StartsWith(Path.Combine(root, "src")) == true);
 			zip.UnzipFile(zipPath, Path.Combine(root, "dst"));
 
 			Assert.Equal("два", File.ReadAllText(Path.Combine(root, "dst", "top.txt")));
 			Assert.Equal("один", File.ReadAllText(Path.Combine(root, "dst", "nested folder", "file 1.txt")));
+			Assert.True(File.Exists(Path.Combine(root, "dst", "empty.txt")));
 			Directory.Delete(root, true);
 		}
 	}
