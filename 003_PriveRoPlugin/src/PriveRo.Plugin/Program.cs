@@ -72,7 +72,14 @@ namespace PriveRo.Plugin
                     logger.LogError($"Ошибка обновления плагина: {e.Message}");
                 }
 
-                await scope.ServiceProvider.GetRequiredService<ServiceDocsSigner>().SignServiceFiles();
+                try
+                {
+                    await scope.ServiceProvider.GetRequiredService<ServiceDocsSigner>().SignServiceFiles();
+                }
+                catch (Exception e)
+                {
+                    logger.LogError($"Ошибка подписи служебных файлов: {e.Message}");
+                }
             }
 
             foreach (var manager in services.GetRequiredService<ConnectionManagersContainer>().Managers)
