@@ -107,6 +107,9 @@ namespace PriveRo.Plugin.UpdateInstaller
             {
                 updateFilesPath = args[0].Replace("\"", "");
                 targetPath = args[1].Replace("\"", "");
+
+                if (!Directory.Exists(updateFilesPath))
+                    throw new Exception("Директория с обновлением не существует");
             }
             else if (args.Length > 2)
             {
