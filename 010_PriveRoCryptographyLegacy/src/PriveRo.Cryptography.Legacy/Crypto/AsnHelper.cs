@@ -42,9 +42,14 @@ namespace PriveRo.Cryptography.Crypto
                         pattern.Add(3);
                         break;
                     default:
-                        if (item < 255)
+                        if (item < 128)
                         {
                             pattern.Add((byte)item);
+                        }
+                        else if (item < 16384) //base-128, two bytes
+                        {
+                            pattern.Add((byte)(128 | item >> 7));
+                            pattern.Add((byte)(item & 127));
                         }
                         else
                         {
