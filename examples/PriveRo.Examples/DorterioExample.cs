@@ -1,5 +1,6 @@
 using System;
 using System.Net.Http;
+using System.ServiceModel;
 using System.Text;
 using System.Threading.Tasks;
 using PriveRo.Services.Service_References.Dorterio.Authorization;
@@ -21,9 +22,10 @@ namespace PriveRo.Examples
             }
             string url = args[1].TrimEnd('/');
             string guid = Guid.NewGuid().ToString();
-            AutorizationServiceClient authorization = new AutorizationServiceClient(
-                AutorizationServiceClient.EndpointConfiguration.AutorizationService, url + "/api/autorization");
-            CryptoServiceClient crypto = new CryptoServiceClient(CryptoServiceClient.EndpointConfiguration.CryptoService, url + "/api/crypto");
+            // Привязки клиентов по умолчанию требуют https; стенд-ин на этой машине слушает обычный http
+            BasicHttpBinding binding = new BasicHttpBinding(url.StartsWith("https:") ? BasicHttpSecurityMode.Transport : BasicHttpSecurityMode.None) { AllowCookies = true };
+            AutorizationServiceClient authorization = new AutorizationServiceClient(binding, new EndpointAddress(url + "/api/autorization"));
+            CryptoServiceClient crypto = new CryptoServiceClient(binding, new EndpointAddress(url + "/api/crypto"));
 
             // Вход по SMS: пароль стенд-ин «отправляет» в ящик /sms/{guid}
             await authorization.GetPasswordAsync(new GetPassword { GUID = guid });

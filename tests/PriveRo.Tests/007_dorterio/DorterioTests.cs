@@ -4,6 +4,7 @@ using System.Net.Http;
 using System.Security.Cryptography;
 using System.Security.Cryptography.Pkcs;
 using System.Security.Cryptography.X509Certificates;
+using System.ServiceModel;
 using System.Text;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
@@ -37,7 +38,15 @@ namespace PriveRo.Tests.Dorterio
 
         public AutorizationServiceClient Authorization()
         {
-            return new AutorizationServiceClient(AutorizationServiceClient.EndpointConfiguration.AutorizationService, Url + "/api/autorization");
+            return new AutorizationServiceClient(new BasicHttpBinding { AllowCookies = true }, new EndpointAddress(Url + "/api/autorization"));
+        }
+
+        /// <summary>
+        /// The stand-in listens on plain local HTTP, so the clients get a binding without transport security.
+        /// </summary>
+        public CryptoServiceClient Crypto()
+        {
+            return new CryptoServiceClient(new BasicHttpBinding { AllowCookies = true }, new EndpointAddress(Url + "/api/crypto"));
         }
 
         public async Task<string> SessionkeyBySms(string guid)
@@ -78,16 +87,26 @@ namespace PriveRo.Tests.Dorterio
                 new GetSessionkeyByCert { Data = data, Signature = signed.Encode(), GUID = Guid.NewGuid().ToString() });
 
             string byCertificate = response.GetSessionkeyByCertResponse.Sessionkey;
-            CryptoServiceClient crypto = new CryptoServiceClient(CryptoServiceClient.EndpointConfiguration.CryptoService, server.Url + "/api/crypto");
+            CryptoServiceClient crypto = server.Crypto();
             GetCertificateResponse1 accepted = await crypto.GetCertificateAsync(new GetCertificate { Sessionkey = byCertificate });
             Assert.NotEmpty(accepted.GetCertificateResponse.Certificate);
+        }
+
+        [Fact]
+        public async Task EndpointConfigurations_RefusePlainHttp()
+        {
+            AutorizationServiceClient authorization = new AutorizationServiceClient(
+                AutorizationServiceClient.EndpointConfiguration.AutorizationService, server.Url + "/api/autorization");
+            await Assert.ThrowsAsync<ArgumentException>(() => authorization.GetPasswordAsync(new GetPassword { GUID = Guid.NewGuid().ToString() }));
+            CryptoServiceClient crypto = new CryptoServiceClient(CryptoServiceClient.EndpointConfiguration.CryptoService, server.Url + "/api/crypto");
+            await Assert.ThrowsAsync<ArgumentException>(() => crypto.GetCertificateAsync(new GetCertificate { Sessionkey = "key" }));
         }
 
         [Fact]
         public async Task Job38_SignVerify_EncryptDecrypt()
         {
             string sessionkey = await server.SessionkeyBySms(Guid.NewGuid().ToString());
-            CryptoServiceClient crypto = new CryptoServiceClient(CryptoServiceClient.EndpointConfiguration.CryptoService, server.Url + "/api/crypto");
+            CryptoServiceClient crypto = server.Crypto();
             byte[] payload = Encoding.UTF8.GetBytes("EDI document");
 
             byte[] signature = (await crypto.CreateSignatureAsync(new CreateSignature { Sessionkey = sessionkey, Data = payload }))

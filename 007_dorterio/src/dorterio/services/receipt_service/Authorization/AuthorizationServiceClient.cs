@@ -132,6 +132,7 @@ namespace PriveRo.Services.Service_References.Dorterio.Authorization
                     ReaderQuotas = System.Xml.XmlDictionaryReaderQuotas.Max,
                     MaxReceivedMessageSize = 2147483647,
                     AllowCookies = true,
+                    Security = { Mode = BasicHttpSecurityMode.Transport },
                 };
             }
             throw new System.InvalidOperationException(string.Format("Could not find endpoint with name \'{0}\'.", endpointConfiguration));
@@ -141,7 +142,7 @@ namespace PriveRo.Services.Service_References.Dorterio.Authorization
         {
             if ((endpointConfiguration == EndpointConfiguration.AutorizationService))
             {
-                return new EndpointAddress("http://dorterio.example/api/autorization");
+                return new EndpointAddress("https://dorterio.example/api/autorization");
             }
             throw new System.InvalidOperationException(string.Format("Could not find endpoint with name \'{0}\'.", endpointConfiguration));
         }

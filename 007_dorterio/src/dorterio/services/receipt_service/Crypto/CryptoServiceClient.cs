@@ -158,6 +158,7 @@ namespace PriveRo.Services.Service_References.Dorterio.Crypto
                     ReaderQuotas = System.Xml.XmlDictionaryReaderQuotas.Max,
                     MaxReceivedMessageSize = 2147483647,
                     AllowCookies = true,
+                    Security = { Mode = BasicHttpSecurityMode.Transport },
                 };
             }
             throw new System.InvalidOperationException(string.Format("Could not find endpoint with name \'{0}\'.", endpointConfiguration));
@@ -167,7 +168,7 @@ namespace PriveRo.Services.Service_References.Dorterio.Crypto
         {
             if ((endpointConfiguration == EndpointConfiguration.CryptoService))
             {
-                return new EndpointAddress("http://dorterio.example/api/crypto");
+                return new EndpointAddress("https://dorterio.example/api/crypto");
             }
             throw new System.InvalidOperationException(string.Format("Could not find endpoint with name \'{0}\'.", endpointConfiguration));
         }
