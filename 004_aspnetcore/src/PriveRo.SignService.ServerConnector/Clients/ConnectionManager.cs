@@ -84,10 +84,13 @@ namespace PriveRo.Plugin.ServerConnector.Clients
 
         public void SetCookie(string cookie)
         {
-            if (cookie is null && _socketId != Guid.Empty)
+            if (cookie is null)
             {
-                _logger.LogInformation($"Получено пустое значение cookie. Разлогиниваем сокет {_socketId} для хоста {Host}");
-                _backendHttpClientsContainer[Host].DetachUser(_socketId).Wait();
+                if (_socketId != Guid.Empty)
+                {
+                    _logger.LogInformation($"Получено пустое значение cookie. Разлогиниваем сокет {_socketId} для хоста {Host}");
+                    _backendHttpClientsContainer[Host].DetachUser(_socketId).Wait();
+                }
             }
             else if (_socketId == Guid.Empty)
             {
@@ -99,7 +102,11 @@ namespace PriveRo.Plugin.ServerConnector.Clients
             {
                 _logger.LogInformation($"Сокет {_socketId} хост {Host}: привязка к пользователю...");
                 bool attachResult = _backendHttpClientsContainer[Host].AttachUser(_socketId, cookie).Result;
-                SocketConnect?.Invoke(ConnectionStatus.Connected);
+                if (attachResult)
+                {
+                    SocketConnect?.Invoke(ConnectionStatus.Connected);
+                }
+
                 _logger.LogInformation(attachResult ? $"Сокет {_socketId} хост {Host} привязан к пользователю" : $"Сокет {_socketId} хост {Host} не привязан к пользователю из-за отсутcтвия сокета");
             }
         }

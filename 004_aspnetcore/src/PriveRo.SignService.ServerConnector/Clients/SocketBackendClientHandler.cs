@@ -31,6 +31,14 @@ namespace PriveRo.Plugin.ServerConnector.Clients
 
         public void Init()
         {
+            if (_websocket != null)
+            {
+                _websocket.Opened          -= _websocket_Opened;
+                _websocket.Closed          -= _websocket_Closed;
+                _websocket.MessageReceived -= _websocket_MessageReceived;
+                _websocket.Close();
+            }
+
             string url = _uri.Replace("http", "ws").Replace("https", "wss") + "/wsplugin";
             _websocket                                     =  new WebSocket(url, "", null, null, "", "", WebSocketVersion.None, null, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, 0);
             _websocket.Opened                              += _websocket_Opened;

@@ -25,7 +25,7 @@ namespace PriveRo.Plugin.ServerConnector.Clients
 
         public async Task<Version> CheckUpdates(Version version)
         {
-            HttpResponseMessage response = await _httpClient.GetAsync($"/Plugin/Updates/{version}");
+            using HttpResponseMessage response = await _httpClient.GetAsync($"/Plugin/Updates/{version}");
             response.EnsureSuccessStatusCode();
             string result = await response.Content.ReadAsStringAsync();
             return JsonConvert.DeserializeObject<Version>(result);

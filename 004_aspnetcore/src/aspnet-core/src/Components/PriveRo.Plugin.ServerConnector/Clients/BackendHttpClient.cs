@@ -50,8 +50,9 @@ namespace PriveRo.Plugin.ServerConnector.Clients
             {
                 files = JsonConvert.DeserializeObject<List<SignDocumentModel>>(resultString);
             }
-            catch
+            catch (JsonException e)
             {
+                throw new InvalidOperationException("Сервер вернул некорректный список служебных документов", e);
             }
 
             return files;

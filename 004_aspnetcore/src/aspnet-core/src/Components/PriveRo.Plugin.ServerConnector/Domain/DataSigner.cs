@@ -56,18 +56,27 @@ namespace PriveRo.Plugin.ServerConnector.Domain
         {
             var _cryptoFacade = new CryptoFacade();
             Stream memStream;
-            if (isTokenCert)
+            try
             {
-                memStream = _cryptoFacade.SignFileByToken(filePath, skid);
+                if (isTokenCert)
+                {
+                    memStream = _cryptoFacade.SignFileByToken(filePath, skid);
+                }
+                else
+                {
+                    memStream = _cryptoFacade.SignFile(filePath, skid);
+                }
             }
-            else
+            finally
             {
-                memStream = _cryptoFacade.SignFile(filePath, skid);
+                File.Delete(filePath);
             }
 
-            File.Delete(filePath);
-            var result = memStream.GetData().Result.ToBase64();
-            return result;
+            using (memStream)
+            {
+                var result = memStream.GetData().Result.ToBase64();
+                return result;
+            }
         }
 
         public string SignBase64String(string skid, string data)

@@ -43,17 +43,26 @@ namespace PriveRo.Plugin.ServerConnector.Domain
                         var path = Path.Combine(tempFolder, file.PackageFile.FileGuid.ToString());
                         File.WriteAllBytes(path, file.PackageFile.Content);
                         Stream streamSign;
-                        if (Constants.TokenProviders.Contains(file.ProviderId.Value))
+                        try
                         {
-                            streamSign = new BaseTokenCrypt().GetDataSignature(path, file.Skid);
+                            if (Constants.TokenProviders.Contains(file.ProviderId.Value))
+                            {
+                                streamSign = new BaseTokenCrypt().GetDataSignature(path, file.Skid);
+                            }
+                            else
+                            {
+                                streamSign = new CryptoFacade().SignFile(path, file.Skid);
+                            }
                         }
-                        else
+                        finally
                         {
-                            streamSign = new CryptoFacade().SignFile(path, file.Skid);
+                            File.Delete(path);
                         }
 
-                        File.Delete(path);
-                        signs.Add(new FileSignModel(file.PackageFile.FileGuid, streamSign.GetData().Result.ToBase64()));
+                        using (streamSign)
+                        {
+                            signs.Add(new FileSignModel(file.PackageFile.FileGuid, streamSign.GetData().Result.ToBase64()));
+                        }
                     }
 
                     if (files.Count > 0)
