@@ -87,6 +87,10 @@ namespace PriveRo.Tests.Repository
 				Assert.Equal(name, db.Operators.Find(member.OperatorGuid).Name);
 			}
 
+			// a recipient by raw id: none without one
+			Assert.Null(await members.GetDocflowMemberByRawId(null, DocflowMemberTypeOption.Unknown));
+			Assert.Null(await members.GetDocflowMemberByRawId(null, org.Member.MemberGuid));
+
 			// create-or-get: an organisation added in this unit of work is found before it is saved, and once only
 			var created = await abonents.GetByInnAndKpp("500100732259", useLocal: true)
 				?? new Abonent("ИП Петров", "Петров", "500100732259", null, null, null, null, null);

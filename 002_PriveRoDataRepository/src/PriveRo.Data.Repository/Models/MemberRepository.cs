@@ -72,7 +72,6 @@ namespace PriveRo.Data.Repository.Models
             query = NotDeleted(query, filter.DateFrom, filter.DateTo);
 
 
-            var count = await query.CountAsync();
             if (!string.IsNullOrWhiteSpace(filter.Search))
             {
                 var search = filter.Search.ToUpper();
@@ -81,6 +80,7 @@ namespace PriveRo.Data.Repository.Models
                 );
                 query = searchQuery;
             }
+            var count = await query.CountAsync();
 
             if (filter.SortingColumn != null
                 && typeof(ProfileInfo).GetProperty(filter.SortingColumn ?? string.Empty, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase) != null)
@@ -132,8 +132,6 @@ namespace PriveRo.Data.Repository.Models
                 }
             }
 
-            var count = listParticipants.Count;
-
             if (!string.IsNullOrWhiteSpace(filter.Search))
             {
                 var word = filter.Search.ToLower();
@@ -141,6 +139,8 @@ namespace PriveRo.Data.Repository.Models
                         ((f.Name != null && f.Name.ToLower().Contains(word)))
                 ).ToList();
             }
+
+            var count = listParticipants.Count;
 
             var contentQuery = listParticipants.Skip((filter.Page - 1) * filter.Count)
                         .Take(filter.Count);

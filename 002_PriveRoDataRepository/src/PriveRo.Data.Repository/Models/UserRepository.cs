@@ -51,7 +51,7 @@ namespace PriveRo.Data.Repository.Models {
       var participant = await (from p in _db.Participants
                                where p.UserGuid == userGuid
                                   && p.MemberGuid == docflowMemberGuid
-                               select p.ParticipantGuid).FirstOrDefaultAsync();
+                               select (Guid?)p.ParticipantGuid).FirstOrDefaultAsync();
       return participant;
     }
     public void Remove(User user) => _db.Users.Remove(user);

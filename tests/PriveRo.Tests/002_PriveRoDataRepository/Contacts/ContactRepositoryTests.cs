@@ -60,6 +60,10 @@ namespace PriveRo.Tests.Repository.Contacts
 			var added = Assert.Single(await editor.Get(owner, "logist", 0, 10));
 			Assert.Equal(3, await editor.GetCount(owner, null));
 			Assert.Equal(2, (await editor.Get(owner, "", 1, 5)).Count);
+			var pages = new List<string>();
+			foreach (var offset in new[] { 0, 1, 2 })
+				pages.AddRange((await editor.Get(owner, "", offset, 1)).Select(e => e.Name));
+			Assert.Equal(new[] { "Delta", "Epsilon Logistics", "Gamma O'Neil" }, pages);
 			Assert.Equal(added.EditorContractorGuid, Assert.Single(await editor.GetEditorContractors(inn, "")).EditorContractorGuid);
 			Assert.Single(await editor.SearchList(inn.Substring(0, 8), owner));
 			(await editor.Get(added.EditorContractorGuid)).Name = "Epsilon Cargo";

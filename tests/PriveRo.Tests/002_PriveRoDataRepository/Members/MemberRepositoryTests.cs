@@ -124,6 +124,7 @@ namespace PriveRo.Tests.Repository.Members
 			Assert.Null(await users.GetByINN("SKID77010000242", "7702000024"));
 			Assert.Equal(new[] { org.Member.MemberGuid }, await users.GetMemberGuids(org.Worker.UserGuid.Value));
 			Assert.Equal(org.Worker.ParticipantGuid, await users.GetParticipantGuid(org.Worker.UserGuid.Value, org.Member.MemberGuid));
+			Assert.Null(await users.GetParticipantGuid(org.Worker.UserGuid.Value, other.Member.MemberGuid));
 			Assert.Equal(org.Worker.PersonGuid, (await new PersonRepository(ctx).Get("77010000202")).PersonGuid);
 		}
 
@@ -146,6 +147,7 @@ namespace PriveRo.Tests.Repository.Members
 			Assert.Equal(isSigner, await members.GetParticipantWithoutAwaitingPoa(org.Docflow.DocflowGuid) != null);
 			Assert.Equal(isParticipant, (await members.GetRights(org.Docflow.DocflowGuid)).Any());
 			Assert.Equal(blocked, (await members.GetParticipantsWithCertificates(org.Member.MemberGuid, RightOption.ReceiveIncomingDocuments)).Single().IsLocked);
+			Assert.Equal(!blocked, (await members.GetParticipants(org.Member.MemberGuid, RightOption.ReceiveIncomingDocuments)).Any());
 		}
 
 		[Fact] // the last admin has no other admin beside him; a second admin has

@@ -82,6 +82,8 @@ namespace PriveRo.Data.Repository.Models
         {
             return await _db.EditorContractors
                                     .FromSqlRaw(GetFindSql(ownerGuid, search), ownerGuid, $"%{search}%")
+                                    .OrderBy(ec => ec.Name)
+                                    .ThenBy(ec => ec.EditorContractorGuid)
                                     .Skip(offset)
                                     .Take(count)
                                     .ToListAsync();

@@ -26,7 +26,7 @@ namespace PriveRo.Data.Repository.Models
 
         public async Task<string> GetFileName(Guid fileGuid)
         {
-            var file = await _db.Files.FirstOrDefaultAsync(f => f.FileGuid == fileGuid);
+            var file = await Get(fileGuid);
             return file.Name;
         }
 

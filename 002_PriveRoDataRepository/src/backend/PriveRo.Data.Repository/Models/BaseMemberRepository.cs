@@ -345,7 +345,7 @@ namespace PriveRo.Data.Repository.Models
         /// </returns>
         public async Task<List<Participant>> GetParticipants(Guid memberGuid, RightOption right)
         {
-            var participants = await _db.Participants
+            var participants = await GetActiveParticipants()
                 .Join(_db.Permissions,
                     p => p.RoleGuid,
                     pr => pr.RoleGuid,
@@ -674,7 +674,8 @@ namespace PriveRo.Data.Repository.Models
             var result = new DocflowMember(
                 contractorMemberId,
                 abonentGuid,
-                @operator.OperatorGuid
+                @operator.OperatorGuid,
+                gateGuid
             );
 
             _db.DocflowMembers.Add(result);
@@ -881,7 +882,7 @@ namespace PriveRo.Data.Repository.Models
             var recipient = await GetDocflowMemberByRawId(rawId);
             
             // Поиск по ИНН.
-            if (recipient == null && rawId.Length == 12)
+            if (recipient == null && rawId?.Length == 12)
             {
                 recipient = await _db.DocflowMembers
                     .Include(dm => dm.Abonent)
@@ -893,7 +894,7 @@ namespace PriveRo.Data.Repository.Models
 
             // Поиск по ИНН/КПП
             if (recipient == null &&
-                rawId.Length == 19)
+                rawId?.Length == 19)
             {
                 recipient = await _db.DocflowMembers
                     .Include(dm => dm.Abonent)
@@ -905,7 +906,7 @@ namespace PriveRo.Data.Repository.Models
 
             // Поиск по ИНН/КПП 
             if (recipient == null &&
-                rawId.Length == 20)
+                rawId?.Length == 20)
             {
                 recipient = await _db.DocflowMembers
                     .Include(dm => dm.Abonent)
@@ -933,7 +934,7 @@ namespace PriveRo.Data.Repository.Models
             var recipient = await GetDocflowMemberByRawId(rawId);
             
             // Если не нашли получателя, то проверяем в справочной записи
-            if (recipient == null)
+            if (recipient == null && rawId != null)
             {
                 var recipientsQuery = _db.DocflowMembers
                         .Include(d => d.Abonent)

@@ -263,7 +263,7 @@ namespace PriveRo.Data.Repository.Builders
                     //суфикс для фильтра по ИНН
                     //необходимо именование типа ...Inn для соответствия конвенциям сортировки
                     case FilterTypes.Inn:
-                        if (!IsInnValid(filters.Search))
+                        if (!IsInnValid(search))
                         {
                             throw new InvalidOperationException("Неверный формат ИНН");
                         }
@@ -272,7 +272,7 @@ namespace PriveRo.Data.Repository.Builders
                         break;
                     //фильтер по отправителю
                     case FilterTypes.SenderInn:
-                        if (!IsInnValid(filters.Search))
+                        if (!IsInnValid(search))
                         {
                             throw new InvalidOperationException("Неверный формат ИНН");
                         }
@@ -280,7 +280,7 @@ namespace PriveRo.Data.Repository.Builders
                         break;
                     //фильтр по получателю
                     case FilterTypes.ReceiverInn:
-                        if (!IsInnValid(filters.Search))
+                        if (!IsInnValid(search))
                         {
                             throw new InvalidOperationException("Неверный формат ИНН");
                         }
