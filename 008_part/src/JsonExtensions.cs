@@ -146,6 +146,8 @@ namespace PriveRo.Utils.Extensions
                     jprop = new JProperty(partOfJpath, null);
                     jobject.Add(jprop);
                 }
+                if (i == jpathParts.Length - 1)
+                    break;
                 if (jprop.Value.Type == JTokenType.Null)
                     jprop.Value = new JObject();
                 jobject = (JObject)jprop.Value;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text.RegularExpressions;
 
 namespace PriveRo.Utils.Extensions
@@ -79,7 +80,8 @@ namespace PriveRo.Utils.Extensions
                 throw new ArgumentOutOfRangeException("Число удаляемых слов не может быть нулевым");
             }
 
-            return Regex.Replace(str, $@"^((?:[^{delimeter}]+{delimeter}){{{count}}})", "");
+            string escaped = string.Concat(delimeter.Select(c => $@"\u{(int)c:X4}"));
+            return Regex.Replace(str, $@"^((?:[^{escaped}]+{escaped}){{{count}}})", "");
         }
 
 

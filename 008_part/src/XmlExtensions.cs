@@ -141,7 +141,7 @@ namespace PriveRo.Utils.Xml
         public static XmlNode GetRoot(this XmlDocument document)
         {
             if (document.ChildNodes.Count < 1) throw new Exception("Не удалось обнаружить корневой элемент.");
-            return document.ChildNodes.Count > 1 ? document.ChildNodes[1] : document.ChildNodes[0];
+            return document.DocumentElement;
         }
 
         public static byte[] CutXmlns(byte[] body)
@@ -154,7 +154,7 @@ namespace PriveRo.Utils.Xml
         public static string CutXmlns(string body)
         {
             CutXmlHeader(ref body, "xmlns");
-            CutXmlHeader(ref body, "xsd:schemaLocation");
+            CutXmlHeader(ref body, "xsi:schemaLocation");
             CutXmlHeader(ref body, "xsi:noNamespaceSchemaLocation");
             return body;
         }
@@ -164,8 +164,8 @@ namespace PriveRo.Utils.Xml
             while (body.Contains(markerName))
             {
                 int xmlnsIndex = body.IndexOf(markerName);
-                int firstPare = body.IndexOf('"', xmlnsIndex);
-                int secondPare = body.IndexOf('"', firstPare + 1) + 1;
+                int firstPare = body.IndexOfAny(new[] { '"', '\'' }, xmlnsIndex);
+                int secondPare = body.IndexOf(body[firstPare], firstPare + 1) + 1;
                 if (body[secondPare] == ' ') secondPare++;
                 body = body.Substring(0, xmlnsIndex) + body.Substring(secondPare);
             }
@@ -194,7 +194,7 @@ namespace PriveRo.Utils.Xml
         public static async Task<byte[]> GetBytesFromStream(Stream stream)
         {
             var bytes = new byte[stream.Length];
-            await stream.ReadAsync(bytes, 0, bytes.Length);
+            await stream.ReadAtLeastAsync(bytes, bytes.Length, false);
             return bytes;
         }
 
@@ -416,7 +416,7 @@ namespace PriveRo.Utils.Xml
         {
             XmlDocument xDoc = new XmlDocument();
             xDoc.XmlResolver = null;
-            using (FileStream stream = new FileStream(filePath, FileMode.Open))
+            using (FileStream stream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
             {
                 xDoc.Load(stream);
             }
@@ -501,7 +501,7 @@ namespace PriveRo.Utils.Xml
         {
             if (value.IsEmpty())
             {
-                if (addIfNull) xElement.Add(new XAttribute(name, value));
+                if (addIfNull) xElement.Add(new XAttribute(name, value ?? string.Empty));
                 else if (required) throw new ArgumentException($"Отсутсвует значение: {name}");
             }
             else

@@ -1,6 +1,8 @@
 using System.IO;
 using System.Text;
 using System.Threading.Tasks;
+using System.Xml;
+using System.Xml.Linq;
 using Newtonsoft.Json.Linq;
 using PriveRo.Utils.Extensions;
 using PriveRo.Utils.Xml;
@@ -42,6 +44,13 @@ namespace PriveRo.Tests.Utils
 		}
 
 		[Fact]
+		public void String_RemoveWordsFromStart_TakesSeparatorLiterally()
+		{
+			Assert.Equal("b|c", "a|b|c".RemoveWordsFromStart(1, "|"));
+			Assert.Equal("c", "a^b^c".RemoveWordsFromStart(2, "^"));
+		}
+
+		[Fact]
 		public void Xml_And_Json_Helpers()
 		{
 			byte[] xml = Encoding.UTF8.GetBytes("<?xml version=\"1.0\"?><Файл xmlns=\"urn:x\"><Документ Номер=\"7\"/></Файл>");
@@ -53,6 +62,30 @@ namespace PriveRo.Tests.Utils
 			var json = JObject.Parse("{\"a\":{\"b\":[{\"c\":12}]}}");
 			Assert.Equal("12", json.GetValueByPath("a.b[0].c"));
 			Assert.Equal("", json.GetValueByPath("a.z"));
+		}
+
+		[Fact]
+		public void Json_GetOrMakeJProperty_ReturnsExistingLeaf()
+		{
+			var json = JObject.Parse("{\"a\":{\"n\":5,\"l\":[1],\"z\":null}}");
+			Assert.Equal(5, (int)json.GetOrMakeJProperty("a.n").Value);
+			Assert.Equal(JTokenType.Array, json.GetOrMakeJProperty("a.l").Value.Type);
+			Assert.Equal(JTokenType.Null, json.GetOrMakeJProperty("a.z").Value.Type);
+			json.GetOrMakeJProperty("a.b.c").Value = "x";
+			Assert.Equal("x", json.GetValueByPath("a.b.c"));
+		}
+
+		[Fact]
+		public void Xml_Root_Xsi_And_NullAttribute()
+		{
+			XmlDocument doc = XmlExtensions.GetXml(Encoding.UTF8.GetBytes("<?xml version=\"1.0\"?><!--c--><R/>"));
+			Assert.Equal("R", doc.GetRoot().Name);
+			Assert.Equal("R", XmlExtensions.GetXml(Encoding.UTF8.GetBytes("<R/><!--c-->")).GetRoot().Name);
+
+			byte[] xsi = Encoding.UTF8.GetBytes("<?xml version=\"1.0\"?><R xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xsi:schemaLocation=\"urn:x r.xsd\"><A/></R>");
+			Assert.Equal("R", XmlExtensions.GetXml(XmlExtensions.CutXmlns(xsi)).GetRoot().Name);
+
+			Assert.Equal("", new XElement("E").AddAttribute("n", null, addIfNull: true).Attribute("n").Value);
 		}
 	}
 }
