@@ -503,7 +503,7 @@ namespace PriveRo.Data
                 {
                     TransactionDocumentGuid = Guid.NewGuid(),
                     Transaction = sendLetterTransaction,
-                    Code = "10",
+                    Code = "50",
                     Document = _context.Documents.FirstOrDefault(d => d.DocumentTypeName == "СтруктурированныеДанные")
                 }
             );

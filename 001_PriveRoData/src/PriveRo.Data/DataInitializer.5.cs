@@ -79,7 +79,7 @@ namespace PriveRo.Data
                 new PassportType(PassportTypeOption.ForeignBirthCertificate,
                     "Свидетельство о рождении, выданное уполномоченным органом иностранного государства"),
                 new PassportType(PassportTypeOption.Seaman, "Паспорт моряка"),
-                new PassportType(PassportTypeOption.Other, "Паспорт моряка")
+                new PassportType(PassportTypeOption.Other, "Иные документы")
             });
             _context.SaveChanges();
         }

@@ -1,5 +1,9 @@
+using System;
 using System.Linq;
+using Microsoft.EntityFrameworkCore;
 using PriveRo.Data;
+using PriveRo.Data.Models.Docflow;
+using PriveRo.Data.Models.Enums;
 using Xunit;
 
 namespace PriveRo.Tests.Data
@@ -24,6 +28,28 @@ namespace PriveRo.Tests.Data
 			var counts = new[] { ctx.Regions.Count(), ctx.Banks.Count(), ctx.Transactions.Count(), ctx.InternalDocflowActionTypes.Count() };
 			new DataInitializer(db.NewContext()).Initialize(TestDatabase.HandbooksFolder);
 			Assert.Equal(counts, new[] { ctx.Regions.Count(), ctx.Banks.Count(), ctx.Transactions.Count(), ctx.InternalDocflowActionTypes.Count() });
+		}
+
+		[Fact]
+		public void Initialize_SeedsTransactionDirectionsAndNamesAsTheCounterpartySends()
+		{
+			using var db = new TestDatabase(seed: true);
+			var ctx = db.Context;
+
+			// результат аннулирования отправляет та сторона, которая аннулирование получила
+			Assert.All(ctx.Transactions.Include(t => t.PreviousTransaction).Where(t => t.TemplateId == DocflowTypeOption.Torg12 && t.TypeName == "РезультатПриемаАннулирование").ToList(),
+				t => Assert.NotEqual(t.PreviousTransaction.IsOutbound, t.IsOutbound));
+			// уведомление об уточнении шлёт покупатель, извещение о его получении — продавец
+			var upd = ctx.Transactions.Where(t => t.TemplateId == DocflowTypeOption.UPD);
+			Assert.False(upd.Single(t => t.IsSenderSide && t.Code == "09").IsOutbound);
+			Assert.False(upd.Single(t => !t.IsSenderSide && t.Code == "10").IsOutbound);
+			Assert.Equal("Иные документы", ctx.PassportTypes.Single(t => t.PassportTypeId == PassportTypeOption.Other).Name);
+
+			var document = ctx.Documents.First();
+			var versions = ctx.DocumentVersions.Count(v => v.DocumentGuid == document.DocumentGuid);
+			ctx.DocumentVersions.AddRange(new DocumentVersion { Version = "5.02", Document = document }, new DocumentVersion { Version = "5.03", Document = document });
+			ctx.SaveChanges();
+			Assert.Equal(versions + 2, db.NewContext().DocumentVersions.Count(v => v.DocumentGuid == document.DocumentGuid));
 		}
 	}
 }

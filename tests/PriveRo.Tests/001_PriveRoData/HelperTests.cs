@@ -4,6 +4,7 @@ using System.Linq;
 using System.Xml.Linq;
 using Newtonsoft.Json.Linq;
 using PriveRo.Data.Helpers;
+using PriveRo.Data.Info;
 using PriveRo.Data.Models;
 using PriveRo.Data.Models.BaseTypes;
 using PriveRo.Data.Models.Docflow;
@@ -35,6 +36,22 @@ namespace PriveRo.Tests.Data
 			Assert.Equal("7707083893", (string)recordJson["owner"]["inn"]);
 			Assert.Equal(JTokenType.Null, recordJson["contractor"]["inn"].Type);
 			Assert.Equal("", (string)recordJson["message"]);
+			// приглашение по email: контрагента ещё нет
+			Assert.Equal(JTokenType.Null, JObject.FromObject(record.ToJson(owner.GlobalId))["contractor"]["inn"].Type);
+		}
+
+		[Fact]
+		public void InfoModels_TakePersonOfParticipantWithoutUser()
+		{
+			var person = new Person(null, GenderOption.Male, "Петров", "Иван", "Сергеевич", "11223344595", "+79161234567");
+			var participant = new Participant(person.PersonGuid, Guid.NewGuid(), Guid.NewGuid())
+				{ Person = person, Role = new Role { Name = "Подписант", Rights = new List<Permission>() } };
+			var abonent = new Abonent("ООО Ромашка", "Ромашка", "7707083893", "773601001", null, null, null, null);
+
+			var model = new ProlongationRequestModel(null, abonent, participant, null, null, new TaxAuthority("7736", "ИФНС № 36", "ИФНС 36", "7736000000", "773601001"));
+			Assert.Equal("Петров", model.PersonalInfo.Surname);
+			Assert.Null(model.PersonalInfo.Email);
+			Assert.Equal(person.PersonGuid, new ChangeRequestMembersModel(participant, null, null).PersonalInfo.PersonGuid);
 		}
 
 		[Fact]

@@ -22,6 +22,8 @@ namespace PriveRo.Tests.Data
 		[InlineData("Ogrn", "1027700132196", false)]
 		[InlineData("Ogrn", "304500116000157", true)]
 		[InlineData("Ogrn", "30450011600015", false)]
+		[InlineData("Ogrn", "3045001160001577", false)]
+		[InlineData("Ogrn", "30450011600015700000000", false)]
 		[InlineData("Snils", "112-233-445 95", true)]
 		[InlineData("Snils", "112-233-445 96", false)]
 		[InlineData("Snils", "11223344595", false)]

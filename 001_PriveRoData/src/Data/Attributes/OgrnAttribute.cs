@@ -26,7 +26,7 @@ namespace PriveRo.Data.Attributes
         private static bool IsValidOgrn(string value)
         {
             var regex = new Regex("^[0-9]+$");
-            if (value.Length < 13 || value.Length == 14 || !regex.IsMatch(value))
+            if (value.Length < 13 || value.Length == 14 || value.Length > 15 || !regex.IsMatch(value))
             {
                 return false;
             }

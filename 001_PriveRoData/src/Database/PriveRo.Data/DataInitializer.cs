@@ -208,7 +208,7 @@ namespace PriveRo.Data
                 TypeName = "РезультатПриемаАннулирование",
                 IsExchangeWithSos = false,
                 IsSenderSide = true,
-                IsOutbound = false,
+                IsOutbound = true,
                 IsAuto = false,
                 PreviousTransaction = confirmTorg12Revoke
             };
@@ -237,7 +237,7 @@ namespace PriveRo.Data
                 TypeName = "РезультатПриемаАннулирование",
                 IsExchangeWithSos = false,
                 IsSenderSide = true,
-                IsOutbound = true,
+                IsOutbound = false,
                 IsAuto = false,
                 PreviousTransaction = torg12Revoke
             };

@@ -72,7 +72,7 @@ namespace PriveRo.Data.Helpers
         public static object ToJson(this AddressBookRecord record, string forDocflowMemberId)
         {
             var other = record.Contractor;
-            if (string.Equals(record.Contractor.GlobalId, forDocflowMemberId, System.StringComparison.CurrentCultureIgnoreCase))
+            if (string.Equals(record.Contractor?.GlobalId, forDocflowMemberId, System.StringComparison.CurrentCultureIgnoreCase))
                 other = record.Owner;
             return new
             {
@@ -84,19 +84,19 @@ namespace PriveRo.Data.Helpers
                 message = record.Message ?? "",
                 contractor = new
                 {
-                    guid = other.MemberGuid,
-                    globalId = other.GlobalId,
-                    shortName = other.Abonent.ShortName,
-                    inn = other.Abonent.Inn,
-                    kpp = other.Abonent.Kpp,
+                    guid = other?.MemberGuid,
+                    globalId = other?.GlobalId,
+                    shortName = other?.Abonent.ShortName,
+                    inn = other?.Abonent.Inn,
+                    kpp = other?.Abonent.Kpp,
                     director = new
                     {
-                        name = other.Abonent.Director?.Name,
-                        surname = other.Abonent.Director?.Surname,
-                        patronymic = other.Abonent.Director?.Patronymic
+                        name = other?.Abonent.Director?.Name,
+                        surname = other?.Abonent.Director?.Surname,
+                        patronymic = other?.Abonent.Director?.Patronymic
                     },
-                    actAddr = other.Abonent.ActualAddress.ToJson(),
-                    addr = other.Abonent.LegalAddress.ToJson()
+                    actAddr = other?.Abonent.ActualAddress.ToJson(),
+                    addr = other?.Abonent.LegalAddress.ToJson()
                 }
             };
         }
@@ -201,7 +201,7 @@ namespace PriveRo.Data.Helpers
                         fullName = abonent.FullName,
                         inn = abonent.Inn,
                         kpp = abonent.Kpp,
-                        aactualAddress = abonent.ActualAddress?.ToString(),
+                        actualAddress = abonent.ActualAddress?.ToString(),
                         legalAddress = abonent.LegalAddress?.ToString()
 
                     };

@@ -20,7 +20,7 @@ namespace PriveRo.Data.Info
             DocflowMemberGuid = docflowMemberGuid;
             AbonentInfo = new AbonentInfoModel(abonent);
             AbonentInfo.TaxAuthority = new TaxAuthoritiesModel(taxAuthority);
-            PersonalInfo = new PersonalInfoModel(participant.User?.Email, participant.User?.Person);
+            PersonalInfo = new PersonalInfoModel(participant.User?.Email, participant.Person);
 
             if (participant.Person.Passport != null)
             {

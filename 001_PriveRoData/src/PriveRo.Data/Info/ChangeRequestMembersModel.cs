@@ -13,7 +13,7 @@ namespace PriveRo.Data.Info
 
         public ChangeRequestMembersModel(Participant participant, Certificate certificate, string base64Cert)
         {
-            PersonalInfo = new PersonalInfoModel(participant.User?.Email, participant.User?.Person);
+            PersonalInfo = new PersonalInfoModel(participant.User?.Email, participant.Person);
             if (participant.Person.Passport != null)
             {
                 PassportInfo = new PassportInfoModel(participant.Person.Passport);

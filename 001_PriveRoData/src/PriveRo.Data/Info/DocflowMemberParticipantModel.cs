@@ -37,7 +37,7 @@ namespace PriveRo.Data.Info
                 RegistrationRequest = new RegistrationRequestModel(registrationRequest, "");
             }
             AbonentInfo = new AbonentInfoModel(abonent);
-            PersonalInfo = new PersonalInfoModel(participant.User?.Email, participant.User?.Person);
+            PersonalInfo = new PersonalInfoModel(participant.User?.Email, participant.Person);
             if (participant.Person.Passport != null)
             {
                 PassportInfo = new PassportInfoModel(participant.Person.Passport);

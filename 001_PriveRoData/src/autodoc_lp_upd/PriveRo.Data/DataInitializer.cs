@@ -343,7 +343,7 @@ namespace PriveRo.Data
                 TypeName = "УведомлениеОбУточненииПокупатель",
                 IsExchangeWithSos = false,
                 IsSenderSide = true,
-                IsOutbound = true,
+                IsOutbound = false,
                 IsAuto = false
             };
             _context.Transactions.Add(detailingRequest);
@@ -712,7 +712,7 @@ namespace PriveRo.Data
                 TypeName = "ИзвещениеПолученияУведомленияПродавец",
                 IsExchangeWithSos = false,
                 IsSenderSide = false,
-                IsOutbound = true,
+                IsOutbound = false,
                 IsAuto = false
             };
             _context.Transactions.Add(notReqRecBuyerTransaction);
@@ -739,7 +739,7 @@ namespace PriveRo.Data
             });
 
             _context.PackageNameConstraints.Add(
-                new PackageNameConstraint(Constants.Docflow.FNS.DirectionGuid, "^FNS_.*.zip$"));
+                new PackageNameConstraint(Constants.Docflow.FNS.DirectionGuid, "^FNS_.*\\.zip$"));
 
             _context.Directions.Add(new Direction
             {
@@ -748,10 +748,10 @@ namespace PriveRo.Data
             });
 
             _context.PackageNameConstraints.Add(
-                new PackageNameConstraint(Constants.Docflow.EDI.DirectionGuid, "^EDI_.*.zip$"));
+                new PackageNameConstraint(Constants.Docflow.EDI.DirectionGuid, "^EDI_.*\\.zip$"));
 
             _context.PackageNameConstraints.Add(
-                new PackageNameConstraint(Constants.Docflow.EDI.DirectionGuid, "^ar_exch_.*.zip$"));
+                new PackageNameConstraint(Constants.Docflow.EDI.DirectionGuid, "^ar_exch_.*\\.zip$"));
         }
     }
 }

@@ -18,7 +18,7 @@ namespace PriveRo.Data
 
         public const int MAX_POST_LENGTH = 128;
 
-        public const int MB200 = 235715200;
+        public const int MB200 = 200 * 1024 * 1024;
         public const int MB10 = 10 * 1024 * 1024;
         public const int MB500 = 500 * 1024 * 1024;
 

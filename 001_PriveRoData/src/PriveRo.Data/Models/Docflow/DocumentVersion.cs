@@ -33,7 +33,7 @@ namespace PriveRo.Data.Models.Docflow
 
         public DocumentVersion()
         {
-            DocumentGuid = Guid.NewGuid();
+            VersionGuid = Guid.NewGuid();
         } 
     }
 }

@@ -104,7 +104,7 @@ namespace PriveRo.Data.Models.Docflow
             {
                 return Info;
             }
-            if (Package != null)
+            if (File == null)
             {
                 return Package.Name;
             }

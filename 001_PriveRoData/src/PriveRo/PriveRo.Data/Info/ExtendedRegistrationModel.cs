@@ -25,7 +25,7 @@ namespace PriveRo.Data.Info
 
         public IEnumerable<ValidationResult> Validate(ValidationContext validationContext)
         {
-            if (Register && CompanyInfo.Ifns.IsEmpty())
+            if (Register && (CompanyInfo?.Ifns).IsEmpty())
             {
                 yield return new ValidationResult(
                     "Код ИФНС является обязательным для заполнения в случае регистрации с отправкой заявки ('register': true)",

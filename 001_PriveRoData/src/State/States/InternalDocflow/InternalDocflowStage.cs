@@ -117,6 +117,11 @@ namespace PriveRo.Data.Models.InternalDocflow
 			return (obj as InternalDocflowStage) == this;
 		}
 
+		public override int GetHashCode()
+		{
+			return StageGuid.GetHashCode();
+		}
+
 		/// <summary>
 		/// Определяет статус этапа, закрыт ли он или нет
 		/// </summary>

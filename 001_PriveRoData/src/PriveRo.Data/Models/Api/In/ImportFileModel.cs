@@ -52,6 +52,7 @@ namespace PriveRo.Data.Models.Api.In
         {
             var importModel = new ImportFileModel();
             importModel.RecipientId = dataCollection["RecipientId"];
+            importModel.SenderId = dataCollection.TryGetValue("SenderId", out var senderId) ? senderId : null;
             importModel.Comment = dataCollection["Comment"];
             importModel.UnformalDocumentCode = dataCollection["UnformalDocumentCode"];
 
