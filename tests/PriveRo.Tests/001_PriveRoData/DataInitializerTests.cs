@@ -39,10 +39,10 @@ namespace PriveRo.Tests.Data
 			// результат аннулирования отправляет та сторона, которая аннулирование получила
 			Assert.All(ctx.Transactions.Include(t => t.PreviousTransaction).Where(t => t.TemplateId == DocflowTypeOption.Torg12 && t.TypeName == "РезультатПриемаАннулирование").ToList(),
 				t => Assert.NotEqual(t.PreviousTransaction.IsOutbound, t.IsOutbound));
-			// уведомление об уточнении шлёт покупатель, извещение о его получении — продавец
-			var upd = ctx.Transactions.Where(t => t.TemplateId == DocflowTypeOption.UPD);
-			Assert.False(upd.Single(t => t.IsSenderSide && t.Code == "09").IsOutbound);
-			Assert.False(upd.Single(t => !t.IsSenderSide && t.Code == "10").IsOutbound);
+			// что одна сторона УПД отправляет, другая получает
+			var upd = ctx.Transactions.Where(t => t.TemplateId == DocflowTypeOption.UPD).ToList();
+			Assert.All(upd.Where(t => t.IsSenderSide).Join(upd.Where(t => !t.IsSenderSide), s => s.Code, b => b.Code, (s, b) => (s, b)),
+				p => Assert.NotEqual(p.s.IsOutbound, p.b.IsOutbound));
 			Assert.Equal("Иные документы", ctx.PassportTypes.Single(t => t.PassportTypeId == PassportTypeOption.Other).Name);
 
 			var document = ctx.Documents.First();

@@ -365,7 +365,7 @@ namespace PriveRo.Data
                 TypeName = "ИнформацияПокупателя",
                 IsExchangeWithSos = false,
                 IsSenderSide = true,
-                IsOutbound = true,
+                IsOutbound = false,
                 IsAuto = false
             };
             _context.Transactions.Add(buyerInfo);
@@ -532,7 +532,7 @@ namespace PriveRo.Data
                 TypeName = "ИзвещениеПолученияУПДПокупатель",
                 IsExchangeWithSos = false,
                 IsSenderSide = false,
-                IsOutbound = false,
+                IsOutbound = true,
                 IsAuto = true,
                 PreviousTransaction = updBuyer
             };
