@@ -223,7 +223,7 @@ namespace PriveRo.Data
                 IsSenderSide = true,
                 IsOutbound = true,
                 IsAuto = false,
-                PreviousTransaction = sendingCancellationOutbound
+                PreviousTransaction = sendingCancellationInbound
             };
             _context.Transactions.Add(sendingCancellationResultOutbound);
             _context.TransactionDocuments.Add(new TransactionDocument
@@ -250,7 +250,7 @@ namespace PriveRo.Data
                 IsSenderSide = true,
                 IsOutbound = false,
                 IsAuto = false,
-                PreviousTransaction = sendingCancellationInbound
+                PreviousTransaction = sendingCancellationOutbound
             };
             _context.Transactions.Add(sendingCancellationResultInbound);
             _context.TransactionDocuments.Add(new TransactionDocument
@@ -394,7 +394,7 @@ namespace PriveRo.Data
                 IsSenderSide = false,
                 IsOutbound = false,
                 IsAuto = false,
-                PreviousTransaction = receivingCancellationInbound
+                PreviousTransaction = receivingCancellationOutbound
             };
             _context.Transactions.Add(receivingCancellationResultInbound);
             _context.TransactionDocuments.Add(new TransactionDocument
@@ -421,7 +421,7 @@ namespace PriveRo.Data
                 IsSenderSide = false,
                 IsOutbound = true,
                 IsAuto = false,
-                PreviousTransaction = receivingCancellationOutbound
+                PreviousTransaction = receivingCancellationInbound
             };
             _context.Transactions.Add(receivingCancellationResultOutbound);
             _context.TransactionDocuments.Add(new TransactionDocument

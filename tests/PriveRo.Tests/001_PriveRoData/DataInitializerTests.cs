@@ -37,7 +37,7 @@ namespace PriveRo.Tests.Data
 			var ctx = db.Context;
 
 			// результат аннулирования отправляет та сторона, которая аннулирование получила
-			Assert.All(ctx.Transactions.Include(t => t.PreviousTransaction).Where(t => t.TemplateId == DocflowTypeOption.Torg12 && t.TypeName == "РезультатПриемаАннулирование").ToList(),
+			Assert.All(ctx.Transactions.Include(t => t.PreviousTransaction).Where(t => t.TypeName == "РезультатПриемаАннулирование").ToList(),
 				t => Assert.NotEqual(t.PreviousTransaction.IsOutbound, t.IsOutbound));
 			// что одна сторона УПД отправляет, другая получает
 			var upd = ctx.Transactions.Where(t => t.TemplateId == DocflowTypeOption.UPD).ToList();
