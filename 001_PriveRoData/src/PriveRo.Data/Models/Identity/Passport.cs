@@ -22,7 +22,7 @@ public class Passport : ITrackableDbEntity
     [DatabaseGenerated(DatabaseGeneratedOption.None)]
     public Guid PassportGuid { get; set; }
 
-    [ForeignKey(nameof(Country))]
+    [ForeignKey(nameof(Citizenship))]
     public int CountryId { get; set; }
 
     [ForeignKey(nameof(PassportType))]

@@ -47,7 +47,7 @@ namespace PriveRo.Data.Models.Identity
 		/// Идентификатор ссылки на сущность Setting
 		/// </summary>
 		[Column(Order = 1)]
-		[ForeignKey("Setting")]
+		[ForeignKey(nameof(Settings))]
 		[DatabaseGenerated(DatabaseGeneratedOption.None)]
 		public SettingsOption SettingId { get; set; }
 
