@@ -106,12 +106,12 @@ namespace PriveRo.Tests.Plugin
 			await _backend.StartAsync();
 			Backend = new HttpClient { BaseAddress = new Uri(backendUri) };
 
-			// Программа плагина той же конфигурации, что и тесты: <корень>/003_PriveRoPlugin/bin/<конфигурация>/net10.0
+			// Программа плагина той же конфигурации, что и тесты: <корень>/PriveRo.Plugin/bin/<конфигурация>/net10.0
 			var testDir = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
 			var root = testDir;
 			while (!File.Exists(Path.Combine(root.FullName, "Backend.sln")))
 				root = root.Parent;
-			PluginDir = Path.Combine(root.FullName, "003_PriveRoPlugin", "bin", testDir.Parent.Name, testDir.Name);
+			PluginDir = Path.Combine(root.FullName, "PriveRo.Plugin", "bin", testDir.Parent.Name, testDir.Name);
 			SslCerts = new[] { X509CertificateLoader.LoadCertificateFromFile(Path.Combine(PluginDir, "Cert", "PriveRoRoot.cer")),
 				X509CertificateLoader.LoadPkcs12FromFile(Path.Combine(PluginDir, "Cert", "PriveRoPluginSsl.pfx"), null) };
 			RemoveSslCerts();
