@@ -25,10 +25,10 @@ namespace PriveRo.Cryptography.Services
         public static List<Tuple<string, string>> GetIssuerInfoList(byte[] certRawData)
         {
             X509Certificate bouncyCert = ReadCertificate(certRawData);
-            IList subjectOIDs = bouncyCert.IssuerDN.GetOidList();
+            IList issuerOIDs = bouncyCert.IssuerDN.GetOidList();
             IList issuerValues = bouncyCert.IssuerDN.GetValueList();
 
-            return subjectOIDs.Cast<object>().Select((t, i) => new Tuple<string, string>(t.ToString(), issuerValues[i].ToString())).ToList();
+            return issuerOIDs.Cast<object>().Select((t, i) => new Tuple<string, string>(t.ToString(), issuerValues[i].ToString())).ToList();
         }
 
         private static X509Certificate ReadCertificate(byte[] certRawData)

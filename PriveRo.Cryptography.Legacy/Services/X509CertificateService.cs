@@ -62,13 +62,13 @@ namespace PriveRo.Cryptography.Services
                 string ogrn = GetOgrn(subjectInfoList) ?? GetOgrnip(subjectInfoList);
                 CertificateSubjectAddress address = new CertificateSubjectAddress
                 {
-                    City = GetOidValue(subjectInfoList, "2.5.4.7")?.Replace(',', ' '),
-                    Region = GetOidValue(subjectInfoList, "2.5.4.8"),
-                    Street = GetOidValue(subjectInfoList, "2.5.4.9")
+                    City = GetOidValue(subjectInfoList, Oids.LocalityName)?.Replace(',', ' '),
+                    Region = GetOidValue(subjectInfoList, Oids.StateOrProvinceName),
+                    Street = GetOidValue(subjectInfoList, Oids.StreetAddress)
                 };
 
                 var metaInfo = new CertificateMeta(
-                    inn.Length == 12 ? GetCommonName(subjectInfoList) : GetOrganizationName(subjectInfoList),
+                    inn.Length == PriveRo.Data.Constants.IP_INN_LENGTH ? GetCommonName(subjectInfoList) : GetOrganizationName(subjectInfoList),
                     inn, ogrn,
                     certificatePerson.Snils,
                     certificatePerson.Lastname,
@@ -179,10 +179,10 @@ namespace PriveRo.Cryptography.Services
 
         private string GetInn(List<Tuple<string, string>> subjectInfoList)
         {
-            string inn = GetOidValue(subjectInfoList, "1.2.643.100.4");
+            string inn = GetOidValue(subjectInfoList, Oids.INNLE);
             if (inn.IsEmpty())
             {
-                inn = GetOidValue(subjectInfoList, "1.2.643.3.131.1.1");
+                inn = GetOidValue(subjectInfoList, Oids.INN);
             }
             if (inn?.StartsWith("00") == true)
             {
@@ -197,12 +197,12 @@ namespace PriveRo.Cryptography.Services
 
         private string GetOgrn(List<Tuple<string, string>> subjectInfoList)
         {
-            return GetOidValue(subjectInfoList, "1.2.643.100.1");
+            return GetOidValue(subjectInfoList, Oids.OGRN);
         }
 
         private string GetSnils(List<Tuple<string, string>> subjectInfoList)
         {
-            string snils = GetOidValue(subjectInfoList, "1.2.643.100.3");
+            string snils = GetOidValue(subjectInfoList, Oids.SNILS);
             if (!string.IsNullOrEmpty(snils))
             {
                 snils = FormatSnils(snils);
@@ -212,17 +212,17 @@ namespace PriveRo.Cryptography.Services
 
         public string GetOgrnip(List<Tuple<string, string>> subjectInfoList)
         {
-            return GetOidValue(subjectInfoList, "1.2.643.100.5");
+            return GetOidValue(subjectInfoList, Oids.OGRNIP);
         }
 
         private string GetOrganizationName(List<Tuple<string, string>> subjectInfoList)
         {
-            return GetOidValue(subjectInfoList, "2.5.4.10");
+            return GetOidValue(subjectInfoList, Oids.OrganizationName);
         }
 
         private string GetCommonName(List<Tuple<string, string>> subjectInfoList)
         {
-            return GetOidValue(subjectInfoList, "2.5.4.3");
+            return GetOidValue(subjectInfoList, Oids.CommonName);
         }
 
         private string GetOidValue(List<Tuple<string, string>> list, string oid)
