@@ -156,7 +156,7 @@ namespace PriveRo.Services.Service_References.Dorterio.Crypto
                 {
                     MaxBufferSize = int.MaxValue,
                     ReaderQuotas = System.Xml.XmlDictionaryReaderQuotas.Max,
-                    MaxReceivedMessageSize = 2147483647,
+                    MaxReceivedMessageSize = int.MaxValue,
                     AllowCookies = true,
                     Security = { Mode = BasicHttpSecurityMode.Transport },
                 };
