@@ -19,7 +19,7 @@ namespace PriveRo.Plugin.ServerConnector
             services.AddScoped<UpdateService>();
             services.AddScoped<ServiceDocsSigner>();
             services.AddSingleton<DataSigner>();
-            services.AddSingleton<IUpdateHttpClient, UpdateHttpHttpClient>();
+            services.AddSingleton<IUpdateHttpClient, UpdateHttpClient>();
             return services;
         }
     }

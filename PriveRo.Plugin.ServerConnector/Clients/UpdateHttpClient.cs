@@ -8,14 +8,14 @@ using Newtonsoft.Json;
 
 namespace PriveRo.Plugin.ServerConnector.Clients
 {
-    public class UpdateHttpHttpClient : IUpdateHttpClient
+    public class UpdateHttpClient : IUpdateHttpClient
     {
         private readonly HttpClient        _httpClient;
         private readonly HttpClientHandler _httpClientHandler;
         private readonly CookieContainer   _cookieContainer;
         private readonly Uri               _baseAddress;
 
-        public UpdateHttpHttpClient(BackendHttpClientOptions options)
+        public UpdateHttpClient(BackendHttpClientOptions options)
         {
             _baseAddress       = new Uri(options.UpdateUri);
             _cookieContainer   = new CookieContainer();

@@ -41,11 +41,11 @@ namespace PriveRo.Plugin.ServerConnector.Domain
 
         private async Task<string> DownloadPackage(Version version)
         {
-            var heapFile = await _httpClient.GetPluginPackage(version);
-            var path = Path.Combine(Path.GetTempPath(), heapFile.Name);
+            var packageFile = await _httpClient.GetPluginPackage(version);
+            var path = Path.Combine(Path.GetTempPath(), packageFile.Name);
             using (var file = File.Create(path))
             {
-                await heapFile.ContentStream.CopyToAsync(file);
+                await packageFile.ContentStream.CopyToAsync(file);
             }
 
             return path;
@@ -61,9 +61,9 @@ namespace PriveRo.Plugin.ServerConnector.Domain
 
             using (FileStream fs = new FileStream(archivePath, FileMode.Open))
             {
-                var heapFiles = await _zipService.Decompress(fs);
+                var packageFiles = await _zipService.Decompress(fs);
 
-                foreach (var file in heapFiles)
+                foreach (var file in packageFiles)
                 {
                     var path = Path.Combine(destinationPath, file.Name);
                     await file.WriteToFile(path);
