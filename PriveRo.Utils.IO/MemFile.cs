@@ -23,9 +23,9 @@ namespace PriveRo.Utils.IO
 
 		public override string ToString()
 		{
-			var sb = FileName;
-			if (FileBody != null) sb += " [" + FileBody.Length + "]";
-			return sb;
+			var result = FileName;
+			if (FileBody != null) result += " [" + FileBody.Length + "]";
+			return result;
 		}
 	}
 }
