@@ -20,7 +20,7 @@ namespace PriveRo.Utils.Configuration
         {
             IConfigurationRoot configuration = new ConfigurationBuilder()
                 .SetBasePath(SettingsConfigurator.GetCurrentDirectory())
-                .AddJsonFile("appsettings.json", optional: true)
+                .AddJsonFile(SettingsConfigurator.GlobalSettingsFileName, optional: true)
                 .Build();
 
             AddCertToStore(configuration, "RootCertName", StoreName.Root);
