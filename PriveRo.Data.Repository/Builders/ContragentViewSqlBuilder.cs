@@ -71,8 +71,8 @@ namespace PriveRo.Data.Repository.Builders
 
             if (filters.ContragentOptions != null && filters.ContragentOptions.Count > 0)
             {
-                var cosemo = filters.ContragentOptions.Select(d => (int)d).ToArray();
-                _customFilter += $@"AND (""SourceType"" IN ( {string.Join(",", cosemo)} ) OR ""SourceMemberGuid"" IS NOT NULL)";
+                var sourceTypes = filters.ContragentOptions.Select(d => (int)d).ToArray();
+                _customFilter += $@"AND (""SourceType"" IN ( {string.Join(",", sourceTypes)} ) OR ""SourceMemberGuid"" IS NOT NULL)";
             }
 
             if (filters.ContragentTypes != null)

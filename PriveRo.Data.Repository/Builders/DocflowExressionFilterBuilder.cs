@@ -11,9 +11,9 @@ namespace PriveRo.Data.Repository.Builders
     {
         public static Expression<Func<Models.Docflow.Docflow, bool>> GetExpression(DocumentFiltersModel filters)
         {
-            Expression<Func<Models.Docflow.Docflow, bool>> sidHidLeftExpr = d => true;
-            var sidHidParam = sidHidLeftExpr.Parameters[0];
-            Func<Expression<Func<Models.Docflow.Docflow, bool>>, Expression<Func<Models.Docflow.Docflow, bool>>, Expression<Func<Models.Docflow.Docflow, bool>>> sidHidCombiner =
+            Expression<Func<Models.Docflow.Docflow, bool>> leftExpr = d => true;
+            var param = leftExpr.Parameters[0];
+            Func<Expression<Func<Models.Docflow.Docflow, bool>>, Expression<Func<Models.Docflow.Docflow, bool>>, Expression<Func<Models.Docflow.Docflow, bool>>> combiner =
                 (Expression<Func<Models.Docflow.Docflow, bool>> left, Expression<Func<Models.Docflow.Docflow, bool>> right) =>
                 {
                     var parameter = Expression.Parameter(typeof(Models.Docflow.Docflow));
@@ -30,36 +30,36 @@ namespace PriveRo.Data.Repository.Builders
             if (!string.IsNullOrWhiteSpace(filters.Search))
             {
                 var search = filters.Search.ToLower();
-                Expression<Func<Models.Docflow.Docflow, bool>> sidHidRightExpr = d => d.Name.ToLower().Contains(search) || d.Recipient.Abonent.FullName.ToLower().Contains(search) || d.Initiator.Abonent.FullName.ToLower().Contains(search);
-                sidHidLeftExpr = sidHidCombiner(sidHidLeftExpr, sidHidRightExpr);
+                Expression<Func<Models.Docflow.Docflow, bool>> rightExpr = d => d.Name.ToLower().Contains(search) || d.Recipient.Abonent.FullName.ToLower().Contains(search) || d.Initiator.Abonent.FullName.ToLower().Contains(search);
+                leftExpr = combiner(leftExpr, rightExpr);
             }
 
             if (!string.IsNullOrWhiteSpace(filters.Receiver))
             {
                 var receiver = filters.Receiver.Trim().ToLower();
-                Expression<Func<Models.Docflow.Docflow, bool>> sidHidRightExpr = d => d.Recipient.Abonent.FullName.ToLower().Contains(receiver);
-                sidHidLeftExpr = sidHidCombiner(sidHidLeftExpr, sidHidRightExpr);
+                Expression<Func<Models.Docflow.Docflow, bool>> rightExpr = d => d.Recipient.Abonent.FullName.ToLower().Contains(receiver);
+                leftExpr = combiner(leftExpr, rightExpr);
             }
 
             if (filters.DocumentTypeIds != null)
             {
-                Expression<Func<Models.Docflow.Docflow, bool>> sidHidRightExpr = d => filters.DocumentTypeIds.Any(i => d.TemplateId == i);
-                sidHidLeftExpr = sidHidCombiner(sidHidLeftExpr, sidHidRightExpr);
+                Expression<Func<Models.Docflow.Docflow, bool>> rightExpr = d => filters.DocumentTypeIds.Any(i => d.TemplateId == i);
+                leftExpr = combiner(leftExpr, rightExpr);
             }
 
             if (filters.InternalStateIds != null)
             {
-                Expression<Func<Models.Docflow.Docflow, bool>> sidHidRightExpr = d => filters.InternalStateIds.Any(i => d.InternalDocflow != null && d.InternalDocflow.StateId == i);
-                sidHidLeftExpr = sidHidCombiner(sidHidLeftExpr, sidHidRightExpr);
+                Expression<Func<Models.Docflow.Docflow, bool>> rightExpr = d => filters.InternalStateIds.Any(i => d.InternalDocflow != null && d.InternalDocflow.StateId == i);
+                leftExpr = combiner(leftExpr, rightExpr);
             }
 
             if (filters.StateIds != null)
             {
-                Expression<Func<Models.Docflow.Docflow, bool>> sidHidRightExpr = d => filters.StateIds.Any(i => d.StateId == i);
-                sidHidLeftExpr = sidHidCombiner(sidHidLeftExpr, sidHidRightExpr);
+                Expression<Func<Models.Docflow.Docflow, bool>> rightExpr = d => filters.StateIds.Any(i => d.StateId == i);
+                leftExpr = combiner(leftExpr, rightExpr);
             }
 
-            return sidHidLeftExpr;
+            return leftExpr;
         }
 
         private class ReplaceExpressionVisitor : ExpressionVisitor

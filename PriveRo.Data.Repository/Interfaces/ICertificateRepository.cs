@@ -11,8 +11,8 @@ namespace PriveRo.Data.Repository.Interfaces
 
         Task<Certificate> GetCertificate(Guid certificateGuid);
 
-        void Remove(Certificate person);
+        void Remove(Certificate certificate);
 
-        void Remove(Certificate[] person);
+        void Remove(Certificate[] certificates);
     }
 }

@@ -8,9 +8,9 @@ namespace PriveRo.Data.Repository.Interfaces
         /// <summary>
         /// Получить регион по коду
         /// </summary>
-        /// <param name="сode">Код региона</param>
+        /// <param name="code">Код региона</param>
         /// <returns>Регион</returns>
-        Task<Region> GetRegion(string сode);
+        Task<Region> GetRegion(string code);
 
         /// <summary>
         /// Получить страну по коду

@@ -85,7 +85,7 @@ namespace PriveRo.Data.Repository.Models
         {
             if (!inn.IsEmpty())
             {
-                if (inn.Length == 10)
+                if (inn.Length == Constants.UL_INN_LENGTH)
                 {
                     if (!kpp.IsEmpty())
                         return useLocal

@@ -831,12 +831,12 @@ namespace PriveRo.Data.Repository.Models
         /// </returns>
         public async Task<List<string>> GetMemberGuids(Guid abonentGuid)
         {
-            List<string> guids = await _db.DocflowMembers
+            List<string> globalIds = await _db.DocflowMembers
                 .Where(m => m.AbonentGuid == abonentGuid)
                 .Select(m => m.GlobalId)
                 .ToListAsync();
 
-            return guids;
+            return globalIds;
         }
 
         /// <summary>
@@ -882,7 +882,7 @@ namespace PriveRo.Data.Repository.Models
             var recipient = await GetDocflowMemberByRawId(rawId);
             
             // Поиск по ИНН.
-            if (recipient == null && rawId?.Length == 12)
+            if (recipient == null && rawId?.Length == Constants.IP_INN_LENGTH)
             {
                 recipient = await _db.DocflowMembers
                     .Include(dm => dm.Abonent)
@@ -944,7 +944,7 @@ namespace PriveRo.Data.Repository.Models
                                     d.AsOwner.Any(c => c.ContractorGuid == contractorGuid && c.StateId == RecordStateOption.Accepted && c.RejectedDate == null));
                 
                 // Поиск по ИНН
-                if (rawId.Length == 12)
+                if (rawId.Length == Constants.IP_INN_LENGTH)
                 {
                     recipient = await recipientsQuery.FirstOrDefaultAsync(d => d.Abonent.Inn == rawId && d.DirectionGuid == Constants.Docflow.EDI.DirectionGuid);
                 }

@@ -89,14 +89,14 @@ namespace PriveRo.Data.Repository.Models
 
         public async Task<string> GetOwnerGlobalId(Guid recordGuid)
         {
-            var ownerGuid = await _db.AddressBookRecords
+            var ownerGlobalId = await _db.AddressBookRecords
                 .Join(_db.DocflowMembers, record => record.OwnerGuid, owner => owner.MemberGuid,
                     (record, owner) => new { record, owner })
                 .Where(h => h.record.RecordGuid == recordGuid)
                 .Select(h => h.owner.GlobalId)
                 .FirstAsync();
 
-            return ownerGuid;
+            return ownerGlobalId;
         }
 
         public void RemoveInvitation(Invitation inviation)

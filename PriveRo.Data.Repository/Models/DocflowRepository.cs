@@ -137,7 +137,7 @@ namespace PriveRo.Data.Repository.Models
             {
                 listDepartment = await GetDepartmentList(filter, participant);
                 if (listDepartment != null) _sqlBuilder.ApplyDepartmentFilter(listDepartment);
-                else if (listDepartment == null && participant.Role.Name != "Администратор")
+                else if (listDepartment == null && participant.Role.Name != Constants.ADMINISTRATOR_ROLE)
                     return 0;
             }
 
@@ -154,11 +154,11 @@ namespace PriveRo.Data.Repository.Models
             var request = await _db.Docflows.Where(predicate).Select(x => new
             {
                 x.DocflowGuid,
-                test = x.Packages.Any(p => p.PackageFiles.Any(f => f.HasErrors))
+                HasErrors = x.Packages.Any(p => p.PackageFiles.Any(f => f.HasErrors))
             })
                 .ToListAsync();
 
-            return request.Select(x => new KeyValuePair<Guid, bool>(x.DocflowGuid, x.test)).ToList();
+            return request.Select(x => new KeyValuePair<Guid, bool>(x.DocflowGuid, x.HasErrors)).ToList();
         }
 
         public async Task<List<KeyValuePair<Guid, string>>> GetMainFileNames(Guid[] docflowGuids)
@@ -180,11 +180,11 @@ namespace PriveRo.Data.Repository.Models
             var request = await _db.Docflows.Where(predicate).Select(x => new
             {
                 x.DocflowGuid,
-                test = x.Packages.Where(p => p.Transaction.Code == "01").OrderBy(t => t.CreationDate).First().IsSignRequired
+                IsSignRequired = x.Packages.Where(p => p.Transaction.Code == "01").OrderBy(t => t.CreationDate).First().IsSignRequired
             })
                 .ToListAsync();
 
-            return request.Select(x => new KeyValuePair<Guid, bool>(x.DocflowGuid, x.test)).ToList();
+            return request.Select(x => new KeyValuePair<Guid, bool>(x.DocflowGuid, x.IsSignRequired)).ToList();
         }
 
         public async Task<List<KeyValuePair<Guid, string>>> GetMainFileNames(Expression<Func<Docflow, bool>> predicate)
@@ -192,11 +192,11 @@ namespace PriveRo.Data.Repository.Models
             var request = await _db.Docflows.Where(predicate).Select(x => new
             {
                 x.DocflowGuid,
-                test = x.Packages.Where(p => p.Transaction.Code == "01").OrderBy(t => t.CreationDate).First().PackageFiles.Select(f => f.File.Name).FirstOrDefault()
+                FileName = x.Packages.Where(p => p.Transaction.Code == "01").OrderBy(t => t.CreationDate).First().PackageFiles.Select(f => f.File.Name).FirstOrDefault()
             })
                 .ToListAsync();
 
-            return request.Select(x => new KeyValuePair<Guid, string>(x.DocflowGuid, x.test)).ToList();
+            return request.Select(x => new KeyValuePair<Guid, string>(x.DocflowGuid, x.FileName)).ToList();
         }
 
         public async Task<List<KeyValuePair<Guid, string>>> GetMainDraftNames(Expression<Func<Docflow, bool>> predicate)
@@ -204,11 +204,11 @@ namespace PriveRo.Data.Repository.Models
             var request = await _db.Docflows.Where(predicate).Select(x => new
             {
                 x.DocflowGuid,
-                test = x.Packages.SelectMany(p => p.PackageFiles).Where(f => f.Draft != null).OrderBy(t => t.CreationDate).First().Draft.Name
+                DraftName = x.Packages.SelectMany(p => p.PackageFiles).Where(f => f.Draft != null).OrderBy(t => t.CreationDate).First().Draft.Name
             })
                 .ToListAsync();
 
-            return request.Select(x => new KeyValuePair<Guid, string>(x.DocflowGuid, x.test)).ToList();
+            return request.Select(x => new KeyValuePair<Guid, string>(x.DocflowGuid, x.DraftName)).ToList();
         }
 
         public async Task<List<Docflow>> Get(Guid[] docflowGuids)
@@ -247,7 +247,7 @@ namespace PriveRo.Data.Repository.Models
                     {
                         _sqlBuilder.ApplyDepartmentFilter(listDepartment);
                     }
-                    else if (listDepartment == null && participant.Role.Name != "Администратор")
+                    else if (listDepartment == null && participant.Role.Name != Constants.ADMINISTRATOR_ROLE)
                     {
                         return 0;
                     }
@@ -327,7 +327,7 @@ namespace PriveRo.Data.Repository.Models
                 {
                     // Если список не сформирован и пользователь не обладает ролью администратор, документы не выдаются.
                     // Администратор получает доступ ко всем документам организации
-                    if (listDepartment == null && participant.Role.Name != "Администратор")
+                    if (listDepartment == null && participant.Role.Name != Constants.ADMINISTRATOR_ROLE)
                     {
                         return null;
                     }
@@ -374,7 +374,7 @@ namespace PriveRo.Data.Repository.Models
 
         private async Task<List<string>> GetDepartmentList(DocumentFiltersModel filters, Participant participant)
         {
-            if (participant.Role.Name != "Администратор")
+            if (participant.Role.Name != Constants.ADMINISTRATOR_ROLE)
             {
                 if (filters.DepartmentGuidList != null && filters.DepartmentGuidList.Count() > 0)
                 {
@@ -544,7 +544,7 @@ namespace PriveRo.Data.Repository.Models
                 .Include(p => p.Departments)
                 .FirstOrDefaultAsync(p => p.UserGuid == userGuid);
 
-            if (participant.DocflowMember.HasDepartments && participant.Role.Name != "Администратор")
+            if (participant.DocflowMember.HasDepartments && participant.Role.Name != Constants.ADMINISTRATOR_ROLE)
             {
                 if (participant.Departments != null && participant.Departments.Count() > 0 || participant.Department != null)
                 {
@@ -670,8 +670,8 @@ namespace PriveRo.Data.Repository.Models
 
         public async Task<List<Docflow>> GetArchivedDocflowList(Guid docflowMemberGuid)
         {
-            var docflowMemberId = await _db.Docflows.Where(x => x.IsArchived == true && x.OwnerGuid == docflowMemberGuid).Include(t => t.Owner).ToListAsync();
-            return docflowMemberId;
+            var docflows = await _db.Docflows.Where(x => x.IsArchived == true && x.OwnerGuid == docflowMemberGuid).Include(t => t.Owner).ToListAsync();
+            return docflows;
         }
 
         public IQueryable<Docflow> GetDocflowsByWorkflow(List<Guid> workflowGuids)
@@ -785,7 +785,7 @@ namespace PriveRo.Data.Repository.Models
             var allDepartmentForOrganization = await _db.Departments.Include(d => d.PreviousDepartment)
                                                                     .Include(p => p.ChildDepartments)
                                                                     .Where(d => d.DocflowMemberGuid == participant.MemberGuid).ToListAsync();
-            if (participant.Role.Name == "Администратор")
+            if (participant.Role.Name == Constants.ADMINISTRATOR_ROLE)
             {
                 return allDepartmentForOrganization.Select(d => d.DepartmentGuid.ToString());
             }

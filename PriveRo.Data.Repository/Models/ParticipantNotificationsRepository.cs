@@ -39,13 +39,13 @@ namespace PriveRo.Data.Repository.Models
         
         public async Task<List<ParticipantNotification>> GetAllParticipantNotifications()
         {
-            var participantsGuid = await _db.ParticipantNotifications.ToListAsync();
-            return participantsGuid;
+            var participantNotifications = await _db.ParticipantNotifications.ToListAsync();
+            return participantNotifications;
         }
         public async Task<List<ParticipantNotification>> GetEnabledParticipantNotifications()
         {
-            var participantById = await _db.ParticipantNotifications.Where(x => x.ActiveDoc == true || x.ActiveCert == true).ToListAsync();
-            return participantById;
+            var enabledNotifications = await _db.ParticipantNotifications.Where(x => x.ActiveDoc == true || x.ActiveCert == true).ToListAsync();
+            return enabledNotifications;
         }
 
         public void Add(ParticipantNotification participantNotification)

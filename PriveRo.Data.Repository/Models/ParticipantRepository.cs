@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using PriveRo.Data.Models.Enums;
 using PriveRo.Data.Models.Identity;
 using PriveRo.Data.Repository.Interfaces;
 using Microsoft.EntityFrameworkCore;
@@ -114,7 +115,7 @@ public class ParticipantRepository(PriveRoContext context) : BaseRepository(cont
             .Include(p => p.Post)
             .Include(p => p.Departments)
             .Where(p => p.MemberGuid == memberGuid)
-            .Where(p => p.Role.Rights.Any(r => (int)r.RightId == 1))
+            .Where(p => p.Role.Rights.Any(r => r.RightId == RightOption.UserManagement))
             .Where(p => !p.DateOff.HasValue)
             .FirstOrDefaultAsync();
 

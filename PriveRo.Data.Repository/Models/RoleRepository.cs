@@ -79,7 +79,7 @@ namespace PriveRo.Data.Repository.Models
                     .Where(r =>
                         r.Rights.Any(rg => rg.RightId == RightOption.UserManagement)
                         &&
-                        (r.Name != "Администратор" || r.Rights.Count < rightsCount))
+                        (r.Name != Constants.ADMINISTRATOR_ROLE || r.Rights.Count < rightsCount))
                     .ToListAsync();
         }
 
@@ -87,7 +87,7 @@ namespace PriveRo.Data.Repository.Models
         {
             return
                await _db.Roles
-                    .Where(r => r.Name != "Без прав" && r.Rights.Count == 0)
+                    .Where(r => r.Name != Constants.EMPTY_ROLE && r.Rights.Count == 0)
                     .ToListAsync();
         }
 
