@@ -23,10 +23,10 @@ namespace PriveRo.Data
 			} ).ToList())
 			{
 				string okato = b.Bic.Substring(2 ,2); 
-				var f = _context.Regions.FirstOrDefault(r => r.Okato == okato);
-				if(f != null)
+				var region = _context.Regions.FirstOrDefault(r => r.Okato == okato);
+				if(region != null)
 				{
-					b.RegionId=f.RegionId;
+					b.RegionId=region.RegionId;
 				}else{
 					b.RegionId=89;
 				}

@@ -5,7 +5,7 @@ namespace PriveRo.Data
 {
     public partial class DataInitializer
     {
-        private void AddTaxTaxAuthorities()
+        private void AddTaxAuthorities()
         {
             _context.TaxAuthorities.Add(new TaxAuthority("0101", "", "МИФНС России №2 по Республике Адыгея", "", ""));
             _context.TaxAuthorities.Add(new TaxAuthority("0105", "", "МИФНС России №1 по Республике Адыгея", "", ""));

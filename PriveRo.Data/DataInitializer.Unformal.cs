@@ -14,7 +14,7 @@ namespace PriveRo.Data
         private void AddUnformal()
         {
             _context.DocflowTemplates.Add(new DocflowTemplate(
-                DocflowTypeOption.Unformalized, Constants.Docflow.EDI.DirectionGuid, "23", "НеформализованныйДокументооборот"));
+                DocflowTypeOption.Unformalized, Constants.Docflow.EDI.DirectionGuid, Constants.Docflow.EDI.DOCFLOW_CODE_UNFORMAL, "НеформализованныйДокументооборот"));
 
             var receivedDoc = new Document()
             {

@@ -43,7 +43,7 @@ namespace PriveRo.Data
             if (!_context.Banks.Any())
                 AddBanks(handbooksFolderPath);
             if (!_context.TaxAuthorities.Any())
-                AddTaxTaxAuthorities();
+                AddTaxAuthorities();
             if (!_context.RegistrationRequestStates.Any())
                 AddRegistrationRequestStates();
             if (!_context.Countries.Any())

@@ -15,7 +15,7 @@ namespace PriveRo.Data
     {
         public async Task<Package> GetPackage(Guid id)
         {
-            Package xp = await Packages
+            Package package = await Packages
                 .Include(p => p.Docflow)
                 .ThenInclude(d => d.Template)
                 .Include(p => p.Docflow)
@@ -53,7 +53,7 @@ namespace PriveRo.Data
                 .Include(a => a.PackageFiles)
                 .ThenInclude(a => a.File)
                 .FirstOrDefaultAsync(p => p.PackageGuid == id);
-            return xp;
+            return package;
         }
     }
 }

@@ -21,7 +21,7 @@ namespace PriveRo.Data
     {
         public async Task<Package> GetPackageForConstruction(Guid packageGuid)
         {
-            var pf = await Packages
+            var package = await Packages
                 .Include(p => p.PackageFiles)
                 .Include(p => p.Docflow)
                     .ThenInclude(d => d.Recipient)
@@ -37,7 +37,7 @@ namespace PriveRo.Data
                 .ThenInclude(d => d.Template)
                 .Include(p => p.Transaction)
                 .FirstAsync(p => p.PackageGuid == packageGuid);
-            return pf;
+            return package;
         }
 
 
@@ -50,8 +50,8 @@ namespace PriveRo.Data
         
         public async Task<Person> GetPerson(int registratorId)
         {
-            var r = await Persons.FirstOrDefaultAsync(p => p.RegistratorId == registratorId);
-            return r;
+            var person = await Persons.FirstOrDefaultAsync(p => p.RegistratorId == registratorId);
+            return person;
         }
         
         public void AddPerson(Person person)
@@ -76,7 +76,7 @@ namespace PriveRo.Data
         public async Task<Abonent> GetParticipant(string inn, string kpp)
         {
             Abonent participant = null;
-            if (inn.Length == 10)
+            if (inn.Length == Constants.UL_INN_LENGTH)
             {
                 participant =
                     await Abonents.FirstOrDefaultAsync(p => p.Inn == inn && p.Kpp == kpp);
@@ -109,18 +109,18 @@ namespace PriveRo.Data
                     break;
             }
 
-            var dt = await Transactions
+            var transaction = await Transactions
                 .Include(t => t.TransactionDocuments)
                 .ThenInclude(td => td.Document)
                 .ThenInclude(d => d.Versions)
                 .FirstAsync(t => t.TemplateId == docflowTypeId && t.Code == transactionCode && t.IsOutbound == true && t.IsSenderSide == isSenderSide);
 
-            return dt;
+            return transaction;
         }
         
         public async Task<Package> GetPackageByDocflowGuidAndTransactionCode(Guid docflowGuid, string transactionCode)
         {
-            var pn = await Packages.Join(Transactions, p => p.TransactionGuid, t => t.TransactionGuid, (p, t) => new { p, t })
+            var package = await Packages.Join(Transactions, p => p.TransactionGuid, t => t.TransactionGuid, (p, t) => new { p, t })
                 .Where(h => h.p.DocflowGuid == docflowGuid && h.t.Code == transactionCode)
                 .Select(h => h.p)
                 .Include(p => p.PackageFiles)
@@ -129,12 +129,12 @@ namespace PriveRo.Data
                 .ThenInclude(pf => pf.SignedFiles)
                 .SingleAsync();
 
-            return pn;
+            return package;
         }
 
         public async Task<Package> GetPackageByDocflowGuidAndTransactionGuid(Guid docflowGuid, Guid transactionGuid)
         {
-            var pn = await Packages.Join(Transactions, p => p.TransactionGuid, t => t.TransactionGuid, (p, t) => new { p, t })
+            var package = await Packages.Join(Transactions, p => p.TransactionGuid, t => t.TransactionGuid, (p, t) => new { p, t })
                 .Where(h => h.p.DocflowGuid == docflowGuid && h.t.TransactionGuid == transactionGuid)
                 .Select(h => h.p)
                 .Include(p => p.PackageFiles)
@@ -143,7 +143,7 @@ namespace PriveRo.Data
                 .ThenInclude(pf => pf.SignedFiles)
                 .SingleAsync();
 
-            return pn;
+            return package;
         }
 
         public IDisposable BeginTransaction(IsolationLevel isolationLevel = IsolationLevel.ReadCommitted) => Database.BeginTransaction(isolationLevel);

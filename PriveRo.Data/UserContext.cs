@@ -242,7 +242,7 @@ namespace PriveRo.Data
             // Проверка, заблокирован ли пользователь
             EnsureNotBlocked(abonentGuid);
 
-            var участник = Participants.Single(a => a.DocflowMember.AbonentGuid == abonentGuid);
+            var participant = Participants.Single(a => a.DocflowMember.AbonentGuid == abonentGuid);
 
             string errorMessage;
             switch (right)
@@ -270,7 +270,7 @@ namespace PriveRo.Data
                     break;
             }
 
-            if (участник.Role.Rights.All(a => a.RightId != right))
+            if (participant.Role.Rights.All(a => a.RightId != right))
             {
                 throw new UnauthorizedAccessException(errorMessage);
             }

@@ -60,16 +60,16 @@ namespace PriveRo.Data.Helpers
         /// <param name="globalId">Идентификатор участника документооборота</param>
         public static DocflowMemberId Create(string globalId)
         {
-            var x = new DocflowMemberId(globalId);
-            if (!x.IsGuid)
+            var memberId = new DocflowMemberId(globalId);
+            if (!memberId.IsGuid)
             {
                 throw new Exception("Идентификатор участника документооборота не является GUID");
             }
-            if (!x.MemberGuid.HasValue)
+            if (!memberId.MemberGuid.HasValue)
             {
                 throw new ArgumentNullException(nameof(DocflowMemberId) + "." + nameof(MemberGuid));
             }
-            return x;
+            return memberId;
         }
     }
 }

@@ -72,11 +72,11 @@ namespace PriveRo.Data.Info
         {
             if (!Inn.IsEmpty() && !Ogrn.IsEmpty())
             {
-                if (Inn.Length == 10 && Ogrn.Length != 13)
+                if (Inn.Length == Constants.UL_INN_LENGTH && Ogrn.Length != 13)
                 {
                     yield return new ValidationResult("ОГРН юридического лица должен содержать 13 цифр");
                 }
-                else if (Inn.Length == 12 && Ogrn.Length != 15)
+                else if (Inn.Length == Constants.IP_INN_LENGTH && Ogrn.Length != 15)
                 {
                     yield return new ValidationResult("ОГРН индивидуального предпринимателя должен содержать 15 цифр");
                 }

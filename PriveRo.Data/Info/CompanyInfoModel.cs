@@ -24,11 +24,11 @@ namespace PriveRo.Data.Info
         {
             if (Inn != null)
             {
-                if (Inn.Length == 10 && string.IsNullOrEmpty(Kpp))
+                if (Inn.Length == Constants.UL_INN_LENGTH && string.IsNullOrEmpty(Kpp))
                 {
                     yield return new ValidationResult("Отсутствует КПП для юридического лица.");
                 }
-                else if (Inn.Length == 12 && !string.IsNullOrEmpty(Kpp))
+                else if (Inn.Length == Constants.IP_INN_LENGTH && !string.IsNullOrEmpty(Kpp))
                 {
                     yield return new ValidationResult("КПП для индивидуального предпринимателя должен отсутствовать.");
                 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.ExceptionServices;
 using PriveRo.Data.Models;
 using PriveRo.Data.Models.Identity;
+using PriveRo.Data.Models.Enums;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -72,7 +73,7 @@ namespace PriveRo.Data.Info
                 CheckField(ParticipantInfo, field, disablePerson, list);
             }
 
-            if (PersonalInfo.Gender != 0 || disablePerson) list.Add("Gender");
+            if (PersonalInfo.Gender != GenderOption.Unknown || disablePerson) list.Add("Gender");
 
             if (disablePerson) list.Add("PassportInfo");
 

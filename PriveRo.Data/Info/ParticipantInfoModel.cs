@@ -10,7 +10,7 @@ namespace PriveRo.Data.Info
     public class ParticipantInfoModel
     {
         public Guid ParticipantGuid { get; set; }
-        [StringLength(128)]
+        [StringLength(Constants.MAX_POST_LENGTH)]
         public string PostName { get; set; }
         public Guid? DepartmentGuid { get; set; }
         [StringLength(128)]

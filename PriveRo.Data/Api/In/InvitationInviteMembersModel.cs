@@ -56,7 +56,7 @@ namespace PriveRo.Data.Api.In
         yield return new ValidationResult("Отсутствует ИНН или GlobalId.", new[] { nameof(Inn) });
       }
       // ИНН юр. лица (10 симв)
-      else if (Inn.Length == 10)
+      else if (Inn.Length == Constants.UL_INN_LENGTH)
       {
         // КПП должен быть заполнен
         if (!hasKpp)
@@ -70,7 +70,7 @@ namespace PriveRo.Data.Api.In
         }
       }
       // ИНН индивидуального предпринимателя (12 симв)
-      else if (Inn.Length == 12 && hasKpp)
+      else if (Inn.Length == Constants.IP_INN_LENGTH && hasKpp)
       {
         yield return new ValidationResult("КПП для индивидуального предпринимателя должен отсутствовать.", new[] { nameof(Kpp) });
       }

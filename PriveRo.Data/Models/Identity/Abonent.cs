@@ -43,7 +43,7 @@ namespace PriveRo.Data.Models.Identity
 		{
 			AbonentGuid = Guid.NewGuid();
 			TypeId = AbonentTypeOption.Abonent;
-			EntityTypeId = inn.Length == 12 ? EntityTypeOption.IndividualEntrepreneur : EntityTypeOption.Juridical;
+			EntityTypeId = inn.Length == Constants.IP_INN_LENGTH ? EntityTypeOption.IndividualEntrepreneur : EntityTypeOption.Juridical;
 			FullName = fullName;
 			ShortName = shortName;
 			Inn = inn;

@@ -30,9 +30,9 @@ public class ParticipantNotification
 
     public ParticipantNotification() => ParticipantNotificationGuid = Guid.NewGuid();
 
-    public ParticipantNotification(Guid memberGuid)
+    public ParticipantNotification(Guid participantGuid)
     {
         ParticipantNotificationGuid = Guid.NewGuid();
-        ParticipantGuid = memberGuid;
+        ParticipantGuid = participantGuid;
     }
 }

@@ -137,7 +137,7 @@ namespace PriveRo.Data.Models.InternalDocflow
 		/// <summary>
 		/// Причина отклонения этапа.
 		/// </summary>
-		[MaxLength(2000)]
+		[MaxLength(Constants.REJECT_MESSAGE_LIMIT)]
 		public string RejectMessage { get; set; }
 	}
 }
