@@ -1,55 +1,91 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
-using PriveRo.Data.Enums;
 
 using PriveRo.Data.Models.Docflow;
-using PriveRo.Utils.IO;
 
 namespace PriveRo.Data.Models.Api
 {
-    public class ExtendedPackageDocumentInfo
+    public class ExtendedPackageInfo
     {
         #region ctors
 
-        public ExtendedPackageDocumentInfo()
+        public ExtendedPackageInfo()
         {
+            DocumentInfoList = new List<ExtendedPackageDocumentInfo>();
         }
 
         #endregion
 
         #region properties
 
-        public string DocumentCode { get; set; }
+        public Guid Direction { get; set; }
 
-        public bool IsZipped { get; set; }
+        public string DocflowCode { get; set; }
 
-        public MemFile ContentFile { get; set; }
+        public string TransactionCode { get; set; }
 
-        /// <summary>
-        /// Файл подписи
-        /// </summary>
-        public MemFile SignFile
+        public string TransactionType { get; set; }
+
+        public Guid WorkflowId { get; set; }
+
+        public string InboundWorkflowId { get; set; }
+
+        public string MainDocumentName { get; set; }
+
+        public List<ExtendedPackageDocumentInfo> DocumentInfoList { get; set; }
+
+        public ExtendedPackageDocumentInfo MainDocument
         {
             get
             {
-                MemFile res = null;
+                ExtendedPackageDocumentInfo res = null;
 
-                if (SignFiles != null && SignFiles.Count > 0)
+                if (DocumentInfoList != null && DocumentInfoList.Count > 0)
                 {
-                    res = SignFiles.First();
+                    res = DocumentInfoList.First();
                 }
 
                 return res;
             }
         }
 
-        public List<MemFile> SignFiles { get; set; }
+        public string SenderId { get; set; }
 
-        public bool IsSignRequired { get; set; }
+        public string RecipientId { get; set; }
 
-        public string Description { get; set; }
+        private Package _package = null;
 
-        public UpdType UpdType { get; set; }
+        public Package Package
+        {
+            get
+            {
+                return _package;
+            }
+            set
+            {
+                _package = value;
+
+                if (_package.ExtendedInfo != this)
+                {
+                    _package.ExtendedInfo = this;
+                }
+            }
+        }
+
+        public Guid? LinkedWorkflowId { get; set; }
+
+        public Guid? DocflowGroupGuid { get; set; }
+        
+        public int GroupPrimaryCount { get; set; }
+
+        public bool IsMainInGroup { get; set; }
+
+        public bool IsPrimaryInGroup { get; set; }
+
+        public string Comment { get; set; }
+
+        public string RejectMessage { get; set; }
 
         #endregion
     }

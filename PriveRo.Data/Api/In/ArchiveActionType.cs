@@ -1,3 +1,0 @@
-namespace PriveRo.Data.Api.In
-{
-}
